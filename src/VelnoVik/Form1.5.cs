@@ -1,0 +1,225 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using HtmlAgilityPack;
+using AppSettings;
+using System.Runtime.CompilerServices;
+namespace VelnoVik
+{
+    public partial class Form1 : Form
+    {
+        private void BuildSearchRequest(object o, EventArgs p)
+        {
+            ToolStripItem item = o as ToolStripItem;
+            Control sourceControl = null;
+            bool flag = item.Name == GetString(24762);
+            if (item != null)
+            {
+                ContextMenuStrip menu = item.Owner as ContextMenuStrip;
+                if (menu != null)
+                    sourceControl = (Control)menu.SourceControl;
+            }
+            if (sourceControl != null && sourceControl.GetType().ToString().Equals(GetString(24786)))
+            {
+                for (int index = 0; index < this.currentTable.Rows.Count; ++index)
+                {
+                    DataRow row = this.currentTable.Rows[index];
+                    row[GetString(24016)] = (object)flag;
+                    this.libraryServer.ExecuteNonQuery(string.Concat(new string[]
+                    {
+                        GetString(24296),
+                        (flag ? 1 : 0).ToString(),
+                        GetString(24364),
+                        row[GetString(24104)].ToString(),
+                        GetString(24398),
+                        row[GetString(20044)].ToString()
+                    }), null);
+                }
+                return;
+            }
+            for (int columnIndex = 0; columnIndex < this.CoFfM6syxt.Items.Count; ++columnIndex)
+                this.CoFfM6syxt.SetItemChecked(columnIndex, flag);
+        }
+
+        private void CollectFilterParameters(object o, EventArgs p)
+        {
+            ArrayList columns = new ArrayList();
+            this.libraryServer.ExecuteNonQuery(GetString(24814), null);
+            this.libraryServer.AddParams(columns, GetString(24870), (object)this.enableCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GetString(24892), (object)this.activeOnlyCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GetString(18438), (object)this.activeCheck.Checked);
+            this.libraryServer.AddParams(columns, GetString(18510), (object)this.activeCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GetString(18380), (object)this.libraryServer.ConvertValue(this.hostBox.Text));
+            this.libraryServer.AddParams(columns, GetString(18416), (object)this.deviceComboBox.SelectedIndex);
+            this.libraryServer.AddParams(columns, GetString(18532), (object)this.compressCheck.Checked);
+            this.libraryServer.AddParams(columns, GetString(18604), (object)this.resetCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GetString(18640), this.sizeCombo.Text);
+            this.libraryServer.AddParams(columns, GetString(18796), (object)this.autoStartCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GetString(18834), (object)this.includeInactiveCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GetString(18930), (object)this.compactCheck.Checked);
+            this.libraryServer.AddParams(columns, GetString(18956), (object)this.backupCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GetString(19010), (object)this.groupByUserCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GetString(19054), this.customerFilterTextBox.Text);
+            this.libraryServer.AddParams(columns, GetString(19102), this.addressBox.Text);
+            this.libraryServer.AddParams(columns, GetString(19164), this.phoneBox.Text);
+            this.libraryServer.AddParams(columns, GetString(19206), this.emailBox.Text);
+            this.libraryServer.AddParams(columns, GetString(19238), this.descriptionTextBox.Text);
+            this.libraryServer.AddParams(columns, GetString(19268), this.departmentTextBox.Text);
+            this.libraryServer.AddParams(columns, GetString(19298), this.departmentBox.Text);
+            this.libraryServer.AddParams(columns, GetString(19326), this.cityBox.Text);
+            this.libraryServer.AddParams(columns, GetString(19408), (object)this.compressCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GetString(19368), (object)this.adminCheck.Checked);
+            this.libraryServer.AddParams(columns, GetString(19444), (object)this.readOnlyCheck.Checked);
+            this.libraryServer.AddParams(columns, GetString(18866), (object)this.adminCheckBox.Checked);
+            this.libraryServer.Insert(GetString(17668), columns);
+            this.libraryServer.SaveSetting(GetString(2002), GetString(24918), this.startDateTextBox.Text);
+            MessageBox.Show(GetString(24950), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+        }
+
+        private void LoadReportData(object o, EventArgs p)
+        {
+            if (string.IsNullOrEmpty(this.searchBox.Text))
+            {
+                MessageBox.Show(GetString(24998));
+                return;
+            }
+            string searchText = this.searchBox.Text.Replace("'", "''");
+            DataTable dataTable = (DataTable)this.libraryServer.Select(string.Concat(new string[]
+            {
+                GetString(25090),
+                this.currentUser.ID.ToString(),
+                GetString(25176),
+                searchText,
+                GetString(84)
+            }));
+            try
+            {
+                ArrayList arrayList = new ArrayList();
+                arrayList.Clear();
+                this.libraryServer.AddParams(arrayList, GetString(20044), (object)this.currentUser.ID);
+                this.libraryServer.AddParams(arrayList, GetString(25220), (object)this.debugCheck.Checked);
+                this.libraryServer.AddParams(arrayList, GetString(20152), this.searchBox.Text);
+                if (this.libraryServer.HasRows(dataTable))
+                {
+                    this.libraryServer.Update(GetString(7568), arrayList, string.Concat(new string[]
+                    {
+                        GetString(25236),
+                        this.currentUser.ID.ToString(),
+                        GetString(25176),
+                        searchText,
+                        GetString(84)
+                    }));
+                }
+                else
+                {
+                    this.libraryServer.Insert(GetString(7568), arrayList);
+                }
+            }
+            finally
+            {
+                if (dataTable != null)
+                    ((IDisposable)dataTable).Dispose();
+            }
+            this.gridData = (DataTable)this.libraryServer.Select(string.Concat(GetString(23466), this.currentUser.ID.ToString(), GetString(25254)));
+            this.resultGrid.DataSource = (object)this.gridData;
+        }
+
+        private string GetErrorMessage(int o)
+        {
+            string str = "";
+            switch (o)
+            {
+                case 101:
+                case 104:
+                case 201:
+                case 204:
+                    str = GetString(25318);
+                    break;
+                case 102:
+                case 120:
+                case 202:
+                case 220:
+                    str = GetString(25282);
+                    break;
+                case 103:
+                case 203:
+                    str = GetString(25302);
+                    break;
+                case 111:
+                    str = GetString(25508);
+                    break;
+                case 301:
+                case 328:
+                    str = GetString(14624);
+                    break;
+                case 302:
+                case 303:
+                    str = GetString(25336);
+                    break;
+                case 304:
+                    str = GetString(25364);
+                    break;
+                case 315:
+                    str = GetString(25442);
+                    break;
+                case 325:
+                    str = GetString(25394);
+                    break;
+                case 401:
+                    str = GetString(7918);
+                    break;
+                case 403:
+                case 406:
+                    str = GetString(25418);
+                    break;
+                case 605:
+                case 606:
+                    str = GetString(25462);
+                    break;
+                case 99998:
+                    str = GetString(25488);
+                    break;
+            }
+            return str;
+        }
+
+        public string Base64Encode(string metin)
+        {
+            try
+            {
+                byte[] metinByte = System.Text.Encoding.UTF8.GetBytes(metin);
+
+                string metinBase64 = System.Convert.ToBase64String(metinByte);
+
+                return metinBase64;
+            }
+            catch (Exception ex)
+            {
+                // Hata olursa metni olduğu gibi döndür
+                return metin;
+            }
+        }
+
+        public string Base64Decode(string sifreliMetin)
+        {
+            try
+            {
+                // Şifreli metni byte dizisine çevir
+                byte[] sifreliMetinByte = System.Convert.FromBase64String(sifreliMetin);
+
+                // Byte dizisini çözüp metne çevir
+                string cozulmusMetin = System.Text.Encoding.UTF8.GetString(sifreliMetinByte);
+
+                return cozulmusMetin;
+            }
+            catch (Exception ex)
+            {
+                // Hata olursa metni olduğu gibi döndür
+                return sifreliMetin;
+            }
+        }
+    }
+}

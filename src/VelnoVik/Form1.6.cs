@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Newtonsoft.Json;
+
+namespace VelnoVik
+{
+
+    public partial class Form1 : Form
+    {
+        private static void OnFormIdle(object o, object p)
+        {
+        }
+
+        private void OnResultGridCellClick(object o, DataGridViewCellEventArgs p)
+        {
+            libraryServer.BeginWait(Cursor);
+            searchText = "";
+            if (p.RowIndex > -1)
+            {
+                searchBox.Text = gridData.Rows[p.RowIndex][""].ToString();
+                debugCheck.Checked = libraryServer.ToBoolean(gridData.Rows[p.RowIndex][""]);
+                searchText = gridData.Rows[p.RowIndex][""].ToString();
+            }
+            libraryServer.EndWait();
+        }
+
+        private void OnRefreshClicked(object o, EventArgs p)
+        {
+            if (MessageBox.Show(string.Concat("", searchBox.Text, ""), "", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+            {
+                return;
+            }
+            libraryServer.ExecuteCommand(string.Concat(new string[5]
+            {
+                "",
+                currentUser.Id.ToString(),
+                "",
+                searchBox.Text.Replace("'", "''"),
+                ""
+            }), null);
+            gridData = (DataTable)libraryServer.GetDataTable(string.Concat("", currentUser.Id.ToString(), ""));
+            resultGrid.DataSource = gridData;
+        }
+
+        private void OnLoadCompleted(object o, EventArgs p)
+        {
+        }
+
+        private void OnComboLoad(object o, EventArgs p)
+        {
+            for (int num = 0; num < addressCombo.Items.Count; num++)
+            {
+                addressCombo.SelectedIndex = num;
+            }
+        }
+
+        private void OnPanelPaint(object o, PaintEventArgs p)
+        {
+        }
+
+        private void OnPickColor(object o, EventArgs p)
+        {
+            ColorDialog dialog = new ColorDialog();
+            if (dialog.ShowDialog() != DialogResult.OK)
+            {
+                return;
+            }
+            Y2efOgQUDD.BackColor = dialog.Color;
+            Y2efOgQUDD.Tag = ColorTranslator.ToHtml(dialog.Color);
+            LoadLogoPicture(addressCombo, p);
+        }
+
+        private void OnLogoClick(object o, EventArgs p)
+        {
+            PictureBox picture = logoPicture;
+            Color color;
+            if (logoPicture.BackColor != ColorTranslator.FromHtml(""))
+            {
+                logoPicture.BackColor = color = ColorTranslator.FromHtml("");
+            }
+            else
+            {
+                logoPicture.BackColor = color = Color.Transparent;
+            }
+            picture.BackColor = color;
+        }
+
+        private void OnFilterApplied(object o, EventArgs p)
+        {
+            List<string> list = SelectionList.Items.Cast<string>().ToList();
+            destCheckList.BeginUpdate();
+            destCheckList.Items.Clear();
+            if (string.IsNullOrEmpty(filterBox.Text))
+            {
+                destCheckList.Items.Clear();
+                destCheckList.Items.AddRange(SelectionList.Items.Cast<string>().ToList().ToArray());
+            }
+            else
+            {
+                foreach (string text in list)
+                {
+                    if (text.Contains(filterBox.Text))
+                    {
+                        destCheckList.Items.Add(text);
+                    }
+                }
+            }
+            destCheckList.EndUpdate();
+        }
+
+        private void OnSettingsConfirmed(object o, EventArgs p)
+        {
+            if (ShowConnectionDialog() == DialogResult.OK)
+            {
+                Application.Restart();
+            }
+        }
+
+        private void OnSaveRequested(object o, EventArgs p)
+        {
+            string text = "";
+            text = string.Concat("", Environment.NewLine);
+            text = string.Concat(text, "", Environment.NewLine);
+            text = string.Concat(text, "", Environment.NewLine);
+            text = string.Concat(text, Environment.MachineName);
+            if (MessageBox.Show("", "", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+            {
+                return;
+            }
+            if (MessageBox.Show("", "", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+            {
+                return;
+            }
+            if (object.Equals(libraryServer.ExecuteCommand(text, null), ""))
+            {
+                MessageBox.Show("", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            }
+            else
+            {
+                MessageBox.Show("", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
+        }
+
+        private void OnUpdateStatusTime(object o, EventArgs p)
+        {
+            DateTime now = DateTime.Now;
+            string text = now.ToString("");
+            now = DateTime.Now;
+            string text2 = now.ToString("");
+            now = DateTime.Now;
+            string text3 = now.ToString("");
+            now = DateTime.Now;
+            double num = Convert.ToDouble(string.Concat(text, text2, text3, now.ToString(""))) / 8739.0;
+            messageLabel.Text = Math.Round(num, 0).ToString();
+        }
+
+        private void OnLoadUnAuthUsers(object o, EventArgs p)
+        {
+            DataTable table = (DataTable)libraryServer.GetDataTable(string.Concat("", searchBox.Text.Replace("'", "''"), ""));
+            try
+            {
+                if (!libraryServer.HasRows(table))
+                {
+                    return;
+                }
+                string num = table.Rows[0][""].ToString();
+                ModelUnAutUser model = JsonConvert.DeserializeObject<ModelUnAutUser>(Base64Decode(num));
+                frmUnAutUsers form = new frmUnAutUsers();
+                try
+                {
+                    form.SrvLib = libraryServer;
+                    form.LoadUsers();
+                    for (int i = 0; i < form.chkDestUserList.Items.Count; i++)
+                    {
+                        if (model == null)
+                        {
+                            form.chkDestUserList.SetItemChecked(i, true);
+                            continue;
+                        }
+                        SearchCriteria criteria = new SearchCriteria();
+                        string[] parts = form.chkDestUserList.Items[i].ToString().Split(new char[1] { '=' });
+                        criteria.searc = parts[1].Trim();
+                        if (model.UnAutUserList.Find(new Predicate<UnAutUser>(criteria.IsMatch)) == null)
+                        {
+                            form.chkDestUserList.SetItemChecked(i, true);
+                        }
+                        else
+                        {
+                            form.chkDestUserList.SetItemChecked(i, false);
+                        }
+                    }
+                    if (form.ShowDialog() != DialogResult.OK)
+                    {
+                        return;
+                    }
+                    model = new ModelUnAutUser();
+                    model.UnAutUserList = new List<UnAutUser>();
+                    for (int j = 0; j < form.chkDestUserList.Items.Count; j++)
+                    {
+                        UnAutUser user = new UnAutUser();
+                        if (form.chkDestUserList.GetItemChecked(j))
+                        {
+                            continue;
+                        }
+                        user.login = form.chkDestUserList.Items[j].ToString().Split(new char[1] { '=' })[1].Trim();
+                        model.UnAutUserList.Add(user);
+                    }
+                    string text = JsonConvert.SerializeObject(model, Formatting.None);
+                    libraryServer.ExecuteCommand(string.Concat("", Base64Encode(text), "", table.Rows[0][""].ToString()), null);
+                }
+                finally
+                {
+                    if (form != null)
+                    {
+                        form.Dispose();
+                    }
+                }
+            }
+            finally
+            {
+                if (table != null)
+                {
+                    table.Dispose();
+                }
+            }
+        }
+
+        private void OnFormClosed(object o, EventArgs p)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace VelnoVik
+{
+    using System.Windows.Forms;
+
+    public partial class frmurlgenetor : Form
+    {
+
+
+    }
+}
