@@ -1,4 +1,3 @@
-using Stimulsoft.Report;
 using System;
 using System.Collections;
 using System.Data;

@@ -1,7 +1,4 @@
 using Newtonsoft.Json;
-using Stimulsoft.Report;
-using Stimulsoft.Report.Export;
-using Stimulsoft.Report.Print;
 using System;
 using System.Collections;
 using System.Data;
@@ -15,13 +12,9 @@ using System.Runtime.InteropServices;
 using System.Security;
 using System.Security.Principal;
 using System.Windows.Forms;
-using Stimulsoft.Report.Components;
 using System.Drawing.Imaging;
-using Stimulsoft.Report.Dialogs;
 using System.Reflection;
 using Microsoft.Win32;
-using Stimulsoft.Base;
-using Stimulsoft.Base.Drawing;
 
 public partial class GlbLibSrv
 {
@@ -192,6 +185,7 @@ public partial class GlbLibSrv
     public bool ServerZamanAldi;
     public DataTable dsPStC;
     public string ProgramPath;
+    public string gstrDateFormat = "dmy";
     public DataTable dsTemp;
     private bool isBusy;
     private SqlTransaction activeTransaction;

@@ -3,7 +3,6 @@ using System.Data;
 using System.IO;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
-using Bootstrap;
 
 namespace DataAccess
 {
@@ -90,9 +89,7 @@ namespace DataAccess
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataSetConfigStore()
         {
-            Bootstrapper.Prepare();
             key = "YOUR-ENCRYPTION-KEY";
-            RegisterInstance(this);
         }
 
         private static string EscapeFilterValue(string value)
