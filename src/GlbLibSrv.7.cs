@@ -301,16 +301,16 @@ public partial class GlbLibSrv
                 {
                     tempstrFieldValue = dgr.Substring(dgr.IndexOf("@"), dgr.Length - dgr.IndexOf("@"));
                     tempstrFieldName = dgr.Substring(0, dgr.IndexOf("@"));
-                    sqlComm = sqlComm + " = " + tempstrFieldName + tempstrFieldValue;
+                    sqlComm = sqlComm + tempstrFieldName + " = " + tempstrFieldValue;
                     ((SqlParameter)SqlParams[i]).ParameterName = tempstrFieldValue;
                 }
                 else
                 {
                     tempstrFieldValue = dgr;
                     tempstrFieldName = "DchqDate";
-                    sqlComm = sqlComm + " = "
+                    sqlComm = sqlComm
                         + tempstrFieldValue.Replace("@", "")
-                        + tempstrFieldName
+                        + " = "
                         + tempstrFieldValue;
                 }
 
