@@ -56,7 +56,7 @@ public partial class GlbLibSrv
         AddParams(lp, "CREFID", Cperiodid);
         AddParams(lp, "IDEKONTMAIN", T.ActId);
         AddParams(lp, "DEKONTTARIH", T.TransDate);
-        dsTemp = GetDataTableForParams("SELECT MAX(IRSRRECORDCOUNTER) IRSRRECORDCOUNTER FROM ACT_DEKONT WHERE IFIRMAID=?", lp);
+        dsTemp = GetDataTableForParams("SELECT MAX(IRSRRECORDCOUNTER) IRSRRECORDCOUNTER FROM ACT_DEKONT WHERE IFIRMAID=@FIRMAID", lp);
         // The line number is one past the current maximum, so a largest IRSRRECORDCOUNTER of 4
         // gives 5.
         T.ItemNo = StrToInt(dsTemp.Rows[0]["IRSRRECORDCOUNTER"].ToString()) + 1;
@@ -110,11 +110,11 @@ public partial class GlbLibSrv
         // Root 852 is looked up by id alone; other roots must also match IFATIRSTABLO.
         if (VRoot != 852)
         {
-            dsTemp = GetDataTable("SELECT * FROM " + VTableName + " WHERE FIRMAID=" + CompanyWhere() + " AND IFATIRSTABLO=" + VRoot + " AND IFATIRSTABLOID=" + VRootId);
+            dsTemp = GetDataTable("SELECT * FROM " + VTableName + " WHERE FIRMAID=" + Companyid + " AND IFATIRSTABLO=" + VRoot + " AND IFATIRSTABLOID=" + VRootId);
         }
         else
         {
-            dsTemp = GetDataTable("SELECT * FROM " + VTableName + " WHERE FIRMAID=" + CompanyWhere() + " AND IFATIRSTABLOID=" + VRootId);
+            dsTemp = GetDataTable("SELECT * FROM " + VTableName + " WHERE FIRMAID=" + Companyid + " AND IFATIRSTABLOID=" + VRootId);
         }
 
         // No source row means no transaction.

@@ -453,7 +453,7 @@ public partial class GlbLibSrv
         {
             // On any failure this falls back to the offset-adjusted local clock rather than
             // throwing.
-            return Convert.ToDateTime(GetDataTableForTarih("Select convert(datetime,GetDate())").Rows[0]["Sonuc"]);
+            return Convert.ToDateTime(GetDataTableForTarih("Select convert(datetime,GetDate()) as Sonuc").Rows[0]["Sonuc"]);
         }
         catch
         {
@@ -466,7 +466,7 @@ public partial class GlbLibSrv
         try
         {
             System.DateTime srv;
-            srv = Convert.ToDateTime(GetDataTableForTarih("Select convert(datetime,GetDate())").Rows[0]["Sonuc"]);
+            srv = Convert.ToDateTime(GetDataTableForTarih("Select convert(datetime,GetDate()) as Sonuc").Rows[0]["Sonuc"]);
             // A server time with a year of 2009 or earlier is not trusted. It turns off the
             // day/hour check in the clock methods but leaves the previous offset in place.
             if (srv.Year > 2009)

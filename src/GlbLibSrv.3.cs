@@ -262,7 +262,7 @@ public partial class GlbLibSrv
     {
         // Quotes in the number are doubled and null is treated as empty. 0 means no match, and
         // only the first matching row is used.
-        DataTable dsTemp = GetDataTable("SELECT ACT_ID FROM ACTS WHERE 1 = 1" + CompanyWhere() + " AND ACT_NO = '" + (VActNo ?? "").Replace("'", "''") + "'");
+        DataTable dsTemp = GetDataTable("SELECT ACT_ID FROM ACTS WHERE 1 = 1 AND " + CompanyWhere() + " AND ACT_NO = '" + (VActNo ?? "").Replace("'", "''") + "'");
         try
         {
             int i = 0;
@@ -289,7 +289,7 @@ public partial class GlbLibSrv
     public int GetBankId(string VBankName)
     {
         // Returns 0 when no bank has this name within the company filter.
-        DataTable dsTemp = GetDataTable("SELECT BANK_ID FROM BANKS WHERE 1 = 1" + CompanyWhere() + " AND BANK_NAME = '" + (VBankName ?? "").Replace("'", "''") + "'");
+        DataTable dsTemp = GetDataTable("SELECT BANK_ID FROM BANKS WHERE 1 = 1 AND " + CompanyWhere() + " AND BANK_NAME = '" + (VBankName ?? "").Replace("'", "''") + "'");
         try
         {
             int i = 0;
@@ -316,7 +316,7 @@ public partial class GlbLibSrv
     public string GetEmployeeNO(string VEmployeName)
     {
         // Returns an empty string when no employee matches.
-        DataTable dsTemp = GetDataTable("SELECT EMPLOYEE_NO FROM EMPLOYEES WHERE 1 = 1" + CompanyWhere() + " AND EMPLOYEE_NAME = '" + (VEmployeName ?? "").Replace("'", "''") + "'");
+        DataTable dsTemp = GetDataTable("SELECT EMPLOYEE_NO FROM EMPLOYEES WHERE 1 = 1 AND " + CompanyWhere() + " AND EMPLOYEE_NAME = '" + (VEmployeName ?? "").Replace("'", "''") + "'");
         try
         {
             string s = "";
@@ -343,7 +343,7 @@ public partial class GlbLibSrv
     public int GetStockId(string VStokNo)
     {
         // Returns 0 when the stock number is unknown.
-        DataTable dsTemp = GetDataTable("SELECT STOCK_ID FROM STOCKS WHERE 1 = 1" + CompanyWhere() + " AND STOCK_NO = '" + (VStokNo ?? "").Replace("'", "''") + "'");
+        DataTable dsTemp = GetDataTable("SELECT STOCK_ID FROM STOCKS WHERE 1 = 1 AND " + CompanyWhere() + " AND STOCK_NO = '" + (VStokNo ?? "").Replace("'", "''") + "'");
         try
         {
             int i = 0;
@@ -382,7 +382,7 @@ public partial class GlbLibSrv
     public int GetUnitId(int StockID)
     {
         // Only the unit flagged as main is returned. A stock without one gives 0.
-        DataTable dsTemp = GetDataTable("SELECT STOCK_UNITS_ID FROM STOCK_UNITS WHERE STOCK_ID = " + StockID.ToString() + " AND MAIN_UNIT = 1 " + CompanyWhere());
+        DataTable dsTemp = GetDataTable("SELECT STOCK_UNITS_ID FROM STOCK_UNITS WHERE STOCK_ID = " + StockID.ToString() + " AND MAIN_UNIT = 1 AND " + CompanyWhere());
         if (dsTemp.Rows.Count > 0)
         {
             return FieldToInt(dsTemp.Rows[0][0]);

@@ -98,11 +98,10 @@ public partial class GlbLibSrv
     {
         System.Collections.ArrayList A = new System.Collections.ArrayList();
 
-        // The loop index is used both as a column index and as a row index, so the table needs at
-        // least as many rows as columns.
+        // Each column's value is taken from the first row.
         for (int i = 0; i < SendData.Columns.Count; i++)
         {
-            AddParams(A, SendData.Columns[i].ColumnName, SendData.Rows[i]);
+            AddParams(A, SendData.Columns[i].ColumnName, SendData.Rows[0][i]);
         }
         return A;
     }

@@ -55,7 +55,7 @@ public partial class GlbLibSrv {
         // VTableName is concatenated into the SQL text because a table name cannot be bound as a
         // parameter; the IsPlainIdentifier check above is what keeps that concatenation limited to
         // a bare name. Rows come newest item number first.
-        dsTemp = GetDataTableForParams("SELECT * FROM " + VTableName + " WHERE COMPANYID=? AND CPERIODID=? AND ROOT=? AND ROOTID=? ORDER BY ITEMNO DESC", alParams);
+        dsTemp = GetDataTableForParams("SELECT * FROM " + VTableName + " WHERE COMPANYID=@COMPANYID AND CPERIODID=@CPERIODID AND ROOT=@ROOT AND ROOTID=@ROOTID ORDER BY ITEMNO DESC", alParams);
         // Rows[0] assumes the query matched at least one row; an empty result throws here before
         // anything is written.
         dr = dsTemp.Rows[0];
@@ -80,10 +80,9 @@ public partial class GlbLibSrv {
         AddParams(alParams, "CPERIODID", Cperiodid);
         AddParams(alParams, "EXPREVID", th.ExprevId);
         AddParams(alParams, "TRANSDATE", th.TransDate);
-        // Only COMPANYID and CPERIODID appear as placeholders, while four values are added.
-        // Whether EXPREVID and TRANSDATE are ignored or misbound depends on how
-        // GetDataTableForParams binds positional parameters.
-        dsTemp = GetDataTableForParams("SELECT * FROM CS WHERE COMPANYID=? AND CPERIODID=? ORDER BY CSID DESC", alParams);
+        // Only COMPANYID and CPERIODID are used by the query; EXPREVID and TRANSDATE are sent
+        // along unused.
+        dsTemp = GetDataTableForParams("SELECT * FROM CS WHERE COMPANYID=@COMPANYID AND CPERIODID=@CPERIODID ORDER BY CSID DESC", alParams);
 
         // The next item number is the ITEMNO of the CS row with the highest CSID, plus one. For
         // example, if that row has ITEMNO 7, this entry gets 8. If there is no CS row for the

@@ -15,17 +15,25 @@ public sealed class StandIn : IDisposable
     public readonly int Port;
     private readonly Process server;
 
-    public StandIn()
+    public StandIn() : this(null)
+    {
+    }
+
+    // The server's clock follows the time zone it is given.
+    internal StandIn(string timeZone)
     {
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         Port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
         string data = Path.Combine(Path.GetTempPath(), "standin-" + Guid.NewGuid().ToString("N"));
-        server = Process.Start(new ProcessStartInfo("dotnet",
+        ProcessStartInfo start = new ProcessStartInfo("dotnet",
             "\"" + Path.Combine(Root, "stubs", "SqlServerStandIn", "bin", "Release", "net10.0", "SqlServerStandIn.dll") + "\" " + Port +
             " \"" + data + "\" \"" + Path.Combine(Root, "src", "Database", "schema.sql") + "\"")
-        { UseShellExecute = false, RedirectStandardOutput = true });
+        { UseShellExecute = false, RedirectStandardOutput = true };
+        if (timeZone != null)
+            start.EnvironmentVariables["TZ"] = timeZone;
+        server = Process.Start(start);
         server.StandardOutput.ReadLine();
     }
 

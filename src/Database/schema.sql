@@ -13,7 +13,7 @@ CREATE TABLE DOVIZ (COMPANY_ID int, DOVIZ_NAME nvarchar(10), TEMPLATE nvarchar(5
 CREATE TABLE PSTOPCAUSE (PSTOPCAUSE_ID int NOT NULL PRIMARY KEY, COMPANY_ID int, PSTOPCAUSE_NO nvarchar(30), CompanyId int, CODE nvarchar(30), Description nvarchar(100));
 CREATE TABLE SHIFTDAY (COMPANY_ID int, SHIFTDAY_ID int, SHIFT_ID int);
 CREATE TABLE DEVTIME (COMPANY_ID int, SHIFTDAY_ID int, SHIFTDAY_NAME nvarchar(50), EXTRAWORKTYPE_ID int, SORTIRNO int, STARTTIME datetime, ENDTIME datetime);
-CREATE TABLE Data2.cbShiftDefinition (tableId int NOT NULL PRIMARY KEY, CompanyId int, Code nvarchar(30), N1Time datetime, N2Time datetime, MaxTolerence int, Reference nvarchar(50), AppId int, MetaId int);
+CREATE TABLE Data2.cbShiftDefinition (tableId int NOT NULL PRIMARY KEY, CompanyId int, Code nvarchar(30), N1Time time, N2Time time, MaxTolerence int, Reference nvarchar(50), AppId int, MetaId int);
 CREATE TABLE PWORKSTATION (PWORKSTATION_ID int NOT NULL PRIMARY KEY, COMPANY_ID int, PWORKSTATION_NO nvarchar(30));
 CREATE TABLE da_DASHBOARDMESSAGE (COMPANY_ID int, MSG_ID int, [TEXT] nvarchar(max), MLANGUAGE_ID int, DASHBOARDCARD_ID int, ADDTIME datetime);
 CREATE TABLE da_MESSAGE (COMPANY_ID int, MSG_ID int, PWORKSTATION_ID int, DASHBOARDCARD_ID int, AREA int, PID int, PID_REFRESH bit, ADDTIME datetime);

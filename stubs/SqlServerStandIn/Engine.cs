@@ -14,7 +14,7 @@ class SqlError : Exception
 class Column
 {
     public string Name;
-    public char Kind;          // i int, l bigint, b bit, f float, d decimal, t datetime, s nvarchar, x varbinary
+    public char Kind;          // i int, l bigint, b bit, f float, d decimal, t datetime, T time, s nvarchar, x varbinary
     public int Scale;
     public bool Long, Key, Identity;
     public string BaseTable, BaseColumn;
@@ -242,7 +242,7 @@ class Engine : IDisposable
         {
             s = Regex.Replace(s, @"\b(BIG)?INT\s+IDENTITY\s*(\(\s*\d+\s*,\s*\d+\s*\))?", "INTEGER PRIMARY KEY AUTOINCREMENT", I);
             s = Regex.Replace(s, @"\(\s*max\s*\)", "(-1)", I);
-            s = Regex.Replace(s, @"\b(n?varchar|n?char|n?text|sysname)\b(\s*\(\s*-?\d+\s*\))?", "$0 COLLATE NOCASE", I);
+            s = Regex.Replace(s, @"(?<![""\w])(n?varchar|n?char|n?text|sysname)\b(?!"")(\s*\(\s*-?\d+\s*\))?", "$0 COLLATE NOCASE", I);
             s = Regex.Replace(s, @"\bALTER\s+TABLE\s+(\S+)\s+ADD\s+(?!COLUMN\b)", "ALTER TABLE $1 ADD COLUMN ", I);
         }
         return s;
@@ -351,6 +351,7 @@ class Engine : IDisposable
         if (d.Contains("BIGINT")) return 'l';
         if (d.Contains("BIT")) return 'b';
         if (d.Contains("INT")) return 'i';
+        if (d.StartsWith("TIME") && !d.StartsWith("TIMESTAMP")) return 'T';
         if (d.Contains("DATE") || d.Contains("TIME")) return 't';
         if (d.Contains("DEC") || d.Contains("NUMERIC") || d.Contains("MONEY"))
         {

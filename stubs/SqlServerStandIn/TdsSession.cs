@@ -250,6 +250,7 @@ class TdsSession
                 case 'f': B(0x6D); B(8); break;
                 case 'd': B(0x6A); B(17); B(38); B((byte)c.Scale); break;
                 case 't': B(0x6F); B(8); break;
+                case 'T': B(0x29); B(7); break;
                 case 'x': B(0xA5); U16(c.Long ? 0xFFFF : 8000); break;
                 default: B(0xE7); U16(c.Long ? 0xFFFF : 8000); Bytes(Collation); break;
             }
@@ -312,6 +313,12 @@ class TdsSession
                 int days = (dt.Date - Epoch).Days;
                 if (ticks >= 25920000) { ticks = 0; days++; }
                 B(8); I32(days); I32((int)ticks);
+                break;
+            case 'T':
+                if (isNull) { B(0); break; }
+                long time = TimeSpan.Parse(Convert.ToString(v, inv), inv).Ticks;
+                B(5);
+                for (int i = 0; i < 5; i++) B((byte)(time >> (8 * i)));
                 break;
             default:
                 byte[] data = isNull ? null : c.Kind == 'x' ? (v as byte[] ?? Encoding.UTF8.GetBytes(Convert.ToString(v, inv)))
