@@ -168,7 +168,7 @@ public partial class GlbLibSrv
         cmd.CommandText = sqlString;
         cmd.Parameters.Clear();
 
-        if (!sqlString.Contains("@"))
+        if (cmdType == CommandType.Text && !sqlString.Contains("@"))
         {
             return cmd;
         }

@@ -28,6 +28,7 @@ public class DataAccessTests
     [Fact]
     public void SettingsFileConnectsAndReadsThePeriod()
     {
+        StandIn.ResetSettings();
         new DataSetConfigStore().WriteEncryptedValue("OTOMATIK", "SERVERNAME", "127.0.0.1," + standIn.Port);
         GlbLibSrv app = new GlbLibSrv { ProgramPath = Application.StartupPath + Path.DirectorySeparatorChar };
         Assert.True(app.GetSystemIni());

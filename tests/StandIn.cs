@@ -37,6 +37,12 @@ public sealed class StandIn : IDisposable
         server.StandardOutput.ReadLine();
     }
 
+    // Puts the shipped settings file beside the program again.
+    public static void ResetSettings()
+    {
+        File.Copy(Path.Combine(Root, "src", "VelnoVik", "OTOMATIK"), Path.Combine(Application.StartupPath, "OTOMATIK"), true);
+    }
+
     public static string NewProgramPath()
     {
         string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;

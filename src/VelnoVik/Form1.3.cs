@@ -26,20 +26,20 @@ namespace VelnoVik
                     // the first entry and nothing more is loaded.
                     if (currentUser.Code == 99999 || currentUser.Code == 8092)
                     {
-                        MessageBox.Show(string.Concat(currentUser.Description, DecryptString(23382)), DecryptString(23452), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                        MessageBox.Show(string.Concat(currentUser.Description, GlbLibSrv.GetString(23382)), GlbLibSrv.GetString(23452), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         categoryCombo.SelectedIndex = 0;
                         return;
                     }
 
                     resultGrid.AutoGenerateColumns = false;
-                    gridData = libraryServer.GetDataTable(string.Concat(DecryptString(23466), currentUser.Code.ToString(), DecryptString(23548)));
+                    gridData = libraryServer.GetDataTable(string.Concat(GlbLibSrv.GetString(23466), currentUser.Code.ToString(), GlbLibSrv.GetString(23548)));
                     resultGrid.DataSource = gridData;
                     searchBox.Text = "";
                     searchBox.Enabled = true;
 
                     if (currentUser.Code == 401)
                     {
-                        searchBox.Text = DecryptString(23578);
+                        searchBox.Text = GlbLibSrv.GetString(23578);
                         searchBox.Enabled = false;
                     }
                 }
@@ -49,38 +49,38 @@ namespace VelnoVik
                 codeMessages.TryGetValue(currentUser.Code, out message);
 
                 permissionList.Items.Clear();
-                permissionList.Items.Add(DecryptString(23620));
-                permissionList.Items.Add(DecryptString(23632));
-                permissionList.Items.Add(DecryptString(23642));
+                permissionList.Items.Add(GlbLibSrv.GetString(23620));
+                permissionList.Items.Add(GlbLibSrv.GetString(23632));
+                permissionList.Items.Add(GlbLibSrv.GetString(23642));
 
-                if (message == DecryptString(23660))
+                if (message == GlbLibSrv.GetString(23660))
                 {
-                    permissionList.Items.Add(DecryptString(23690));
-                    permissionList.Items.Add(DecryptString(23730));
+                    permissionList.Items.Add(GlbLibSrv.GetString(23690));
+                    permissionList.Items.Add(GlbLibSrv.GetString(23730));
                 }
 
                 if (currentUser.Code == 99999)
                 {
-                    permissionList.Items.Add(DecryptString(23776));
+                    permissionList.Items.Add(GlbLibSrv.GetString(23776));
                 }
 
                 if (currentUser.Code == 301)
                 {
-                    permissionList.Items.Add(DecryptString(23832));
+                    permissionList.Items.Add(GlbLibSrv.GetString(23832));
                 }
 
                 if (currentUser.Code == 401)
                 {
-                    permissionList.Items.Add(DecryptString(23882));
+                    permissionList.Items.Add(GlbLibSrv.GetString(23882));
                 }
 
                 rows = currentTable.Select(string.Concat(new string[]
                 {
-                    DecryptString(23922),
+                    GlbLibSrv.GetString(23922),
                     currentUser.Code.ToString(),
-                    DecryptString(23938),
+                    GlbLibSrv.GetString(23938),
                     Convert.ToInt32(periodCombo.SelectedValue).ToString(),
-                    DecryptString(84)
+                    GlbLibSrv.GetString(84)
                 }));
 
                 // With no stored row for this code and period, the permission items stay unchecked
@@ -98,52 +98,52 @@ namespace VelnoVik
 
                 // The options, filter and colour are stored together as one JSON string in a
                 // single column, while the address and active flag have their own columns.
-                authUser = JsonConvert.DeserializeObject<UserAutModel>(rows[0][DecryptString(23972)].ToString());
+                authUser = JsonConvert.DeserializeObject<UserAutModel>(rows[0][GlbLibSrv.GetString(23972)].ToString());
 
                 // These checkbox indices depend on permissionList having been rebuilt above in the
                 // same order: three common options first, then the code-specific or
                 // message-specific items from index 3.
-                permissionList.SetItemChecked(0, authUser.Option1);
-                permissionList.SetItemChecked(1, authUser.Option2);
-                permissionList.SetItemChecked(2, authUser.Option3);
-                filterCombo.Text = authUser.FilterText;
+                permissionList.SetItemChecked(0, authUser.Add);
+                permissionList.SetItemChecked(1, authUser.Delete);
+                permissionList.SetItemChecked(2, authUser.Edit);
+                filterCombo.Text = authUser.Folder;
 
                 // A profile with no stored colour gets the default colour, and Tag holds the same
                 // text so that a later save writes a colour back.
-                if (string.IsNullOrEmpty(authUser.PanelColor))
+                if (string.IsNullOrEmpty(authUser.buttonhtmlcolor))
                 {
-                    colorPanel.BackColor = ColorTranslator.FromHtml(DecryptString(23982));
-                    colorPanel.Tag = DecryptString(23982);
+                    colorPanel.BackColor = ColorTranslator.FromHtml(GlbLibSrv.GetString(23982));
+                    colorPanel.Tag = GlbLibSrv.GetString(23982);
                 }
                 else
                 {
-                    colorPanel.BackColor = ColorTranslator.FromHtml(authUser.PanelColor);
-                    colorPanel.Tag = authUser.PanelColor;
+                    colorPanel.BackColor = ColorTranslator.FromHtml(authUser.buttonhtmlcolor);
+                    colorPanel.Tag = authUser.buttonhtmlcolor;
                 }
 
                 if (currentUser.Code == 99999)
                 {
-                    permissionList.SetItemChecked(3, authUser.Option99999);
+                    permissionList.SetItemChecked(3, authUser.CRMAllAct);
                 }
 
                 if (currentUser.Code == 301)
                 {
-                    permissionList.SetItemChecked(3, authUser.Option301);
+                    permissionList.SetItemChecked(3, authUser.BuyPriceView);
                 }
 
                 if (currentUser.Code == 401)
                 {
-                    permissionList.SetItemChecked(3, authUser.Option401);
+                    permissionList.SetItemChecked(3, authUser.ActRemView);
                 }
 
-                if (message == DecryptString(23660))
+                if (message == GlbLibSrv.GetString(23660))
                 {
-                    permissionList.SetItemChecked(3, authUser.MessageOption);
-                    permissionList.SetItemChecked(4, authUser.MessageExtraOption);
+                    permissionList.SetItemChecked(3, authUser.isCanDiscount);
+                    permissionList.SetItemChecked(4, authUser.isAbleChangePrice);
                 }
 
-                addressCombo.Text = rows[0][DecryptString(24004)].ToString();
-                enabledCheck.Checked = libraryServer.ToBoolean(rows[0][DecryptString(24016)]);
+                addressCombo.Text = rows[0][GlbLibSrv.GetString(24004)].ToString();
+                enabledCheck.Checked = libraryServer.FieldToBoolean(rows[0][GlbLibSrv.GetString(24016)]);
             }
             catch
             {
@@ -162,19 +162,19 @@ namespace VelnoVik
             // Saving requires an address picked from the list, not only typed text.
             if (addressCombo.SelectedIndex == -1)
             {
-                MessageBox.Show(DecryptString(24036));
+                MessageBox.Show(GlbLibSrv.GetString(24036));
                 return;
             }
 
             settings = new UserAutModel();
-            settings.Option1 = permissionList.GetItemChecked(0);
-            settings.Option2 = permissionList.GetItemChecked(1);
-            settings.Option3 = permissionList.GetItemChecked(2);
+            settings.Add = permissionList.GetItemChecked(0);
+            settings.Delete = permissionList.GetItemChecked(1);
+            settings.Edit = permissionList.GetItemChecked(2);
 
-            // If Tag was never set, PanelColor stays unset in the saved JSON.
+            // If Tag was never set, buttonhtmlcolor stays unset in the saved JSON.
             if (colorPanel.Tag != null)
             {
-                settings.PanelColor = colorPanel.Tag.ToString();
+                settings.buttonhtmlcolor = colorPanel.Tag.ToString();
             }
 
             message = "";
@@ -182,39 +182,39 @@ namespace VelnoVik
             // list was built on load.
             codeMessages.TryGetValue(currentUser.Code, out message);
 
-            if (message == DecryptString(23660))
+            if (message == GlbLibSrv.GetString(23660))
             {
-                settings.MessageOption = permissionList.GetItemChecked(3);
-                settings.MessageExtraOption = permissionList.GetItemChecked(4);
+                settings.isCanDiscount = permissionList.GetItemChecked(3);
+                settings.isAbleChangePrice = permissionList.GetItemChecked(4);
             }
 
             if (currentUser.Code == 99999)
             {
-                settings.Option99999 = permissionList.GetItemChecked(3);
+                settings.CRMAllAct = permissionList.GetItemChecked(3);
             }
 
             if (currentUser.Code == 301)
             {
-                settings.Option301 = permissionList.GetItemChecked(3);
+                settings.BuyPriceView = permissionList.GetItemChecked(3);
             }
 
             if (currentUser.Code == 401)
             {
-                settings.Option401 = permissionList.GetItemChecked(3);
+                settings.ActRemView = permissionList.GetItemChecked(3);
             }
 
-            settings.FilterText = filterCombo.Text;
+            settings.Folder = filterCombo.Text;
 
             // A fresh row is used only when no row exists for this code and period; otherwise the
             // existing row is edited in place.
             record = currentTable.NewRow();
             rows = currentTable.Select(string.Concat(new string[]
             {
-                DecryptString(23922),
+                GlbLibSrv.GetString(23922),
                 currentUser.Code.ToString(),
-                DecryptString(23938),
+                GlbLibSrv.GetString(23938),
                 Convert.ToInt32(periodCombo.SelectedValue).ToString(),
-                DecryptString(84)
+                GlbLibSrv.GetString(84)
             }));
 
             if (rows.Length != 0)
@@ -222,16 +222,16 @@ namespace VelnoVik
                 record = rows[0];
             }
 
-            record[DecryptString(24104)] = Convert.ToInt32(periodCombo.SelectedValue);
-            record[DecryptString(20044)] = currentUser.Code;
-            record[DecryptString(24016)] = enabledCheck.Checked;
-            record[DecryptString(20152)] = codeBox.Text;
+            record[GlbLibSrv.GetString(24104)] = Convert.ToInt32(periodCombo.SelectedValue);
+            record[GlbLibSrv.GetString(20044)] = currentUser.Code;
+            record[GlbLibSrv.GetString(24016)] = enabledCheck.Checked;
+            record[GlbLibSrv.GetString(20152)] = codeBox.Text;
 
             description = "";
             codeMessages.TryGetValue(currentUser.Code, out description);
-            record[DecryptString(24120)] = description;
-            record[DecryptString(24004)] = addressCombo.Text;
-            record[DecryptString(23972)] = JsonConvert.SerializeObject(settings, Formatting.None);
+            record[GlbLibSrv.GetString(24120)] = description;
+            record[GlbLibSrv.GetString(24004)] = addressCombo.Text;
+            record[GlbLibSrv.GetString(23972)] = JsonConvert.SerializeObject(settings, Formatting.None);
 
             // A new row has to be added to the table, whereas an edited row is already in it and
             // its changes are only accepted.
@@ -246,7 +246,7 @@ namespace VelnoVik
 
             // The period's rows are deleted in the database first, and the loop below then inserts
             // every row of currentTable, not only the one that was edited.
-            libraryServer.ExecuteCommand(string.Concat(DecryptString(24140), Convert.ToInt32(periodCombo.SelectedValue).ToString()), null);
+            libraryServer.RunCommand(string.Concat(GlbLibSrv.GetString(24140), Convert.ToInt32(periodCombo.SelectedValue).ToString()), null);
 
             parameters = new ArrayList();
 
@@ -264,11 +264,11 @@ namespace VelnoVik
                     // so the procedure receives nothing for those columns.
                     if (currentTable.Rows[rowIndex][columnName].ToString() != "")
                     {
-                        libraryServer.AddParameter(parameters, columnName, currentTable.Rows[rowIndex][columnName]);
+                        libraryServer.AddParams(parameters, columnName, currentTable.Rows[rowIndex][columnName]);
                     }
                 }
 
-                libraryServer.ExecuteProcedure(DecryptString(17160), parameters);
+                libraryServer.GetDataTableForCTParam(GlbLibSrv.GetString(17160), CommandType.StoredProcedure, parameters);
             }
         }
     }

@@ -19,7 +19,7 @@ namespace VelnoVik
       this.currentTable.Rows.RemoveAt(this.recordGrid.CurrentRow.Index);
       // The period's stored layout is cleared before the loop, so every remaining row is written
       // again by the procedure, not added next to old rows.
-      this.libraryServer.ExecuteNonQuery("" + Convert.ToInt32(this.periodCombo.SelectedValue).ToString(), null);
+      this.libraryServer.RunCommand("" + Convert.ToInt32(this.periodCombo.SelectedValue).ToString(), null);
       ArrayList arrayList = new ArrayList();
       for (int i = 0; i < this.currentTable.Rows.Count; i++)
       {
@@ -32,10 +32,10 @@ namespace VelnoVik
           // the filled columns of each row.
           if (this.currentTable.Rows[i][columnName].ToString() != "")
           {
-            this.libraryServer.AddParameter(arrayList, columnName, this.currentTable.Rows[i][columnName]);
+            this.libraryServer.AddParams(arrayList, columnName, this.currentTable.Rows[i][columnName]);
           }
         }
-        this.libraryServer.ExecuteProcedure("sp_s_mobile_mapadelinhasv2", arrayList);
+        this.libraryServer.GetDataTableForCTParam("sp_s_mobile_mapadelinhasv2", CommandType.StoredProcedure, arrayList);
       }
     }
 
@@ -49,15 +49,16 @@ namespace VelnoVik
       ArrayList arrayList = new ArrayList();
       for (int i = 0; i < this.currentTable.Rows.Count; i++)
       {
+        arrayList.Clear();
         for (int j = 0; j < this.currentTable.Columns.Count; j++)
         {
           string columnName = this.currentTable.Columns[j].ColumnName;
           if (this.currentTable.Rows[i][columnName].ToString() != "")
           {
-            this.libraryServer.AddParameter(arrayList, columnName, this.currentTable.Rows[i][columnName]);
+            this.libraryServer.AddParams(arrayList, columnName, this.currentTable.Rows[i][columnName]);
           }
         }
-        this.libraryServer.ExecuteProcedure("sp_s_mobile_mapadelinhasv2", arrayList);
+        this.libraryServer.GetDataTableForCTParam("sp_s_mobile_mapadelinhasv2", CommandType.StoredProcedure, arrayList);
       }
     }
 
@@ -80,15 +81,15 @@ namespace VelnoVik
     {
       // One connection covers the whole handler; the empty catch lets every error fall through to
       // CloseConnection.
-      this.libraryServer.OpenConnection(this.Name);
+      this.libraryServer.Connectdb();
       try
       {
         if (p.ColumnIndex == 1)
         {
           DataRow row = this.currentTable.Rows[p.RowIndex];
-          bool value = !this.libraryServer.ToBoolean(row[""]);
+          bool value = !this.libraryServer.FieldToBoolean(row[""]);
           row[""] = value;
-          this.libraryServer.ExecuteNonQuery("" + (value ? 1 : 0).ToString() + "" + row[""].ToString() + "" + row[""].ToString(), null);
+          this.libraryServer.RunCommand("" + (value ? 1 : 0).ToString() + "" + row[""].ToString() + "" + row[""].ToString(), null);
         }
         if (p.RowIndex > -1)
         {
@@ -98,7 +99,7 @@ namespace VelnoVik
           {
             this.categoryCombo.SelectedItem = this.categoryCombo.Items[i];
             int userId = this.currentUser.Id;
-            if (this.libraryServer.ToInteger(this.currentTable.Rows[p.RowIndex][""]) == userId)
+            if (this.libraryServer.FieldToInt(this.currentTable.Rows[p.RowIndex][""]) == userId)
             {
               this.categoryCombo.SelectedIndex = i;
               this.HandleLoad(this.categoryCombo, p);
@@ -129,7 +130,7 @@ namespace VelnoVik
       this.recordGrid.DataSource = this.currentTable;
       using (DataTable table = this.libraryServer.GetDataTable("" + Convert.ToInt32(this.periodCombo.SelectedValue).ToString() + ""))
       {
-        if (this.libraryServer.HasRows(table))
+        if (this.libraryServer.KayıtVarmi(table))
         {
           this.destCheckList.Items.Clear();
           for (int i = 0; i < table.Rows.Count; i++)
@@ -173,7 +174,7 @@ namespace VelnoVik
           // destination.
           table.Rows[j][""] = value;
         }
-        this.libraryServer.ExecuteNonQuery("" + Convert.ToInt32(value).ToString(), null);
+        this.libraryServer.RunCommand("" + Convert.ToInt32(value).ToString(), null);
         ArrayList arrayList = new ArrayList();
         for (int k = 0; k < table.Rows.Count; k++)
         {
@@ -183,10 +184,10 @@ namespace VelnoVik
             string columnName = table.Columns[l].ColumnName;
             if (table.Rows[k][columnName].ToString() != "")
             {
-              this.libraryServer.AddParameter(arrayList, columnName, table.Rows[k][columnName]);
+              this.libraryServer.AddParams(arrayList, columnName, table.Rows[k][columnName]);
             }
           }
-          this.libraryServer.ExecuteProcedure("sp_s_mobile_mapadelinhasv2", arrayList);
+          this.libraryServer.GetDataTableForCTParam("sp_s_mobile_mapadelinhasv2", CommandType.StoredProcedure, arrayList);
         }
       }
       MessageBox.Show("");

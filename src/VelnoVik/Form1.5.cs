@@ -15,107 +15,107 @@ namespace VelnoVik
         {
             ToolStripItem item = o as ToolStripItem;
             Control sourceControl = null;
-            bool flag = item.Name == GetString(24762);
+            bool flag = item.Name == GlbLibSrv.GetString(24762);
             if (item != null)
             {
                 ContextMenuStrip menu = item.Owner as ContextMenuStrip;
                 if (menu != null)
                     sourceControl = (Control)menu.SourceControl;
             }
-            if (sourceControl != null && sourceControl.GetType().ToString().Equals(GetString(24786)))
+            if (sourceControl != null && sourceControl.GetType().ToString().Equals(GlbLibSrv.GetString(24786)))
             {
                 for (int index = 0; index < this.currentTable.Rows.Count; ++index)
                 {
                     DataRow row = this.currentTable.Rows[index];
-                    row[GetString(24016)] = (object)flag;
-                    this.libraryServer.ExecuteNonQuery(string.Concat(new string[]
+                    row[GlbLibSrv.GetString(24016)] = (object)flag;
+                    this.libraryServer.RunCommand(string.Concat(new string[]
                     {
-                        GetString(24296),
+                        GlbLibSrv.GetString(24296),
                         (flag ? 1 : 0).ToString(),
-                        GetString(24364),
-                        row[GetString(24104)].ToString(),
-                        GetString(24398),
-                        row[GetString(20044)].ToString()
+                        GlbLibSrv.GetString(24364),
+                        row[GlbLibSrv.GetString(24104)].ToString(),
+                        GlbLibSrv.GetString(24398),
+                        row[GlbLibSrv.GetString(20044)].ToString()
                     }), null);
                 }
                 return;
             }
-            for (int columnIndex = 0; columnIndex < this.CoFfM6syxt.Items.Count; ++columnIndex)
-                this.CoFfM6syxt.SetItemChecked(columnIndex, flag);
+            for (int columnIndex = 0; columnIndex < this.destCheckList.Items.Count; ++columnIndex)
+                this.destCheckList.SetItemChecked(columnIndex, flag);
         }
 
         private void CollectFilterParameters(object o, EventArgs p)
         {
             ArrayList columns = new ArrayList();
-            this.libraryServer.ExecuteNonQuery(GetString(24814), null);
-            this.libraryServer.AddParams(columns, GetString(24870), (object)this.enableCheckBox.Checked);
-            this.libraryServer.AddParams(columns, GetString(24892), (object)this.activeOnlyCheckBox.Checked);
-            this.libraryServer.AddParams(columns, GetString(18438), (object)this.activeCheck.Checked);
-            this.libraryServer.AddParams(columns, GetString(18510), (object)this.activeCheckBox.Checked);
-            this.libraryServer.AddParams(columns, GetString(18380), (object)this.libraryServer.ConvertValue(this.hostBox.Text));
-            this.libraryServer.AddParams(columns, GetString(18416), (object)this.deviceComboBox.SelectedIndex);
-            this.libraryServer.AddParams(columns, GetString(18532), (object)this.compressCheck.Checked);
-            this.libraryServer.AddParams(columns, GetString(18604), (object)this.resetCheckBox.Checked);
-            this.libraryServer.AddParams(columns, GetString(18640), this.sizeCombo.Text);
-            this.libraryServer.AddParams(columns, GetString(18796), (object)this.autoStartCheckBox.Checked);
-            this.libraryServer.AddParams(columns, GetString(18834), (object)this.includeInactiveCheckBox.Checked);
-            this.libraryServer.AddParams(columns, GetString(18930), (object)this.compactCheck.Checked);
-            this.libraryServer.AddParams(columns, GetString(18956), (object)this.backupCheckBox.Checked);
-            this.libraryServer.AddParams(columns, GetString(19010), (object)this.groupByUserCheckBox.Checked);
-            this.libraryServer.AddParams(columns, GetString(19054), this.customerFilterTextBox.Text);
-            this.libraryServer.AddParams(columns, GetString(19102), this.addressBox.Text);
-            this.libraryServer.AddParams(columns, GetString(19164), this.phoneBox.Text);
-            this.libraryServer.AddParams(columns, GetString(19206), this.emailBox.Text);
-            this.libraryServer.AddParams(columns, GetString(19238), this.descriptionTextBox.Text);
-            this.libraryServer.AddParams(columns, GetString(19268), this.departmentTextBox.Text);
-            this.libraryServer.AddParams(columns, GetString(19298), this.departmentBox.Text);
-            this.libraryServer.AddParams(columns, GetString(19326), this.cityBox.Text);
-            this.libraryServer.AddParams(columns, GetString(19408), (object)this.compressCheckBox.Checked);
-            this.libraryServer.AddParams(columns, GetString(19368), (object)this.adminCheck.Checked);
-            this.libraryServer.AddParams(columns, GetString(19444), (object)this.readOnlyCheck.Checked);
-            this.libraryServer.AddParams(columns, GetString(18866), (object)this.adminCheckBox.Checked);
-            this.libraryServer.Insert(GetString(17668), columns);
-            this.libraryServer.SaveSetting(GetString(2002), GetString(24918), this.startDateTextBox.Text);
-            MessageBox.Show(GetString(24950), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            this.libraryServer.RunCommand(GlbLibSrv.GetString(24814), null);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(24870), (object)this.enableCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(24892), (object)this.activeOnlyCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18438), (object)this.activeCheck.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18510), (object)this.activeCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18380), this.Base64Encode(this.hostBox.Text));
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18416), (object)this.deviceComboBox.SelectedIndex);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18532), (object)this.compressCheck.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18604), (object)this.resetCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18640), this.sizeCombo.Text);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18796), (object)this.autoStartCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18834), (object)this.includeInactiveCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18930), (object)this.compactCheck.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18956), (object)this.backupCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19010), (object)this.groupByUserCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19054), this.customerFilterTextBox.Text);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19102), this.addressBox.Text);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19164), this.phoneBox.Text);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19206), this.emailBox.Text);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19238), this.descriptionTextBox.Text);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19268), this.departmentTextBox.Text);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19298), this.departmentBox.Text);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19326), this.cityBox.Text);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19408), (object)this.compressCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19368), (object)this.adminCheck.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19444), (object)this.readOnlyCheck.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18866), (object)this.adminCheckBox.Checked);
+            this.libraryServer.InsertTable(GlbLibSrv.GetString(17668), columns);
+            this.libraryServer.XmlDegerYaz(GlbLibSrv.GetString(2002), GlbLibSrv.GetString(24918), this.startDateTextBox.Text);
+            MessageBox.Show(GlbLibSrv.GetString(24950), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
 
         private void LoadReportData(object o, EventArgs p)
         {
             if (string.IsNullOrEmpty(this.searchBox.Text))
             {
-                MessageBox.Show(GetString(24998));
+                MessageBox.Show(GlbLibSrv.GetString(24998));
                 return;
             }
             string searchText = this.searchBox.Text.Replace("'", "''");
-            DataTable dataTable = (DataTable)this.libraryServer.Select(string.Concat(new string[]
+            DataTable dataTable = (DataTable)this.libraryServer.GetDataTable(string.Concat(new string[]
             {
-                GetString(25090),
+                GlbLibSrv.GetString(25090),
                 this.currentUser.ID.ToString(),
-                GetString(25176),
+                GlbLibSrv.GetString(25176),
                 searchText,
-                GetString(84)
+                GlbLibSrv.GetString(84)
             }));
             try
             {
                 ArrayList arrayList = new ArrayList();
                 arrayList.Clear();
-                this.libraryServer.AddParams(arrayList, GetString(20044), (object)this.currentUser.ID);
-                this.libraryServer.AddParams(arrayList, GetString(25220), (object)this.debugCheck.Checked);
-                this.libraryServer.AddParams(arrayList, GetString(20152), this.searchBox.Text);
-                if (this.libraryServer.HasRows(dataTable))
+                this.libraryServer.AddParams(arrayList, GlbLibSrv.GetString(20044), (object)this.currentUser.ID);
+                this.libraryServer.AddParams(arrayList, GlbLibSrv.GetString(25220), (object)this.debugCheck.Checked);
+                this.libraryServer.AddParams(arrayList, GlbLibSrv.GetString(20152), this.searchBox.Text);
+                if (this.libraryServer.KayıtVarmi(dataTable))
                 {
-                    this.libraryServer.Update(GetString(7568), arrayList, string.Concat(new string[]
+                    this.libraryServer.UpdateTable(GlbLibSrv.GetString(7568), arrayList, string.Concat(new string[]
                     {
-                        GetString(25236),
+                        GlbLibSrv.GetString(25236),
                         this.currentUser.ID.ToString(),
-                        GetString(25176),
+                        GlbLibSrv.GetString(25176),
                         searchText,
-                        GetString(84)
+                        GlbLibSrv.GetString(84)
                     }));
                 }
                 else
                 {
-                    this.libraryServer.Insert(GetString(7568), arrayList);
+                    this.libraryServer.InsertTable(GlbLibSrv.GetString(7568), arrayList);
                 }
             }
             finally
@@ -123,7 +123,7 @@ namespace VelnoVik
                 if (dataTable != null)
                     ((IDisposable)dataTable).Dispose();
             }
-            this.gridData = (DataTable)this.libraryServer.Select(string.Concat(GetString(23466), this.currentUser.ID.ToString(), GetString(25254)));
+            this.gridData = (DataTable)this.libraryServer.GetDataTable(string.Concat(GlbLibSrv.GetString(23466), this.currentUser.ID.ToString(), GlbLibSrv.GetString(25254)));
             this.resultGrid.DataSource = (object)this.gridData;
         }
 
@@ -136,51 +136,51 @@ namespace VelnoVik
                 case 104:
                 case 201:
                 case 204:
-                    str = GetString(25318);
+                    str = GlbLibSrv.GetString(25318);
                     break;
                 case 102:
                 case 120:
                 case 202:
                 case 220:
-                    str = GetString(25282);
+                    str = GlbLibSrv.GetString(25282);
                     break;
                 case 103:
                 case 203:
-                    str = GetString(25302);
+                    str = GlbLibSrv.GetString(25302);
                     break;
                 case 111:
-                    str = GetString(25508);
+                    str = GlbLibSrv.GetString(25508);
                     break;
                 case 301:
                 case 328:
-                    str = GetString(14624);
+                    str = GlbLibSrv.GetString(14624);
                     break;
                 case 302:
                 case 303:
-                    str = GetString(25336);
+                    str = GlbLibSrv.GetString(25336);
                     break;
                 case 304:
-                    str = GetString(25364);
+                    str = GlbLibSrv.GetString(25364);
                     break;
                 case 315:
-                    str = GetString(25442);
+                    str = GlbLibSrv.GetString(25442);
                     break;
                 case 325:
-                    str = GetString(25394);
+                    str = GlbLibSrv.GetString(25394);
                     break;
                 case 401:
-                    str = GetString(7918);
+                    str = GlbLibSrv.GetString(7918);
                     break;
                 case 403:
                 case 406:
-                    str = GetString(25418);
+                    str = GlbLibSrv.GetString(25418);
                     break;
                 case 605:
                 case 606:
-                    str = GetString(25462);
+                    str = GlbLibSrv.GetString(25462);
                     break;
                 case 99998:
-                    str = GetString(25488);
+                    str = GlbLibSrv.GetString(25488);
                     break;
             }
             return str;

@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlClient;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using DataAccess;
+using Microsoft.Data.ConnectionUI;
 using Newtonsoft.Json;
 
 namespace VelnoVik
@@ -17,15 +20,15 @@ namespace VelnoVik
 
         private void OnResultGridCellClick(object o, DataGridViewCellEventArgs p)
         {
-            libraryServer.BeginWait(Cursor);
+            Cursor = Cursors.WaitCursor;
             searchText = "";
             if (p.RowIndex > -1)
             {
                 searchBox.Text = gridData.Rows[p.RowIndex][""].ToString();
-                debugCheck.Checked = libraryServer.ToBoolean(gridData.Rows[p.RowIndex][""]);
+                debugCheck.Checked = libraryServer.FieldToBoolean(gridData.Rows[p.RowIndex][""]);
                 searchText = gridData.Rows[p.RowIndex][""].ToString();
             }
-            libraryServer.EndWait();
+            Cursor = Cursors.Default;
         }
 
         private void OnRefreshClicked(object o, EventArgs p)
@@ -34,7 +37,7 @@ namespace VelnoVik
             {
                 return;
             }
-            libraryServer.ExecuteCommand(string.Concat(new string[5]
+            libraryServer.RunCommand(string.Concat(new string[5]
             {
                 "",
                 currentUser.Id.ToString(),
@@ -69,9 +72,9 @@ namespace VelnoVik
             {
                 return;
             }
-            Y2efOgQUDD.BackColor = dialog.Color;
-            Y2efOgQUDD.Tag = ColorTranslator.ToHtml(dialog.Color);
-            LoadLogoPicture(addressCombo, p);
+            colorPanel.BackColor = dialog.Color;
+            colorPanel.Tag = ColorTranslator.ToHtml(dialog.Color);
+            LoadSelectedImage(addressCombo, p);
         }
 
         private void OnLogoClick(object o, EventArgs p)
@@ -120,6 +123,26 @@ namespace VelnoVik
             }
         }
 
+        // Shows the connection dialog on the current connection; on OK its server, database, user
+        // and password are saved where GetSystemIni reads them.
+        private DialogResult ShowConnectionDialog()
+        {
+            DataConnectionDialog dialog = new DataConnectionDialog();
+            dialog.ConnectionString = libraryServer.dbGlobal.ConnectionString;
+            DialogResult result = DataConnectionDialog.Show(dialog);
+            if (result == DialogResult.OK)
+            {
+                SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
+                builder.ConnectionString = dialog.ConnectionString;
+                DataSetConfigStore store = new DataSetConfigStore();
+                store.WriteEncryptedValue("OTOMATIK", "SERVERNAME", builder.DataSource);
+                store.WriteEncryptedValue("OTOMATIK", "DATABASENAME", builder.InitialCatalog);
+                store.WriteEncryptedValue("OTOMATIK", "SQLUSER", builder.UserID);
+                store.WriteEncryptedValue("OTOMATIK", "SQLPASS", builder.Password);
+            }
+            return result;
+        }
+
         private void OnSaveRequested(object o, EventArgs p)
         {
             string text = "";
@@ -135,7 +158,7 @@ namespace VelnoVik
             {
                 return;
             }
-            if (object.Equals(libraryServer.ExecuteCommand(text, null), ""))
+            if (object.Equals(libraryServer.RunCommand(text, null), ""))
             {
                 MessageBox.Show("", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
@@ -163,7 +186,7 @@ namespace VelnoVik
             DataTable table = (DataTable)libraryServer.GetDataTable(string.Concat("", searchBox.Text.Replace("'", "''"), ""));
             try
             {
-                if (!libraryServer.HasRows(table))
+                if (!libraryServer.KayıtVarmi(table))
                 {
                     return;
                 }
@@ -184,7 +207,7 @@ namespace VelnoVik
                         SearchCriteria criteria = new SearchCriteria();
                         string[] parts = form.chkDestUserList.Items[i].ToString().Split(new char[1] { '=' });
                         criteria.searc = parts[1].Trim();
-                        if (model.UnAutUserList.Find(new Predicate<UnAutUser>(criteria.IsMatch)) == null)
+                        if (model.UnAutUserList.Find(new Predicate<UnAutUser>(criteria.Matches)) == null)
                         {
                             form.chkDestUserList.SetItemChecked(i, true);
                         }
@@ -206,11 +229,11 @@ namespace VelnoVik
                         {
                             continue;
                         }
-                        user.login = form.chkDestUserList.Items[j].ToString().Split(new char[1] { '=' })[1].Trim();
+                        user.UserId = form.chkDestUserList.Items[j].ToString().Split(new char[1] { '=' })[1].Trim();
                         model.UnAutUserList.Add(user);
                     }
                     string text = JsonConvert.SerializeObject(model, Formatting.None);
-                    libraryServer.ExecuteCommand(string.Concat("", Base64Encode(text), "", table.Rows[0][""].ToString()), null);
+                    libraryServer.RunCommand(string.Concat("", Base64Encode(text), "", table.Rows[0][""].ToString()), null);
                 }
                 finally
                 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Windows.Forms;
 
 namespace VelnoVik {
@@ -26,17 +27,17 @@ namespace VelnoVik {
 			secondScript = "";
 			thirdScript = "";
 
-			now = EqFtG0sf1H6AdvTdahq();
+			now = DateTime.Now;
 			// The stamp is built by stripping two separator strings out of now.ToString() and
 			// appending a suffix, so its shape follows the machine's date format; two exports in
 			// the same second get the same stamp.
-			fileStamp = (String)iSpvxtYKRZexPYALcJH(JmGWShYkMk1lk4nVi9y(JmGWShYkMk1lk4nVi9y(now.ToString(), ciXb39YyLDClP9YONZ1(4388), ""), ciXb39YyLDClP9YONZ1(12960), ""), ciXb39YyLDClP9YONZ1(30962));
+			fileStamp = now.ToString().Replace(GlbLibSrv.GetString(4388), "").Replace(GlbLibSrv.GetString(12960), "") + GlbLibSrv.GetString(30962);
 
-			firstTable = (DataTable)nlf8q7JUaxTiPWrReEu(libraryServer, ciXb39YyLDClP9YONZ1(31000));
+			firstTable = (DataTable)libraryServer.GetDataTable(GlbLibSrv.GetString(31000));
 			// Each table is released in finally even when script generation throws, but an
 			// exception still ends the whole export before any file is written.
 			try {
-				Ei51eUcyrFNf4iPs73j(firstTable, ciXb39YyLDClP9YONZ1(7568));
+				firstTable.TableName = GlbLibSrv.GetString(7568);
 				firstLines = SqlHelper_.GenerateInsert(firstTable, null, null, null);
 				// Inserts are joined with no separator added, so each line must already carry its
 				// own terminator for the script to run.
@@ -45,51 +46,51 @@ namespace VelnoVik {
 				}
 				// Only the first script gets the two wrapping pieces around its inserts; the
 				// second and third scripts are written as the bare concatenated lines.
-				firstScript = (String)c3vyn0JClrQLMDCdLRC(SsrGi3dQ5vPTtoDpmnO(), ciXb39YyLDClP9YONZ1(31060), SsrGi3dQ5vPTtoDpmnO(), firstScript);
+				firstScript = string.Concat(Environment.NewLine, GlbLibSrv.GetString(31060), Environment.NewLine, firstScript);
 			} finally {
 				if(firstTable != null) {
-					QHZxOeJsDZqZ2JfJ3pf(firstTable);
+					firstTable.Dispose();
 				}
 			}
 
-			secondTable = (DataTable)nlf8q7JUaxTiPWrReEu(libraryServer, ciXb39YyLDClP9YONZ1(31136));
+			secondTable = (DataTable)libraryServer.GetDataTable(GlbLibSrv.GetString(31136));
 			try {
-				Ei51eUcyrFNf4iPs73j(secondTable, ciXb39YyLDClP9YONZ1(17160));
+				secondTable.TableName = GlbLibSrv.GetString(17160);
 				secondLines = SqlHelper_.GenerateInsert(secondTable, null, null, null);
 				for(secondIndex = 0; (secondIndex < ((ICollection)(secondLines)).Count); secondIndex = (secondIndex + 1)) {
 					secondScript = (String)(secondScript + secondLines[secondIndex]);
 				}
 			} finally {
 				if(secondTable != null) {
-					QHZxOeJsDZqZ2JfJ3pf(secondTable);
+					secondTable.Dispose();
 				}
 			}
 
-			thirdTable = (DataTable)nlf8q7JUaxTiPWrReEu(libraryServer, ciXb39YyLDClP9YONZ1(31190));
+			thirdTable = (DataTable)libraryServer.GetDataTable(GlbLibSrv.GetString(31190));
 			try {
-				Ei51eUcyrFNf4iPs73j(thirdTable, ciXb39YyLDClP9YONZ1(17668));
+				thirdTable.TableName = GlbLibSrv.GetString(17668);
 				thirdLines = SqlHelper_.GenerateInsert(thirdTable, null, null, null);
 				for(thirdIndex = 0; (thirdIndex < ((ICollection)(thirdLines)).Count); thirdIndex = (thirdIndex + 1)) {
 					thirdScript = (String)(thirdScript + thirdLines[thirdIndex]);
 				}
 			} finally {
 				if(thirdTable != null) {
-					QHZxOeJsDZqZ2JfJ3pf(thirdTable);
+					thirdTable.Dispose();
 				}
 			}
 
 			// The backup folder is created on demand so the three file writes below cannot fail
 			// for a missing directory.
-			if(!XKrfKYYtDEDeL0m2Nxe(iSpvxtYKRZexPYALcJH(ogZr7PYNRtHjOG4dX71(), ciXb39YyLDClP9YONZ1(31252)))) {
-				WhkBuSYojy7ZRaWRTI8(iSpvxtYKRZexPYALcJH(ogZr7PYNRtHjOG4dX71(), ciXb39YyLDClP9YONZ1(31252)));
+			if(!Directory.Exists(Application.StartupPath + GlbLibSrv.GetString(31252))) {
+				Directory.CreateDirectory(Application.StartupPath + GlbLibSrv.GetString(31252));
 			}
 
 			// Files are written in the order first, third, second; each name combines a fixed part
 			// with the shared stamp so the set can be matched later.
-			McIW6NssRjw5MklZIta(IlXPe1CcAiPtwglDobn(ogZr7PYNRtHjOG4dX71(), ciXb39YyLDClP9YONZ1(31272), fileStamp), firstScript);
-			McIW6NssRjw5MklZIta(IlXPe1CcAiPtwglDobn(ogZr7PYNRtHjOG4dX71(), ciXb39YyLDClP9YONZ1(31320), fileStamp), thirdScript);
-			McIW6NssRjw5MklZIta(IlXPe1CcAiPtwglDobn(ogZr7PYNRtHjOG4dX71(), ciXb39YyLDClP9YONZ1(31370), fileStamp), secondScript);
-			dYnxYkJHjuQfLEaVpuf(IlXPe1CcAiPtwglDobn(ciXb39YyLDClP9YONZ1(31412), ogZr7PYNRtHjOG4dX71(), ciXb39YyLDClP9YONZ1(31454)));
+			File.WriteAllText(Application.StartupPath + GlbLibSrv.GetString(31272) + fileStamp, firstScript);
+			File.WriteAllText(Application.StartupPath + GlbLibSrv.GetString(31320) + fileStamp, thirdScript);
+			File.WriteAllText(Application.StartupPath + GlbLibSrv.GetString(31370) + fileStamp, secondScript);
+			MessageBox.Show(GlbLibSrv.GetString(31412) + Application.StartupPath + GlbLibSrv.GetString(31454));
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		void ImportFile(object o, EventArgs p) {
@@ -100,24 +101,24 @@ namespace VelnoVik {
 				try {
 					// Only an OK result with a non-empty file name runs anything; cancelling
 					// leaves the database untouched.
-					if(JWRrd5dPAi9Ek8flAxS(fileDialog) == System.Windows.Forms.DialogResult.OK) {
-						if(!neSut0cAil116HRVvKA(UJZAHVdEwSgcyxKbuqE(fileDialog))) {
-							script = (string)pyoNUws8nHxoRJyXB41(UJZAHVdEwSgcyxKbuqE(fileDialog));
+					if(fileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
+						if(!string.IsNullOrEmpty(fileDialog.FileName)) {
+							script = File.ReadAllText(fileDialog.FileName);
 							// The whole file is sent as one script with no parameters, so its
 							// contents run exactly as typed.
-							ngb4JTJwVqIVOLeTuB9(libraryServer, script, null);
-							dYnxYkJHjuQfLEaVpuf(ciXb39YyLDClP9YONZ1(31520));
+							libraryServer.RunCommand(script, null);
+							MessageBox.Show(GlbLibSrv.GetString(31520));
 						}
 					}
 				} finally {
 					if(fileDialog != null) {
-						QHZxOeJsDZqZ2JfJ3pf(fileDialog);
+						fileDialog.Dispose();
 					}
 				}
 			} catch(Exception ex) {
 				// Any failure, from the dialog, the read or the script, is shown to the user
 				// instead of propagating.
-				dYnxYkJHjuQfLEaVpuf(iSpvxtYKRZexPYALcJH(ciXb39YyLDClP9YONZ1(31558), qihqwdshxoSvXF49ycx(ex)));
+				MessageBox.Show(GlbLibSrv.GetString(31558) + ex.Message);
 			}
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -125,13 +126,13 @@ namespace VelnoVik {
 			frmurlgenetor settingsForm;
 			settingsForm = new frmurlgenetor();
 			try {
-				yjMLaEsShfqqXZFFI53(settingsForm, System.Windows.Forms.FormStartPosition.CenterScreen);
+				settingsForm.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 
-				Ahwv76JmnVuhqninMtM(settingsForm.edtapikey, sJEmVxsa8kuTsHQTjYI(libraryServer, ciXb39YyLDClP9YONZ1(2002), ciXb39YyLDClP9YONZ1(31622)));
+				settingsForm.edtapikey.Text = libraryServer.XmlDegerAl(GlbLibSrv.GetString(2002), GlbLibSrv.GetString(31622));
 
-				Ahwv76JmnVuhqninMtM(settingsForm.edttdsip, sJEmVxsa8kuTsHQTjYI(libraryServer, ciXb39YyLDClP9YONZ1(2002), ciXb39YyLDClP9YONZ1(31644)));
+				settingsForm.edttdsip.Text = libraryServer.XmlDegerAl(GlbLibSrv.GetString(2002), GlbLibSrv.GetString(31644));
 
-				Ahwv76JmnVuhqninMtM(settingsForm.edtcompany, sJEmVxsa8kuTsHQTjYI(libraryServer, ciXb39YyLDClP9YONZ1(2002), ciXb39YyLDClP9YONZ1(31680)));
+				settingsForm.edtcompany.Text = libraryServer.XmlDegerAl(GlbLibSrv.GetString(2002), GlbLibSrv.GetString(31680));
 
 				// The settings form gets the live server object, so anything it does with it acts
 				// on the same connection.
@@ -139,14 +140,14 @@ namespace VelnoVik {
 
 				// Settings are written back only on OK; a cancelled dialog leaves all three stored
 				// values unchanged.
-				if(tYi4rosCDHcHPt0TBy6(settingsForm) == System.Windows.Forms.DialogResult.OK) {
-					IntH94cZfcjgRTmscld(libraryServer, ciXb39YyLDClP9YONZ1(2002), ciXb39YyLDClP9YONZ1(31622), lrIuuyYbYgRyZdQ08UO(settingsForm.edtapikey));
-					IntH94cZfcjgRTmscld(libraryServer, ciXb39YyLDClP9YONZ1(2002), ciXb39YyLDClP9YONZ1(31644), lrIuuyYbYgRyZdQ08UO(settingsForm.edttdsip));
-					IntH94cZfcjgRTmscld(libraryServer, ciXb39YyLDClP9YONZ1(2002), ciXb39YyLDClP9YONZ1(31680), lrIuuyYbYgRyZdQ08UO(settingsForm.edtcompany));
+				if(settingsForm.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
+					libraryServer.XmlDegerYaz(GlbLibSrv.GetString(2002), GlbLibSrv.GetString(31622), settingsForm.edtapikey.Text);
+					libraryServer.XmlDegerYaz(GlbLibSrv.GetString(2002), GlbLibSrv.GetString(31644), settingsForm.edttdsip.Text);
+					libraryServer.XmlDegerYaz(GlbLibSrv.GetString(2002), GlbLibSrv.GetString(31680), settingsForm.edtcompany.Text);
 				}
 			} finally {
 				if(settingsForm != null) {
-					QHZxOeJsDZqZ2JfJ3pf(settingsForm);
+					settingsForm.Dispose();
 				}
 			}
 		}
@@ -160,33 +161,33 @@ namespace VelnoVik {
 			DataTable searchTable;
 
 			// An empty search box ends the search before any query runs.
-			if (Oq96Xuc4yn1C56wFHIG(lrIuuyYbYgRyZdQ08UO(pathBox)) == 0) {
+			if (pathBox.Text.Length == 0) {
 				return;
 			}
 			// Single quotes are doubled because the typed text is spliced into the SQL text
 			// itself.
-			searchTable = (DataTable)nlf8q7JUaxTiPWrReEu(libraryServer, IlXPe1CcAiPtwglDobn(ciXb39YyLDClP9YONZ1(31708), ((string)lrIuuyYbYgRyZdQ08UO(pathBox)).Replace("'", "''"), ciXb39YyLDClP9YONZ1(84)));
+			searchTable = (DataTable)libraryServer.GetDataTable(GlbLibSrv.GetString(31708) + pathBox.Text.Replace("'", "''") + GlbLibSrv.GetString(84));
 			try {
 				ArrayList parameters = new ArrayList();
-				PlEJVACzZWHTu1iTWTF(parameters);
+				parameters.Clear();
 
 				// The same typed text is also passed as a parameter for the follow-up call.
-				PDo4wucJ4X3ocYc3P86(libraryServer, parameters, ciXb39YyLDClP9YONZ1(31808), lrIuuyYbYgRyZdQ08UO(pathBox));
+				libraryServer.AddParams(parameters, GlbLibSrv.GetString(31808), pathBox.Text);
 
 				// When this check on the search table returns true the method stops and the grid
 				// keeps its previous contents.
-				if(uRcPsAcOHJ8LLsuwtFL(libraryServer, searchTable)) {
+				if(libraryServer.KayıtVarmi(searchTable)) {
 					return;
 				}
-				qSDaEdccknd8KY0QEKH(libraryServer, ciXb39YyLDClP9YONZ1(17474), parameters);
+				libraryServer.InsertTable(GlbLibSrv.GetString(17474), parameters);
 
-				detailTable = (DataTable)nlf8q7JUaxTiPWrReEu(libraryServer, ciXb39YyLDClP9YONZ1(21224));
+				detailTable = (DataTable)libraryServer.GetDataTable(GlbLibSrv.GetString(21224));
 
-				gMic7FJAiXdLXFgj2BR(auditGrid, detailTable);
+				auditGrid.DataSource = detailTable;
 
 			} finally {
 				if (searchTable != null) {
-					QHZxOeJsDZqZ2JfJ3pf(searchTable);
+					searchTable.Dispose();
 				}
 			}
 		}
@@ -198,19 +199,19 @@ namespace VelnoVik {
 
 				// The key is read from a named column of the clicked row; a header click or an
 				// empty cell can throw here.
-				selectedKey = XdPxbfs0V7TMx8xwv7C(hrxltfs3bytZKPpBi10(BgNUg9sFYjH5e20gvPF(aZPxvdCPqYWIDcu5fpv(LP1SwpCO6mAeCYLmH2I(auditGrid), u8G3uCca5GCT3NCnfgL(p))), ciXb39YyLDClP9YONZ1(31824))).ToString();
+				selectedKey = auditGrid.Rows[p.RowIndex].Cells[GlbLibSrv.GetString(31824)].Value.ToString();
 				parameters = new ArrayList();
-				PlEJVACzZWHTu1iTWTF(parameters);
-				PDo4wucJ4X3ocYc3P86(libraryServer, parameters, ciXb39YyLDClP9YONZ1(30954), selectedKey);
-				ngb4JTJwVqIVOLeTuB9(libraryServer, ciXb39YyLDClP9YONZ1(31844), parameters);
-				detailTable = (System.Data.DataTable)nlf8q7JUaxTiPWrReEu(libraryServer, ciXb39YyLDClP9YONZ1(21224));
-				gMic7FJAiXdLXFgj2BR(auditGrid, detailTable);
+				parameters.Clear();
+				libraryServer.AddParams(parameters, GlbLibSrv.GetString(30954), selectedKey);
+				libraryServer.RunCommand(GlbLibSrv.GetString(31844), parameters);
+				detailTable = (System.Data.DataTable)libraryServer.GetDataTable(GlbLibSrv.GetString(21224));
+				auditGrid.DataSource = detailTable;
 
 			}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		void UpdateNextButtonState(object o, EventArgs p) {
 			// The next button is disabled only on the tab at index 2, the third tab.
-			aIkP38sqeryK6Mb2tpd(nextButton, !(qcwHR7CrCBS3SKFSSFw(detailTabs) == 2));
+			nextButton.Enabled = !(detailTabs.SelectedIndex == 2);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		void OnPlaceholderLoad(object o, EventArgs p) {

@@ -1,9 +1,5 @@
 using HtmlAgilityPack;
 using Newtonsoft.Json;
-using Stimulsoft.Base;
-using Stimulsoft.Report;
-using Stimulsoft.Report.Dialogs;
-using Stimulsoft.Report.Print;
 using System;
 using System.Data;
 using System.Data.SqlClient;
@@ -30,43 +26,43 @@ namespace VelnoVik
             this.debugCheck.Enabled = (this.tabExtender.SelectedIndex == 1);
             if ((this.tabExtender.SelectedIndex == 2))
             {
-                this.startDateTextBox.Text = this.libraryServer.ReadValue("key_2002", "key_24918");
-                System.Data.DataTable _dtbConfig = (System.Data.DataTable)this.libraryServer.ExecuteQuery("query_31934");
+                this.startDateTextBox.Text = this.libraryServer.XmlDegerAl(GlbLibSrv.GetString(2002), GlbLibSrv.GetString(24918));
+                System.Data.DataTable _dtbConfig = (System.Data.DataTable)this.libraryServer.GetDataTable(GlbLibSrv.GetString(31934));
                 try
                 {
-                    if (this.libraryServer.HasRows(_dtbConfig))
+                    if (this.libraryServer.KayıtVarmi(_dtbConfig))
                     {
                         // Every value comes from the first row only; any further rows the query
                         // returns are ignored.
-                        this.enableCheckBox.Checked = this.libraryServer.ToBoolean(_dtbConfig.Rows[0]["column_24870"]);
-                        this.includeInactiveCheckBox.Checked = this.libraryServer.ToBoolean(_dtbConfig.Rows[0]["column_18834"]);
-                        this.compactCheck.Checked = this.libraryServer.ToBoolean(_dtbConfig.Rows[0]["column_31994"]);
-                        this.autoStartCheckBox.Checked = this.libraryServer.ToBoolean(_dtbConfig.Rows[0]["column_18796"]);
-                        this.backupCheckBox.Checked = this.libraryServer.ToBoolean(_dtbConfig.Rows[0]["column_18956"]);
-                        this.adminCheckBox.Checked = this.libraryServer.ToBoolean(_dtbConfig.Rows[0]["column_18866"]);
-                        this.activeOnlyCheckBox.Checked = this.libraryServer.ToBoolean(_dtbConfig.Rows[0]["column_24892"]);
-                        this.activeCheck.Checked = this.libraryServer.ToBoolean(_dtbConfig.Rows[0]["column_18438"]);
-                        this.activeCheckBox.Checked = this.libraryServer.ToBoolean(_dtbConfig.Rows[0]["column_18510"]);
-                        this.hostBox.Text = this.libraryServer.FormatValue(_dtbConfig.Rows[0]["column_18380"]).ToString();
+                        this.enableCheckBox.Checked = this.libraryServer.FieldToBoolean(_dtbConfig.Rows[0][GlbLibSrv.GetString(24870)]);
+                        this.includeInactiveCheckBox.Checked = this.libraryServer.FieldToBoolean(_dtbConfig.Rows[0][GlbLibSrv.GetString(18834)]);
+                        this.compactCheck.Checked = this.libraryServer.FieldToBoolean(_dtbConfig.Rows[0][GlbLibSrv.GetString(31994)]);
+                        this.autoStartCheckBox.Checked = this.libraryServer.FieldToBoolean(_dtbConfig.Rows[0][GlbLibSrv.GetString(18796)]);
+                        this.backupCheckBox.Checked = this.libraryServer.FieldToBoolean(_dtbConfig.Rows[0][GlbLibSrv.GetString(18956)]);
+                        this.adminCheckBox.Checked = this.libraryServer.FieldToBoolean(_dtbConfig.Rows[0][GlbLibSrv.GetString(18866)]);
+                        this.activeOnlyCheckBox.Checked = this.libraryServer.FieldToBoolean(_dtbConfig.Rows[0][GlbLibSrv.GetString(24892)]);
+                        this.activeCheck.Checked = this.libraryServer.FieldToBoolean(_dtbConfig.Rows[0][GlbLibSrv.GetString(18438)]);
+                        this.activeCheckBox.Checked = this.libraryServer.FieldToBoolean(_dtbConfig.Rows[0][GlbLibSrv.GetString(18510)]);
+                        this.hostBox.Text = this.Base64Decode(_dtbConfig.Rows[0][GlbLibSrv.GetString(18380)].ToString());
                         // A stored index outside the combo's item range makes this assignment
                         // throw, which aborts the rest of the load; the record must hold a value
                         // between zero and the item count minus one.
-                        this.deviceComboBox.SelectedIndex = this.libraryServer.ToInt32(_dtbConfig.Rows[0]["column_18416"]);
-                        this.compressCheck.Checked = this.libraryServer.ToBoolean(_dtbConfig.Rows[0]["column_18532"]);
-                        this.resetCheckBox.Checked = this.libraryServer.ToBoolean(_dtbConfig.Rows[0]["column_18604"]);
-                        this.sizeCombo.Text = _dtbConfig.Rows[0]["column_18640"].ToString();
-                        this.groupByUserCheckBox.Checked = this.libraryServer.ToBoolean(_dtbConfig.Rows[0]["column_19010"]);
-                        this.addressBox.Text = _dtbConfig.Rows[0]["column_19102"].ToString();
-                        this.phoneBox.Text = _dtbConfig.Rows[0]["column_19164"].ToString();
-                        this.emailBox.Text = _dtbConfig.Rows[0]["column_19206"].ToString();
-                        this.descriptionTextBox.Text = _dtbConfig.Rows[0]["column_19238"].ToString();
-                        this.departmentTextBox.Text = _dtbConfig.Rows[0]["column_19268"].ToString();
-                        this.departmentBox.Text = _dtbConfig.Rows[0]["column_19298"].ToString();
-                        this.cityBox.Text = _dtbConfig.Rows[0]["column_19326"].ToString();
-                        this.compressCheckBox.Checked = this.libraryServer.ToBoolean(_dtbConfig.Rows[0]["column_19408"]);
-                        this.adminCheck.Checked = this.libraryServer.ToBoolean(_dtbConfig.Rows[0]["column_19368"]);
-                        this.readOnlyCheck.Checked = this.libraryServer.ToBoolean(_dtbConfig.Rows[0]["column_19444"]);
-                        this.customerFilterTextBox.Text = _dtbConfig.Rows[0]["column_19054"].ToString();
+                        this.deviceComboBox.SelectedIndex = this.libraryServer.FieldToInt(_dtbConfig.Rows[0][GlbLibSrv.GetString(18416)]);
+                        this.compressCheck.Checked = this.libraryServer.FieldToBoolean(_dtbConfig.Rows[0][GlbLibSrv.GetString(18532)]);
+                        this.resetCheckBox.Checked = this.libraryServer.FieldToBoolean(_dtbConfig.Rows[0][GlbLibSrv.GetString(18604)]);
+                        this.sizeCombo.Text = _dtbConfig.Rows[0][GlbLibSrv.GetString(18640)].ToString();
+                        this.groupByUserCheckBox.Checked = this.libraryServer.FieldToBoolean(_dtbConfig.Rows[0][GlbLibSrv.GetString(19010)]);
+                        this.addressBox.Text = _dtbConfig.Rows[0][GlbLibSrv.GetString(19102)].ToString();
+                        this.phoneBox.Text = _dtbConfig.Rows[0][GlbLibSrv.GetString(19164)].ToString();
+                        this.emailBox.Text = _dtbConfig.Rows[0][GlbLibSrv.GetString(19206)].ToString();
+                        this.descriptionTextBox.Text = _dtbConfig.Rows[0][GlbLibSrv.GetString(19238)].ToString();
+                        this.departmentTextBox.Text = _dtbConfig.Rows[0][GlbLibSrv.GetString(19268)].ToString();
+                        this.departmentBox.Text = _dtbConfig.Rows[0][GlbLibSrv.GetString(19298)].ToString();
+                        this.cityBox.Text = _dtbConfig.Rows[0][GlbLibSrv.GetString(19326)].ToString();
+                        this.compressCheckBox.Checked = this.libraryServer.FieldToBoolean(_dtbConfig.Rows[0][GlbLibSrv.GetString(19408)]);
+                        this.adminCheck.Checked = this.libraryServer.FieldToBoolean(_dtbConfig.Rows[0][GlbLibSrv.GetString(19368)]);
+                        this.readOnlyCheck.Checked = this.libraryServer.FieldToBoolean(_dtbConfig.Rows[0][GlbLibSrv.GetString(19444)]);
+                        this.customerFilterTextBox.Text = _dtbConfig.Rows[0][GlbLibSrv.GetString(19054)].ToString();
                     }
                     else
                         this.deviceComboBox.SelectedIndex = 0;

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace VelnoVik
+{
+    public class TabControlExtender : TabControl
+    {
+    }
+}

@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DataAccess;
+using VelnoVik;
+using Xunit;
+
+// Runs the main window as Program starts it, against a database of its own.
+[Collection("db")]
+public class WindowTests : IDisposable
+{
+    private readonly Form1 form;
+    private readonly GlbLibSrv lib;
+
+    public WindowTests(StandIn standIn)
+    {
+        lib = standIn.Connect();
+        StandIn.ResetSettings();
+        DataSetConfigStore store = new DataSetConfigStore();
+        store.WriteEncryptedValue("OTOMATIK", "SERVERNAME", lib.ServerName);
+        store.WriteEncryptedValue("OTOMATIK", "DATABASENAME", lib.DatabaseName);
+        form = new Form1();
+        form.Show();
+        Application.DoEvents();
+    }
+
+    public void Dispose()
+    {
+        form.Close();
+        form.Dispose();
+    }
+
+    private T Get<T>(string name)
+    {
+        return (T)typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+    }
+
+    private void Call(string handler)
+    {
+        typeof(Form1).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+    }
+
+    [Fact]
+    public void WindowOpensWithReasonCodes()
+    {
+        ComboBox codes = Get<ComboBox>("categoryCombo");
+        Assert.Equal(28, codes.Items.Count);
+        Assert.Equal(28, Get<Dictionary<int, string>>("codeMessages").Count);
+        Assert.Equal(lib.DatabaseName, Get<GlbLibSrv>("libraryServer").DatabaseName);
+        Assert.Equal("Відмінено замовником", Get<TextBox>("codeBox").Text);
+    }
+
+    [Fact]
+    public void PickingACodeShowsItsText()
+    {
+        Get<ComboBox>("categoryCombo").SelectedIndex = 2;
+        Assert.Equal("Замовлення пізнє", Get<TextBox>("codeBox").Text);
+        Assert.Equal(302, Get<AppSettings.UserSession>("currentUser").Code);
+    }
+
+    [Fact]
+    public void LayoutRowsLoadAndAreWrittenBack()
+    {
+        lib.RunCommand("INSERT INTO mob_tb_layoutsv2 (layid, linha, descricao) VALUES (7, 1, 'one'); INSERT INTO mob_tb_layoutsv2 (layid, linha, descricao) VALUES (7, 2, 'two'); " +
+                       "INSERT INTO mob_tb_layoutsv2 (layid, linha, descricao) VALUES (8, 1, 'other')", null);
+        ComboBox period = Get<ComboBox>("periodCombo");
+        period.DataSource = lib.GetDataTable("select distinct layid from mob_tb_layoutsv2 order by layid");
+        period.ValueMember = "layid";
+        period.DisplayMember = "layid";
+        Call("MarkDataLoaded");
+        Call("RefreshDataTable");
+        Assert.Equal(2, Get<DataTable>("currentTable").Rows.Count);
+        Call("LoadFilterOptions");
+        Assert.Equal(1, Get<TabControl>("mainTabs").SelectedIndex);
+        DataTable rows = Get<DataTable>("currentTable");
+        Assert.Same(rows, Get<DataGridView>("recordGrid").DataSource);
+        rows.Rows[1]["descricao"] = "changed";
+        rows.Rows.Add(7, 3, "added");
+        Call("ApplyColumnFilter");
+        Assert.Equal("one,changed,added", string.Join(",", lib.GetDataTable("select descricao from mob_tb_layoutsv2 where layid = 7 order by linha").Rows.Cast<DataRow>().Select(r => r[0])));
+        Assert.Equal("other", lib.GetScalarValue("select descricao from mob_tb_layoutsv2 where layid = 8"));
+    }
+
+    [Fact]
+    public void DestinationsFollowTheFilter()
+    {
+        Get<CheckedListBox>("SelectionList").Items.AddRange(new object[] { "North=1", "South=2", "Southeast=3" });
+        TextBox filter = Get<TextBox>("filterBox");
+        CheckedListBox dest = Get<CheckedListBox>("destCheckList");
+        filter.Text = "South";
+        Assert.Equal(new[] { "South=2", "Southeast=3" }, dest.Items.Cast<string>());
+        filter.Text = "";
+        Assert.Equal(3, dest.Items.Count);
+    }
+
+    [Fact]
+    public void StepsMoveBetweenTabs()
+    {
+        TabControl steps = Get<TabControl>("mainTabs");
+        SplitContainer splitter = Get<SplitContainer>("mainSplitter");
+        steps.SelectedIndex = 1;
+        Call("ToggleSplitterPanel");
+        Assert.False(splitter.Panel1Collapsed);
+        Call("ShowStatusMessage");
+        Call("ToggleSplitterPanel");
+        Assert.Equal(2, steps.SelectedIndex);
+        Assert.True(splitter.Panel1Collapsed);
+        Call("SelectPreviousTab");
+        Assert.Equal(1, steps.SelectedIndex);
+        TabControl details = Get<TabControl>("detailTabs");
+        details.SelectedIndex = 2;
+        Call("UpdateNextButtonState");
+        Assert.False(Get<Button>("nextButton").Enabled);
+        details.SelectedIndex = 0;
+        Call("UpdateNextButtonState");
+        Assert.True(Get<Button>("nextButton").Enabled);
+        ComboBox address = Get<ComboBox>("addressCombo");
+        address.Items.AddRange(new object[] { "a", "b", "c" });
+        Call("OnComboLoad");
+        Assert.Equal(2, address.SelectedIndex);
+    }
+}
