@@ -258,7 +258,7 @@ public class ShiftTests
     [Fact]
     public void ServerClockOffsetIsFollowed()
     {
-        using (StandIn ahead = new StandIn("UTC-3"))
+        using (StandIn ahead = new StandIn("UTC-3", true))
         {
             GlbLibSrv app = ahead.Connect();
             app.SetServerSnFarki();

@@ -15,12 +15,13 @@ public sealed class StandIn : IDisposable
     public readonly int Port;
     private readonly Process server;
 
-    public StandIn() : this(null)
+    public StandIn() : this(null, true)
     {
     }
 
-    // The server's clock follows the time zone it is given.
-    internal StandIn(string timeZone)
+    // The server's clock follows the time zone it is given; without the schema its databases
+    // start empty.
+    internal StandIn(string timeZone, bool withSchema)
     {
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
@@ -29,7 +30,7 @@ public sealed class StandIn : IDisposable
         string data = Path.Combine(Path.GetTempPath(), "standin-" + Guid.NewGuid().ToString("N"));
         ProcessStartInfo start = new ProcessStartInfo("dotnet",
             "\"" + Path.Combine(Root, "stubs", "SqlServerStandIn", "bin", "Release", "net10.0", "SqlServerStandIn.dll") + "\" " + Port +
-            " \"" + data + "\" \"" + Path.Combine(Root, "src", "Database", "schema.sql") + "\"")
+            " \"" + data + "\"" + (withSchema ? " \"" + Path.Combine(Root, "src", "Database", "schema.sql") + "\"" : ""))
         { UseShellExecute = false, RedirectStandardOutput = true };
         if (timeZone != null)
             start.EnvironmentVariables["TZ"] = timeZone;

@@ -33,6 +33,21 @@ public class WindowTests : IDisposable
         form.Dispose();
     }
 
+    // Answers the next modal dialog from inside its message loop.
+    internal static void Answer(Action<Form> answer)
+    {
+        Timer timer = new Timer { Interval = 50 };
+        timer.Tick += (o, e) =>
+        {
+            Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+            if (dialog == null)
+                return;
+            timer.Dispose();
+            answer(dialog);
+        };
+        timer.Start();
+    }
+
     private T Get<T>(string name)
     {
         return (T)typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
@@ -82,6 +97,35 @@ public class WindowTests : IDisposable
         Call("ApplyColumnFilter");
         Assert.Equal("one,changed,added", string.Join(",", lib.GetDataTable("select descricao from mob_tb_layoutsv2 where layid = 7 order by linha").Rows.Cast<DataRow>().Select(r => r[0])));
         Assert.Equal("other", lib.GetScalarValue("select descricao from mob_tb_layoutsv2 where layid = 8"));
+    }
+
+    [Fact]
+    public void ConnectionDialogSavesWhatGetSystemIniReads()
+    {
+        Assert.True(Get<GlbLibSrv>("libraryServer").Connectdb());
+        string shownServer = null;
+        Answer(d =>
+        {
+            shownServer = ConnectionDialog(d).ServerBox.Text;
+            ConnectionDialog(d).DatabaseBox.Text = "Chosen";
+            ConnectionDialog(d).PasswordBox.Text = "new'pass";
+            ConnectionDialog(d).OkButton.PerformClick();
+        });
+        DialogResult result = (DialogResult)typeof(Form1).GetMethod("ShowConnectionDialog", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+        Assert.Equal(DialogResult.OK, result);
+        Assert.Equal(lib.ServerName, shownServer);
+        GlbLibSrv restarted = new GlbLibSrv { ProgramPath = Application.StartupPath + "/" };
+        restarted.GetSystemIni();
+        Assert.Equal((lib.ServerName, "Chosen", "sa", "new'pass"), (restarted.ServerName, restarted.DatabaseName, restarted.Sqluser, restarted.Sqlpass));
+        Assert.DoesNotContain("new'pass", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.StartupPath, "OTOMATIK")));
+        Assert.True(restarted.Connectdb(), restarted.ConHata);
+        Answer(d => ConnectionDialog(d).CancelButton_.PerformClick());
+        Assert.Equal(DialogResult.Cancel, typeof(Form1).GetMethod("ShowConnectionDialog", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null));
+    }
+
+    private static Microsoft.Data.ConnectionUI.DataConnectionDialog ConnectionDialog(Form dialog)
+    {
+        return (Microsoft.Data.ConnectionUI.DataConnectionDialog)dialog;
     }
 
     [Fact]

@@ -128,7 +128,7 @@ namespace VelnoVik
         private DialogResult ShowConnectionDialog()
         {
             DataConnectionDialog dialog = new DataConnectionDialog();
-            dialog.ConnectionString = libraryServer.dbGlobal.ConnectionString;
+            dialog.ConnectionString = libraryServer.dbGlobal?.ConnectionString;
             DialogResult result = DataConnectionDialog.Show(dialog);
             if (result == DialogResult.OK)
             {

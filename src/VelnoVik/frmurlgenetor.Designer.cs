@@ -109,6 +109,7 @@ namespace VelnoVik
 
                 using (dtGetAct)
                 {
+                    dtGetAct.Columns.Add("ACTURL");
                     int i1 = 0;
                     while (i1 < dtGetAct.Rows.Count)
                     {

@@ -59,7 +59,6 @@ class Engine : IDisposable
     // Runs every statement of a batch, adding one Result per statement; stops at the first error.
     public void ExecuteBatch(string sql, Dictionary<string, object> args, List<Result> results)
     {
-        if (Environment.GetEnvironmentVariable("STANDIN_TRACE") != null) Console.Error.WriteLine("SQL: " + sql);
         args = args ?? new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         if (Regex.IsMatch(sql, @"^\s*CREATE\s+PROC", I))
         {
