@@ -428,7 +428,7 @@ namespace VelnoVik
             this.Load += new System.EventHandler(this.OnPlaceholderLoad);
             this.Shown += new System.EventHandler(this.OnFormShown);
             this.Shown += new System.EventHandler(this.OnPlaceholderShown);
-            this.Activated += new System.EventHandler(this.OnUpdateStatusTime);
+            this.messageLabel.Click += new System.EventHandler(this.OnUpdateStatusTime);
             this.FormClosed += new FormClosedEventHandler(this.OnFormClosed);
             this.tabExtender.SelectedIndexChanged += new System.EventHandler(this.OnFormLoad);
             this.categoryCombo.SelectedIndexChanged += new System.EventHandler(this.HandleLoad);
