@@ -318,7 +318,7 @@ class Engine : IDisposable
             col.Identity = info["IsAutoIncrement"] is bool a && a;
             // An expression without an alias has no name, as on SQL Server.
             if (col.BaseColumn == null && Regex.IsMatch(col.Name, @"[^\w]")) col.Name = "";
-            col.Kind = col.BaseColumn == null && !IsDeclared(decl) ? '?' : KindOf(decl, out col.Scale, out col.Long);
+            col.Kind = col.BaseColumn == null ? '?' : KindOf(decl, out col.Scale, out col.Long);
             cols.Add(col);
         }
         return cols;
@@ -335,11 +335,6 @@ class Engine : IDisposable
             cmd.Parameters.AddWithValue("@c", column);
             return cmd.ExecuteScalar() as string;
         }
-    }
-
-    private static bool IsDeclared(string decl)
-    {
-        return decl != null && !Regex.IsMatch(decl, "^(INTEGER|REAL|TEXT|BLOB)$", RegexOptions.IgnoreCase);
     }
 
     private static char KindOf(string decl, out int scale, out bool isLong)
