@@ -8,11 +8,11 @@ public partial class GlbLibSrv {
         ArrayList p;
         p = new ArrayList();
         AddParams(p,"COMPANYID",Companyid);
-        AddParams(p,"CPERIODID",Cperiodid);
+        AddParams(p,"PERIODID",Cperiodid);
         AddParams(p,"CASHID", o.CashId);
         AddParams(p,"ACTID", o.ActId);
         AddParams(p,"BANKID", o.BankId);
-        AddParams(p,"TRANSDATE", o.TransDate);
+        AddParams(p,"TXNDATE", o.TransDate);
         AddParams(p,"ITEMNO", o.ItemNo);
         AddParams(p,"TRANSTYPE", o.TransType);
         AddParams(p,"DESCRIPTION", o.Description);

@@ -58,13 +58,14 @@ public class PostingTests
         DataRow bank = lib.GetDataTable("select * from BankTrans order by ItemNo desc").Rows[0];
         Assert.Equal((2, 100.0, 0.0, 11, "B-5", 5), ((int)bank["ItemNo"], (double)bank["Debit"], (double)bank["Credit"], (int)bank["TxnTypeId"], (string)bank["RootReceiptNo"], (int)bank["RootID"]));
         lib.KasaHareketOlustur("BankDocs", 602, 5);
-        DataRow cash = One("select * from CashTrans");
-        Assert.Equal((0.0, 70.0, 12, 3, 1), ((double)cash["DEBIT"], (double)cash["CREDIT"], (int)cash["TRANSTYPE"], (int)cash["CASHID"], (int)cash["ITEMNO"]));
+        lib.KasaHareketOlustur("BankDocs", 602, 5);
+        DataRow cash = lib.GetDataTable("select * from CashTrans order by ITEMNO desc").Rows[0];
+        Assert.Equal((0.0, 70.0, 12, 3, 2), ((double)cash["DEBIT"], (double)cash["CREDIT"], (int)cash["TRANSTYPE"], (int)cash["CASHID"], (int)cash["ITEMNO"]));
         lib.RunCommand("UPDATE BankDocs SET IsCancel = 1", null);
         lib.BankaHareketOlustur("BankDocs", 602, 5);
         lib.KasaHareketOlustur("BankDocs", 602, 5);
         Assert.Equal(2, lib.GetDataTable("select * from BankTrans").Rows.Count);
-        Assert.Single(lib.GetDataTable("select * from CashTrans").Rows);
+        Assert.Equal(2, lib.GetDataTable("select * from CashTrans").Rows.Count);
     }
 
     [Fact]
@@ -93,6 +94,7 @@ public class PostingTests
         Assert.Equal(2, t.Rows.Count);
         Assert.Equal((14, 0.0, 250.0, "IR-3", 21), ((int)t.Rows[0]["IACTTRANSTYPE"], (double)t.Rows[0]["DTLBORCTUTAR"], (double)t.Rows[0]["DTLALACAKTUTAR"], (string)t.Rows[0]["IDEKONTNO"], (int)t.Rows[0]["IDEKONTMAIN"]));
         Assert.Equal((3562, 852, 4, 150.0), ((int)t.Rows[1]["IACTTRANSTYPE"], (int)t.Rows[1]["IFATIRSTABLO"], (int)t.Rows[1]["IDEKONTMAIN"], (double)t.Rows[1]["DTLALACAKTUTAR"]));
+        Assert.Equal((1, 2), ((int)t.Rows[0]["IRSRRECORDCOUNTER"], (int)t.Rows[1]["IRSRRECORDCOUNTER"]));
     }
 
     private void StockDocument(int root)

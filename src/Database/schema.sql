@@ -29,8 +29,8 @@ CREATE TABLE _Document (FrmCode int NOT NULL PRIMARY KEY, [16TxnTypeId] int, [16
 CREATE TABLE BankTrans (ID int IDENTITY(1,1) NOT NULL, CompanyID int, PeriodID int, ActId int, BankId int, TxnDate datetime, ItemNo int, TxnTypeId int,
   Description nvarchar(200), RootReceiptNo nvarchar(30), RootReceiptItemNo int, Root int, RootID int, Debit float, Credit float, CurrDebit float,
   CurrCredit float, CurrCode nvarchar(10), CurrExc float, CurrDate datetime, CurrCodeTrans nvarchar(10));
-CREATE TABLE CashTrans (ID int IDENTITY(1,1) NOT NULL, COMPANYID int, CPERIODID int, PeriodID int, CASHID int, ACTID int, BANKID int, TRANSDATE datetime,
-  TxnDate datetime, ITEMNO int, TRANSTYPE int, DESCRIPTION nvarchar(200), ROOTRECEIPTNO nvarchar(30), ROOTRECEIPTITEMNO int, ROOT int, ROOTID int,
+CREATE TABLE CashTrans (ID int IDENTITY(1,1) NOT NULL, COMPANYID int, PeriodID int, CASHID int, ACTID int, BANKID int, TxnDate datetime,
+  ITEMNO int, TRANSTYPE int, DESCRIPTION nvarchar(200), ROOTRECEIPTNO nvarchar(30), ROOTRECEIPTITEMNO int, ROOT int, ROOTID int,
   DEBIT float, CREDIT float, CURRDEBIT float, CURRCREDIT float, CURRCODE nvarchar(10), CURREXC float, CURRDATE datetime, CURRCODETRANS nvarchar(10));
 CREATE TABLE CS (CSID int IDENTITY(1,1) NOT NULL, COMPANYID int, CPERIODID int, CASHID int, ACTID int, EXPREVID int, CSNO nvarchar(30), ITEMNO int,
   TRANSDATE datetime, REFNO nvarchar(30), DESCRIPTION nvarchar(200), ROOTRECEIPTNO nvarchar(30), ROOTRECEIPTITEMNO int, ROOT int, ROOTID int,
@@ -39,7 +39,7 @@ CREATE TABLE CS (CSID int IDENTITY(1,1) NOT NULL, COMPANYID int, CPERIODID int, 
 CREATE TABLE EXPREVTRANS (ID int IDENTITY(1,1) NOT NULL, COMPANYID int, CPERIODID int, CASHID int, ACTID int, EXPREVID int, TRANSDATE datetime, ITEMNO int,
   TRANSTYPE int, DESCRIPTION nvarchar(200), ROOTRECEIPTNO nvarchar(30), ROOTRECEIPTITEMNO int, ROOT int, ROOTID int, DEBIT float, CREDIT float,
   CURRDEBIT float, CURRCREDIT float, CURRCODE nvarchar(10), CURREXC float, CURRDATE datetime, CURRCODETRANS nvarchar(10));
-CREATE TABLE ACT_DEKONT (ID int IDENTITY(1,1) NOT NULL, FIRMAID int, IFIRMAID int, CREFID int, IDEKONTMAIN int, DEKONTTARIH datetime, IRSRRECORDCOUNTER int,
+CREATE TABLE ACT_DEKONT (ID int IDENTITY(1,1) NOT NULL, FIRMAID int, CREFID int, IDEKONTMAIN int, DEKONTTARIH datetime, IRSRRECORDCOUNTER int,
   IACTTRANSTYPE int, ACIKLAMA nvarchar(200), IEMPLOYEECODEID int, IFATIRSTABLO int, IFATIRSTABLOID int, IDEKONTNO nvarchar(30), IRSIRSALIYENO int,
   DTLBORCTUTAR float, DTLALACAKTUTAR float, DTLKASABORCTUTAR float, DTLKASAALACAKTUTAR float, CREFKOD nvarchar(10), DEKONTDEVIZKUR float,
   DEKONTDEVIZTARIH datetime, RECORDDATE datetime);
