@@ -266,7 +266,7 @@ public partial class GlbLibSrv
             ds.Tables[0].Columns.Add("VarOlanDeger", typeof(string));
         }
 
-        DrAlan = ds.Tables[0].Select("Kayit='" + Key + "'");
+        DrAlan = ds.Tables["Ayar"].Select("Kayit='" + Key + "'");
 
         if (DrAlan.Length != 1)
         {

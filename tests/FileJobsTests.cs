@@ -159,6 +159,21 @@ public class SettingsFileTests
     }
 
     [Fact]
+    public void EachWriterKeepsToItsTableInTheSharedFile()
+    {
+        string file = "both_" + Guid.NewGuid().ToString("N");
+        File.Copy(Path.Combine(StandIn.Root, "src", "VelnoVik", "OTOMATIK"), Path.Combine(Application.StartupPath, file));
+        lib.XmlDegerYaz(file, "VCASHID", "7");
+        Assert.Equal("7", lib.XmlDegerAl(file, "VCASHID"));
+        string ayarFirst = "ayarfirst_" + Guid.NewGuid().ToString("N");
+        File.WriteAllText(Path.Combine(Application.StartupPath, ayarFirst),
+            "<NewDataSet><Ayar><Kayit>ID</Kayit><VarOlanDeger>1</VarOlanDeger></Ayar><datos><Filter>SQLUSER</Filter><Response>sa</Response></datos></NewDataSet>");
+        new DataSetConfigStore().WriteEncryptedValue(ayarFirst, "SQLUSER", "u");
+        Assert.Equal("u", new DataSetConfigStore().ReadEncryptedValue(ayarFirst, "SQLUSER"));
+        Assert.Equal("1", lib.XmlDegerAl(ayarFirst, "ID"));
+    }
+
+    [Fact]
     public void SystemIniIsReadByPosition()
     {
         string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));

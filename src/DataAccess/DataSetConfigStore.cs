@@ -67,9 +67,7 @@ namespace DataAccess
                 dt.Columns.Add("Response", typeof(string));
             }
 
-            // Table 0 is taken to be "datos"; a file whose first table has another name would be
-            // searched in the wrong table.
-            DataRow[] OldRow = ds.Tables[0].Select("Filter = '" + EscapeFilterValue(Filter) + "'");
+            DataRow[] OldRow = ds.Tables["datos"].Select("Filter = '" + EscapeFilterValue(Filter) + "'");
             if (OldRow.Length == 1)
             {
                 OldRow[0]["Response"] = Response;
