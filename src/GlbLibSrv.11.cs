@@ -145,7 +145,7 @@ public partial class GlbLibSrv
     {
         try
         {
-            string SqlStr = "SELECT max(" + fieldname + ") from " + tblname + " order by " + fieldname;
+            string SqlStr = "SELECT max(" + fieldname + ") from " + tblname;
             DataTable dt = GetDataTable(SqlStr);
             try
             {
@@ -176,7 +176,7 @@ public partial class GlbLibSrv
         try
         {
             int res = 0;
-            DataTable dt = GetDataTable("select max(" + fieldname + ") from " + tblname + " order by " + fieldname);
+            DataTable dt = GetDataTable("select max(" + fieldname + ") from " + tblname);
             // Returns -1 when no row comes back or on any error. Otherwise it returns max + 1.
             if (dt.Rows.Count == 0)
                 res = -1;

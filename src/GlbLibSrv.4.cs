@@ -216,7 +216,7 @@ return DateTime.Parse("01.01.1900 00:00");
 			{
 				// Doubling single quotes keeps the stop-cause number inside the SQL string
 				// literal; null is treated as empty.
-				dsPStC=GetDataTable( "SELECT * FROM PSTOPCAUSE WHERE COMPANY_ID=1 AND PSTOPCAUSE_NO='"+(PSTOPCAUSENO ?? "").Replace("'","''")+"'");
+				dsPStC=GetDataTable( "SELECT * FROM PSTOPCAUSE WHERE "+CompanyWhere()+" AND PSTOPCAUSE_NO='"+(PSTOPCAUSENO ?? "").Replace("'","''")+"'");
 				if(dsPStC.Rows.Count>0)
 				{
 					return StrToInt(dsPStC.Rows[0]["PSTOPCAUSE_ID"].ToString());

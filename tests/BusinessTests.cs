@@ -166,7 +166,7 @@ public class ReferenceDataTests
     {
         lib.RunCommand("INSERT INTO ACTS VALUES (7, 1, 'A7'); INSERT INTO ACTS VALUES (8, 2, 'A8'); INSERT INTO BANKS VALUES (3, 1, 'Z''s bank'); " +
                        "INSERT INTO EMPLOYEES VALUES ('E1', 1, 'Ali'); INSERT INTO STOCKS (STOCK_ID, COMPANY_ID, STOCK_NO) VALUES (4, 1, 'S4'); " +
-                       "INSERT INTO PSTOPCAUSE VALUES (12, 1, 'P1', 1, 'C1', 'Broken')", null);
+                       "INSERT INTO PSTOPCAUSE VALUES (12, 1, 'P1', 1, 'C1', 'Broken'); INSERT INTO PSTOPCAUSE VALUES (13, 2, 'P2', 2, 'C2', 'Idle')", null);
         Assert.Equal(7, lib.GetActId("A7"));
         Assert.Equal(0, lib.GetActId("A8"));
         Assert.Equal(3, lib.GetBankId("Z's bank"));
@@ -179,6 +179,8 @@ public class ReferenceDataTests
         Assert.Equal(-999, lib.GetPSTOPCAUSEID("P9"));
         Assert.Equal("Broken", lib.GetPSTOPCAUSENAME("C1"));
         Assert.Equal("", lib.GetPSTOPCAUSENAME("C9"));
+        lib.Companyid = 2;
+        Assert.Equal((13, -999), (lib.GetPSTOPCAUSEID("P2"), lib.GetPSTOPCAUSEID("P1")));
     }
 
     [Fact]

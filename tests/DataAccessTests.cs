@@ -72,6 +72,10 @@ public class DataAccessTests
         Assert.Equal(20.25, row["Amount"]);
         Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 9), row["ItemDate"]);
         p = new ArrayList();
+        lib.AddParams(p, "ItemDate", "13/05/2024");
+        lib.UpdateTable("RecAccountingItem", p, "WHERE ID = 1");
+        Assert.Equal(new DateTime(2024, 5, 13), lib.GetDataTable("select * from RecAccountingItem").Rows[0]["ItemDate"]);
+        p = new ArrayList();
         lib.AddParams(p, "ACT_NO", "X");
         lib.InsertTable("ACTS", new ArrayList { new SqlParameter("@ACT_ID", 3), new SqlParameter("@ACT_NO", "Y") });
         lib.UpdateTable("ACTS", p, "WHERE ACT_ID = 3");
@@ -101,6 +105,7 @@ public class DataAccessTests
         Assert.True(lib.BulkInsert(t, "STOCKS", lib.dbGlobal));
         Assert.Equal("S2", lib.GetScalarValue("select STOCK_NO from STOCKS where STOCK_ID = 2"));
         Assert.False(lib.BulkInsert(t, "NoSuchTable", lib.dbGlobal));
+        Assert.Equal(2, lib.GetDataTable("select * from STOCKS").Rows.Count);
     }
 
     [Fact]

@@ -35,6 +35,7 @@ class Engine : IDisposable
     private readonly SqliteConnection db;
     private SqliteTransaction tx;
     public bool FmtOnly, Browse;
+    private string dateFormat = "mdy";
 
     public Engine(string file, string schema)
     {
@@ -56,8 +57,24 @@ class Engine : IDisposable
     public void Commit() { tx?.Commit(); tx = null; }
     public void Rollback() { tx?.Rollback(); tx = null; }
 
-    // Runs every statement of a batch, adding one Result per statement; stops at the first error.
+    // Runs every statement of a batch, adding one Result per statement; stops at the first error,
+    // leaving the session's options as they were before the batch.
     public void ExecuteBatch(string sql, Dictionary<string, object> args, List<Result> results)
+    {
+        bool fmtOnly = FmtOnly, browse = Browse;
+        string format = dateFormat;
+        try
+        {
+            ExecuteStatements(sql, args, results);
+        }
+        catch
+        {
+            FmtOnly = fmtOnly; Browse = browse; dateFormat = format;
+            throw;
+        }
+    }
+
+    private void ExecuteStatements(string sql, Dictionary<string, object> args, List<Result> results)
     {
         args = args ?? new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         if (Regex.IsMatch(sql, @"^\s*CREATE\s+PROC", I))
@@ -158,6 +175,11 @@ class Engine : IDisposable
             if (m.Groups[1].Value.ToUpperInvariant() == "FMTONLY") FmtOnly = on; else Browse = on;
             return;
         }
+        if ((m = Regex.Match(st, @"^SET\s+DATEFORMAT\s+(\w+)$", I)).Success)
+        {
+            dateFormat = m.Groups[1].Value.ToLowerInvariant();
+            return;
+        }
         if (Regex.IsMatch(st, @"^SET\s+\w+\s+\w+$", I))
             return;
         if ((m = Regex.Match(st, @"^(BEGIN|COMMIT|ROLLBACK)\s+TRAN(SACTION)?\b", I)).Success)
@@ -194,7 +216,44 @@ class Engine : IDisposable
                 results.Add(new Result());
             return;
         }
-        results.Add(Run(Translate(st), args));
+        string sql = Translate(st);
+        results.Add(Run(sql, TextDates(sql, args)));
+    }
+
+    // Text set into or inserted into a datetime column is read in the session's DATEFORMAT.
+    private Dictionary<string, object> TextDates(string sql, Dictionary<string, object> args)
+    {
+        Match m = Regex.Match(sql, @"^(UPDATE\s+(?<t>\w+|""[^""]+"")\s+SET\b(?<set>.*)|INSERT\s+INTO\s+(?<t>\w+|""[^""]+"")\s*\((?<c>[^)]*)\)\s*VALUES\s*\((?<v>[^)]*)\))", I);
+        if (!m.Success) return args;
+        List<KeyValuePair<string, string>> pairs = m.Groups["set"].Success
+            ? Regex.Matches(m.Groups["set"].Value, @"(\w+|""[^""]+"")\s*=\s*@(\w+)").Select(p => new KeyValuePair<string, string>(p.Groups[1].Value, p.Groups[2].Value)).ToList()
+            : m.Groups["c"].Value.Split(',').Zip(m.Groups["v"].Value.Split(','), (c, v) => new KeyValuePair<string, string>(c, v.Trim().TrimStart('@'))).ToList();
+        Dictionary<string, object> dated = new Dictionary<string, object>(args, StringComparer.OrdinalIgnoreCase);
+        foreach (KeyValuePair<string, string> pair in pairs)
+            if (dated.TryGetValue(pair.Value, out object v) && v is string text &&
+                KindOf(DeclaredType(m.Groups["t"].Value.Trim('"'), pair.Key.Trim().Trim('"')), out _, out _) == 't')
+                dated[pair.Value] = TextToDate(text);
+        return dated;
+    }
+
+    // Numeric dates follow the DATEFORMAT order, a four-digit year leading it; other text is parsed as written.
+    private DateTime TextToDate(string text)
+    {
+        Match m = Regex.Match(text.Trim(), @"^(\d+)[-/.](\d+)[-/.](\d+)(\s+(?<time>\d+:\d+(:\d+(\.\d+)?)?))?$");
+        try
+        {
+            if (!m.Success)
+                return DateTime.Parse(text, CultureInfo.InvariantCulture);
+            string order = m.Groups[1].Length == 4 && dateFormat[0] != 'y' ? "y" + dateFormat.Replace("y", "") : dateFormat;
+            int[] part = { int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value), int.Parse(m.Groups[3].Value) };
+            int year = part[order.IndexOf('y')];
+            DateTime date = new DateTime(year < 100 ? year + (year < 50 ? 2000 : 1900) : year, part[order.IndexOf('m')], part[order.IndexOf('d')]);
+            return m.Groups["time"].Success ? date + TimeSpan.Parse(m.Groups["time"].Value, CultureInfo.InvariantCulture) : date;
+        }
+        catch (Exception ex) when (ex is FormatException || ex is ArgumentException || ex is OverflowException || ex is IndexOutOfRangeException)
+        {
+            throw new SqlError("Conversion failed when converting date and/or time from character string.");
+        }
     }
 
     private static int MatchingParen(string s, int open)
@@ -259,7 +318,8 @@ class Engine : IDisposable
                 {
                     if (args == null || !args.TryGetValue(name.Substring(1), out object value))
                         throw new SqlError("Must declare the scalar variable \"" + name + "\".");
-                    cmd.Parameters.AddWithValue(name, value ?? DBNull.Value);
+                    // Dates are kept as text that sorts and compares in date order.
+                    cmd.Parameters.AddWithValue(name, value is DateTime date ? date.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) : value ?? DBNull.Value);
                 }
                 using (SqliteDataReader reader = cmd.ExecuteReader(FmtOnly ? CommandBehavior.SchemaOnly : CommandBehavior.Default))
                 {

@@ -486,7 +486,7 @@ class Reader
                 for (int i = timeLen - 1; i >= 0; i--) time = (time << 8) | b[i];
                 int days = b[timeLen] | (b[timeLen + 1] << 8) | (b[timeLen + 2] << 16);
                 DateTime dt = new DateTime(1, 1, 1).AddDays(days).AddTicks(time * (long)Math.Pow(10, 7 - t.Scale));
-                return Text(dt);
+                return dt;
             }
             case 0xA5: case 0xAD: case 0xA7: case 0xAF: case 0xE7: case 0xEF:
             {
@@ -538,14 +538,9 @@ class Reader
             case 0x3E: return BitConverter.ToDouble(b, 0);
             case 0x7A: return BitConverter.ToInt32(b, 0) / 10000.0;
             case 0x3C: return (((long)BitConverter.ToInt32(b, 0) << 32) | BitConverter.ToUInt32(b, 4)) / 10000.0;
-            case 0x3A: return Text(new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(b, 0)).AddMinutes(BitConverter.ToUInt16(b, 2)));
+            case 0x3A: return new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(b, 0)).AddMinutes(BitConverter.ToUInt16(b, 2));
             default:
-                return Text(new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(b, 0)).AddMilliseconds(Math.Round(BitConverter.ToUInt32(b, 4) * 10 / 3.0)));
+                return new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(b, 0)).AddMilliseconds(Math.Round(BitConverter.ToUInt32(b, 4) * 10 / 3.0));
         }
-    }
-
-    private static string Text(DateTime dt)
-    {
-        return dt.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
     }
 }
