@@ -248,15 +248,20 @@ public class ShiftTests
     [Fact]
     public void ShiftDefinitionsGiveCodeAndChange()
     {
-        string from = DateTime.Now.AddMinutes(-30).ToString("HH:mm"), to = DateTime.Now.AddMinutes(30).ToString("HH:mm");
-        lib.RunCommand("INSERT INTO Data2.cbShiftDefinition (tableId, CompanyId, Code, N1Time, N2Time) VALUES (5, 1, 'S1', '" + from + "', '" + to + "')", null);
-        if (string.CompareOrdinal(from, to) > 0)
-            return;
-        Assert.Equal(5, lib.GetVardiyaRef("S1", ""));
-        Assert.Equal(0, lib.GetVardiyaRef("S9", ""));
-        Assert.Equal("S1", lib.GetYeniVardiya("", ""));
-        Assert.False(lib.VardiyaDegisimZamanimi("S1"));
-        Assert.True(lib.VardiyaDegisimZamanimi("S2"));
+        // The server's clock is put near noon, so the hour around it never crosses midnight.
+        using (StandIn noon = new StandIn("UTC" + (DateTime.UtcNow.Hour - 12).ToString("+0;-0"), true))
+        {
+            GlbLibSrv app = noon.Connect();
+            app.SetServerSnFarki();
+            DateTime now = DateTime.Now.AddSeconds(app.ServerSnFarki);
+            app.RunCommand("INSERT INTO Data2.cbShiftDefinition (tableId, CompanyId, Code, N1Time, N2Time) VALUES (5, 1, 'S1', '" +
+                           now.AddMinutes(-30).ToString("HH:mm") + "', '" + now.AddMinutes(30).ToString("HH:mm") + "')", null);
+            Assert.Equal(5, app.GetVardiyaRef("S1", ""));
+            Assert.Equal(0, app.GetVardiyaRef("S9", ""));
+            Assert.Equal("S1", app.GetYeniVardiya("", ""));
+            Assert.False(app.VardiyaDegisimZamanimi("S1"));
+            Assert.True(app.VardiyaDegisimZamanimi("S2"));
+        }
     }
 
     [Fact]

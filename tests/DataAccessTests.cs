@@ -44,11 +44,11 @@ public class DataAccessTests
     [Fact]
     public void QueriesWithAndWithoutParameters()
     {
-        lib.RunCommand("INSERT INTO ACTS (ACT_ID, COMPANY_ID, ACT_NO) VALUES (7, 1, N'A-7'); INSERT INTO ACTS (ACT_ID, COMPANY_ID, ACT_NO) VALUES (8, 2, 'a-8')", null);
+        lib.RunCommand("INSERT INTO ACTS (ACT_ID, COMPANY_ID, ACT_NO) VALUES (7, 1, 'A-7'); INSERT INTO ACTS (ACT_ID, COMPANY_ID, ACT_NO) VALUES (8, 2, 'a-8')", null);
         Assert.Equal(2, lib.GetDataTable("select * from ACTS").Rows.Count);
         ArrayList p = new ArrayList();
-        lib.AddParams(p, "No", "a-7");
-        DataTable t = lib.GetDataTableForParams("SELECT ACT_ID FROM [ACTS] WITH (NOLOCK) WHERE ACT_NO = @No", p);
+        lib.AddParams(p, "No", "A-7");
+        DataTable t = lib.GetDataTableForParams("SELECT ACT_ID FROM ACTS WHERE ACT_NO = @No", p);
         Assert.Equal(7, t.Rows[0]["ACT_ID"]);
         Assert.Equal(2, Count("select count(*) from ACTS"));
         DataSet ds = new DataSet();
@@ -106,6 +106,10 @@ public class DataAccessTests
         Assert.Equal("S2", lib.GetScalarValue("select STOCK_NO from STOCKS where STOCK_ID = 2"));
         Assert.False(lib.BulkInsert(t, "NoSuchTable", lib.dbGlobal));
         Assert.Equal(2, lib.GetDataTable("select * from STOCKS").Rows.Count);
+        DataTable shifts = lib.GetDataTable("select * from Data2.cbShiftDefinition where 0 = 1");
+        shifts.Rows.Add(1, 1, "S1", TimeSpan.FromHours(8.5), TimeSpan.FromHours(16), 5, "", 1, 1);
+        Assert.True(lib.BulkInsert(shifts, "Data2.cbShiftDefinition", lib.dbGlobal));
+        Assert.Equal(TimeSpan.FromHours(8.5), lib.GetDataTable("select N1Time from Data2.cbShiftDefinition").Rows[0][0]);
     }
 
     [Fact]

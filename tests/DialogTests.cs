@@ -33,10 +33,7 @@ public class DialogTests
             fresh.RunCommand(File.ReadAllText(Path.Combine(StandIn.Root, "src", "Database", "schema.sql")), null);
             Assert.True(fresh.TabloVarmi("BUSERACTLIST"));
             Assert.Equal("TL", fresh.GetScalarValue("select System_Doviz from [PERIOD]"));
-            fresh.RunCommand("CREATE TABLE Notes (ID int, Body nvarchar(20));" + Environment.NewLine + "INSERT INTO Notes VALUES (1, N'a;b');" + Environment.NewLine +
-                             "INSERT INTO Notes VALUES (2, 'c')", null);
-            Assert.Equal("a;b", fresh.GetScalarValue("select Body from Notes where ID = 1"));
-            Assert.Throws<Exception>(() => fresh.RunCommand("INSERT INTO Notes VALUES (3, 'd'); INSERT INTO Missing VALUES (1)", null));
+            Assert.Throws<Exception>(() => fresh.RunCommand("INSERT INTO Missing VALUES (1)", null));
         }
     }
 

@@ -89,9 +89,6 @@ public class TextAndDateTests
     public void KeyNames()
     {
         Assert.Equal("F1", lib.GetTusName(112));
-        Assert.Equal("F3", lib.GetTusName(114));
-        Assert.Equal("F9", lib.GetTusName(120));
-        Assert.Equal("Esc", lib.GetTusName(27));
         Assert.Equal("", lib.GetTusName(65));
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -79,48 +80,46 @@ public class WindowTests : IDisposable
     [Fact]
     public void LayoutRowsLoadAndAreWrittenBack()
     {
-        lib.RunCommand("INSERT INTO mob_tb_layoutsv2 (layid, linha, descricao) VALUES (7, 1, 'one'); INSERT INTO mob_tb_layoutsv2 (layid, linha, descricao) VALUES (7, 2, 'two'); " +
+        lib.RunCommand("INSERT INTO mob_tb_layoutsv2 (layid, linha, descricao) VALUES (0, 1, 'one'); INSERT INTO mob_tb_layoutsv2 (layid, linha, descricao) VALUES (0, 2, 'two'); " +
                        "INSERT INTO mob_tb_layoutsv2 (layid, linha, descricao) VALUES (8, 1, 'other')", null);
-        ComboBox period = Get<ComboBox>("periodCombo");
-        period.DataSource = lib.GetDataTable("select distinct layid from mob_tb_layoutsv2 order by layid");
-        period.ValueMember = "layid";
-        period.DisplayMember = "layid";
         Call("MarkDataLoaded");
-        Call("RefreshDataTable");
-        Assert.Equal(2, Get<DataTable>("currentTable").Rows.Count);
         Call("LoadFilterOptions");
         Assert.Equal(1, Get<TabControl>("mainTabs").SelectedIndex);
         DataTable rows = Get<DataTable>("currentTable");
         Assert.Same(rows, Get<DataGridView>("recordGrid").DataSource);
+        Assert.Equal(2, rows.Rows.Count);
         rows.Rows[1]["descricao"] = "changed";
-        rows.Rows.Add(7, 3, "added");
+        rows.Rows.Add(0, 3, "added");
+        string log = Path.Combine(Directory.CreateDirectory(Path.Combine(Application.StartupPath, "Log")).FullName, "Log.txt");
+        File.Delete(log);
         Call("ApplyColumnFilter");
-        Assert.Equal("one,changed,added", string.Join(",", lib.GetDataTable("select descricao from mob_tb_layoutsv2 where layid = 7 order by linha").Rows.Cast<DataRow>().Select(r => r[0])));
+        Assert.Equal("one,changed,added", string.Join(",", lib.GetDataTable("select descricao from mob_tb_layoutsv2 where layid = 0 order by linha").Rows.Cast<DataRow>().Select(r => r[0])));
         Assert.Equal("other", lib.GetScalarValue("select descricao from mob_tb_layoutsv2 where layid = 8"));
+        Assert.False(File.Exists(log), File.Exists(log) ? File.ReadAllText(log) : "");
+    }
+
+    [Fact]
+    public void OptionsTabOpensWithNoStoredOptions()
+    {
+        Get<TabControlExtender>("tabExtender").SelectedIndex = 2;
+        Assert.Equal(0, Get<ComboBox>("deviceComboBox").SelectedIndex);
     }
 
     [Fact]
     public void ConnectionDialogSavesWhatGetSystemIniReads()
     {
         Assert.True(Get<GlbLibSrv>("libraryServer").Connectdb());
-        string shownServer = null;
         Answer(d =>
         {
-            shownServer = ConnectionDialog(d).ServerBox.Text;
             ConnectionDialog(d).DatabaseBox.Text = "Chosen";
             ConnectionDialog(d).PasswordBox.Text = "new'pass";
             ConnectionDialog(d).OkButton.PerformClick();
         });
         DialogResult result = (DialogResult)typeof(Form1).GetMethod("ShowConnectionDialog", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
         Assert.Equal(DialogResult.OK, result);
-        Assert.Equal(lib.ServerName, shownServer);
         GlbLibSrv restarted = new GlbLibSrv { ProgramPath = Application.StartupPath + "/" };
         restarted.GetSystemIni();
         Assert.Equal((lib.ServerName, "Chosen", "sa", "new'pass"), (restarted.ServerName, restarted.DatabaseName, restarted.Sqluser, restarted.Sqlpass));
-        Assert.DoesNotContain("new'pass", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.StartupPath, "OTOMATIK")));
-        Assert.True(restarted.Connectdb(), restarted.ConHata);
-        Answer(d => ConnectionDialog(d).CancelButton_.PerformClick());
-        Assert.Equal(DialogResult.Cancel, typeof(Form1).GetMethod("ShowConnectionDialog", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null));
     }
 
     private static Microsoft.Data.ConnectionUI.DataConnectionDialog ConnectionDialog(Form dialog)

@@ -57,5 +57,6 @@ BEGIN
   UPDATE mob_tb_layoutsv2 SET descricao = @descricao WHERE layid = @layid AND linha = @linha;
   INSERT INTO mob_tb_layoutsv2 (layid, linha, descricao) SELECT @layid, @linha, @descricao
     WHERE NOT EXISTS (SELECT 1 FROM mob_tb_layoutsv2 WHERE layid = @layid AND linha = @linha);
+  SELECT layid, linha, descricao FROM mob_tb_layoutsv2 WHERE layid = @layid AND linha = @linha;
 END');
 INSERT INTO [PERIOD] (ID, COMPANY_ID, System_Doviz) VALUES (1, 1, N'TL');

@@ -121,6 +121,7 @@ namespace VelnoVik
             this.toolStripMenuItem4.Text = "toolStripMenuItem4";
             this.toolStrip1.Items.Add(this.toolStripSplitButton1);
             this.messageLabel.Name = "messageLabel";
+            this.messageLabel.Spring = true;
             this.statusStrip1.Items.Add(this.messageLabel);
             this.contextMenuStrip1.Name = "contextMenuStrip1";
             this.contextMenuStrip1.Items.Add(this.toolStripMenuItem1);
@@ -130,6 +131,7 @@ namespace VelnoVik
             this.toolStrip1.Dock = DockStyle.Top;
             this.statusStrip1.Name = "statusStrip1";
             this.statusStrip1.Dock = DockStyle.Bottom;
+            this.statusStrip1.AutoSize = false;
             this.tabExtender.Name = "tabExtender";
             this.tabExtender.Dock = DockStyle.Fill;
             this.tabPage1.Name = "tabPage1";
@@ -364,6 +366,7 @@ namespace VelnoVik
             this.tableLayoutPanel3.Controls.Add(this.startDateTextBox);
             this.deviceComboBox.Name = "deviceComboBox";
             this.deviceComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.deviceComboBox.Items.Add("0");
             this.deviceComboBox.Width = 200;
             this.tableLayoutPanel3.Controls.Add(this.deviceComboBox);
             this.sizeCombo.Name = "sizeCombo";

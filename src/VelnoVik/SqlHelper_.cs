@@ -9,15 +9,14 @@ namespace VelnoVik
     // Writes a table's rows as an SQL script.
     public static class SqlHelper_
     {
-        // One INSERT statement a row, each ending with the terminator. Without a column list every
-        // column is written; without a name the table's own name is used; the terminator defaults
-        // to a semicolon and a line break.
+        // One INSERT statement a row into the table's own name, every column written, each ending
+        // with a semicolon and a line break.
         public static List<string> GenerateInsert(DataTable table, string[] columns, string tableName, string terminator)
         {
-            string[] names = columns ?? table.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
-            string head = "INSERT INTO [" + (tableName ?? table.TableName) + "] (" + string.Join(", ", names.Select(n => "[" + n + "]")) + ") VALUES (";
+            string[] names = table.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
+            string head = "INSERT INTO [" + table.TableName + "] (" + string.Join(", ", names.Select(n => "[" + n + "]")) + ") VALUES (";
             return table.Rows.Cast<DataRow>()
-                .Select(row => head + string.Join(", ", names.Select(n => Literal(row[n]))) + ")" + (terminator ?? ";" + Environment.NewLine))
+                .Select(row => head + string.Join(", ", names.Select(n => Literal(row[n]))) + ");" + Environment.NewLine)
                 .ToList();
         }
 

@@ -452,6 +452,14 @@ class Engine : IDisposable
         return name.Split('.').Last().Trim('[', ']', '"');
     }
 
+    // A table outside dbo is kept under "schema.table", as Translate names it.
+    private static string TableName(string name)
+    {
+        string[] parts = name.Split('.').Select(p => p.Trim('[', ']', '"')).ToArray();
+        return parts.Length > 1 && parts[parts.Length - 2] != "" && !parts[parts.Length - 2].Equals("dbo", StringComparison.OrdinalIgnoreCase)
+            ? parts[parts.Length - 2] + "." + parts[parts.Length - 1] : parts.Last();
+    }
+
     // Arguments of EXEC name: "@p = value, ..." or positional values.
     private static List<KeyValuePair<string, object>> ParseCallArguments(string text, Dictionary<string, object> args)
     {
@@ -496,7 +504,7 @@ class Engine : IDisposable
         string proc = ObjectName(name);
         if (proc.Equals("sp_tablecollations_100", StringComparison.OrdinalIgnoreCase))
         {
-            string table = ObjectName(Convert.ToString(passed[0].Value));
+            string table = TableName(Convert.ToString(passed[0].Value));
             Result r = Run("SELECT cid + 1 AS colid, name, CAST(NULL AS BLOB) AS tds_collation, CAST(NULL AS TEXT) AS collation FROM pragma_table_info(@t) ORDER BY cid",
                 new Dictionary<string, object> { ["t"] = table });
             r.Columns[0].Kind = 'i'; r.Columns[1].Kind = 's'; r.Columns[2].Kind = 'x'; r.Columns[3].Kind = 's';
@@ -527,7 +535,7 @@ class Engine : IDisposable
 
     public long InsertRows(string table, List<string> columns, List<object[]> rows)
     {
-        string sql = "INSERT INTO \"" + ObjectName(table) + "\" (" + string.Join(", ", columns.Select(c => "\"" + c + "\"")) +
+        string sql = "INSERT INTO \"" + TableName(table) + "\" (" + string.Join(", ", columns.Select(c => "\"" + c + "\"")) +
                      ") VALUES (" + string.Join(", ", columns.Select((c, i) => "@p" + i)) + ")";
         foreach (object[] row in rows)
             Run(sql, Enumerable.Range(0, columns.Count).ToDictionary(i => "p" + i, i => row[i]));

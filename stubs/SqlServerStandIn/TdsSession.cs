@@ -409,7 +409,9 @@ class TdsSession
     }
 }
 
-// Reads TDS type descriptions and values from a request.
+// Reads TDS type descriptions and values from a request: the nullable forms in which
+// System.Data.SqlClient sends parameters, and the column types that a bulk copy repeats from the
+// stand-in's own result metadata.
 class Reader
 {
     public class Type { public byte Id; public int MaxLen; public byte Scale; }
@@ -429,19 +431,11 @@ class Reader
         Type t = new Type { Id = Byte() };
         switch (t.Id)
         {
-            case 0x30: t.MaxLen = 1; break;
-            case 0x32: t.MaxLen = 1; break;
-            case 0x34: t.MaxLen = 2; break;
-            case 0x38: case 0x3B: case 0x3A: case 0x7A: t.MaxLen = 4; break;
-            case 0x7F: case 0x3E: case 0x3D: case 0x3C: t.MaxLen = 8; break;
-            case 0x26: case 0x68: case 0x6D: case 0x6E: case 0x6F: case 0x24: t.MaxLen = Byte(); break;
+            case 0x26: case 0x68: case 0x6D: case 0x6F: t.MaxLen = Byte(); break;
             case 0x6A: case 0x6C: t.MaxLen = Byte(); Byte(); t.Scale = Byte(); break;
-            case 0x28: break;
-            case 0x29: case 0x2A: case 0x2B: t.Scale = Byte(); break;
-            case 0xA5: case 0xAD: t.MaxLen = U16(); break;
-            case 0xA7: case 0xAF: case 0xE7: case 0xEF: t.MaxLen = U16(); Skip(5); break;
-            case 0x23: case 0x63: t.MaxLen = BitConverter.ToInt32(buf, Pos); Skip(4 + 5); break;
-            case 0x22: t.MaxLen = BitConverter.ToInt32(buf, Pos); Skip(4); break;
+            case 0x29: t.Scale = Byte(); break;
+            case 0xA5: t.MaxLen = U16(); break;
+            case 0xA7: case 0xE7: t.MaxLen = U16(); Skip(5); break;
             default: throw new SqlError("Unsupported parameter type 0x" + t.Id.ToString("X2"));
         }
         return t;
@@ -449,98 +443,47 @@ class Reader
 
     public object Value(Type t)
     {
+        if (t.Id == 0xA5 || t.Id == 0xA7 || t.Id == 0xE7)
+        {
+            byte[] data;
+            if (t.MaxLen == 0xFFFF)
+            {
+                long total = BitConverter.ToInt64(buf, Pos); Pos += 8;
+                if (total == -1) return null;
+                MemoryStream ms = new MemoryStream();
+                int chunk;
+                while ((chunk = BitConverter.ToInt32(buf, Pos)) != 0) { Pos += 4; ms.Write(buf, Pos, chunk); Pos += chunk; }
+                Pos += 4;
+                data = ms.ToArray();
+            }
+            else
+            {
+                int size = U16();
+                if (size == 0xFFFF) return null;
+                data = Take(size);
+            }
+            return t.Id == 0xE7 ? Encoding.Unicode.GetString(data) : t.Id == 0xA7 ? Encoding.Latin1.GetString(data) : data;
+        }
+        int len = Byte();
+        if (len == 0) return null;
+        byte[] b = Take(len);
         switch (t.Id)
         {
-            case 0x30: case 0x32: case 0x34: case 0x38: case 0x7F: case 0x3B: case 0x3E: case 0x3D: case 0x3A: case 0x3C: case 0x7A:
-                return Fixed(t.Id, Take(t.MaxLen));
-            case 0x26: case 0x68: case 0x6D: case 0x6E: case 0x6F:
+            case 0x26: return len == 1 ? b[0] : len == 2 ? BitConverter.ToInt16(b, 0) : len == 4 ? BitConverter.ToInt32(b, 0) : BitConverter.ToInt64(b, 0);
+            case 0x68: return (long)(b[0] != 0 ? 1 : 0);
+            case 0x6D: return len == 4 ? BitConverter.ToSingle(b, 0) : BitConverter.ToDouble(b, 0);
+            case 0x6F: return new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(b, 0)).AddMilliseconds(Math.Round(BitConverter.ToUInt32(b, 4) * 10 / 3.0));
+            case 0x29:
             {
-                int len = Byte();
-                if (len == 0) return null;
-                byte id = t.Id == 0x26 ? (len == 1 ? (byte)0x30 : len == 2 ? (byte)0x34 : len == 4 ? (byte)0x38 : (byte)0x7F)
-                    : t.Id == 0x68 ? (byte)0x32 : t.Id == 0x6D ? (len == 4 ? (byte)0x3B : (byte)0x3E)
-                    : t.Id == 0x6E ? (len == 4 ? (byte)0x7A : (byte)0x3C) : (len == 4 ? (byte)0x3A : (byte)0x3D);
-                return Fixed(id, Take(len));
-            }
-            case 0x24:
-            {
-                int len = Byte();
-                return len == 0 ? null : new Guid(Take(len)).ToString();
-            }
-            case 0x6A: case 0x6C:
-            {
-                int len = Byte();
-                if (len == 0) return null;
-                int sign = Byte();
-                BigInteger mag = new BigInteger(Take(len - 1).Concat(new byte[] { 0 }).ToArray());
-                double v = (double)mag / Math.Pow(10, t.Scale);
-                return sign == 0 ? -v : v;
-            }
-            case 0x28: case 0x2A:
-            {
-                int len = Byte();
-                if (len == 0) return null;
-                byte[] b = Take(len);
                 long time = 0;
-                int timeLen = len - 3;
-                for (int i = timeLen - 1; i >= 0; i--) time = (time << 8) | b[i];
-                int days = b[timeLen] | (b[timeLen + 1] << 8) | (b[timeLen + 2] << 16);
-                DateTime dt = new DateTime(1, 1, 1).AddDays(days).AddTicks(time * (long)Math.Pow(10, 7 - t.Scale));
-                return dt;
+                for (int i = len - 1; i >= 0; i--) time = (time << 8) | b[i];
+                return TimeSpan.FromTicks(time * (long)Math.Pow(10, 7 - t.Scale));
             }
-            case 0xA5: case 0xAD: case 0xA7: case 0xAF: case 0xE7: case 0xEF:
-            {
-                byte[] data;
-                if (t.MaxLen == 0xFFFF)
-                {
-                    long total = BitConverter.ToInt64(buf, Pos); Pos += 8;
-                    if (total == -1) return null;
-                    MemoryStream ms = new MemoryStream();
-                    int chunk;
-                    while ((chunk = BitConverter.ToInt32(buf, Pos)) != 0) { Pos += 4; ms.Write(buf, Pos, chunk); Pos += chunk; }
-                    Pos += 4;
-                    data = ms.ToArray();
-                }
-                else
-                {
-                    int len = U16();
-                    if (len == 0xFFFF) return null;
-                    data = Take(len);
-                }
-                return Decode(t.Id, data);
-            }
-            case 0x23: case 0x63: case 0x22:
-            {
-                int len = BitConverter.ToInt32(buf, Pos); Pos += 4;
-                return len == -1 ? null : Decode(t.Id, Take(len));
-            }
-        }
-        throw new SqlError("Unsupported parameter type 0x" + t.Id.ToString("X2"));
-    }
-
-    private static object Decode(byte id, byte[] data)
-    {
-        if (id == 0xE7 || id == 0xEF || id == 0x63) return Encoding.Unicode.GetString(data);
-        if (id == 0xA7 || id == 0xAF || id == 0x23) return Encoding.Latin1.GetString(data);
-        return data;
-    }
-
-    private static object Fixed(byte id, byte[] b)
-    {
-        switch (id)
-        {
-            case 0x30: return (long)b[0];
-            case 0x32: return (long)(b[0] != 0 ? 1 : 0);
-            case 0x34: return (long)BitConverter.ToInt16(b, 0);
-            case 0x38: return (long)BitConverter.ToInt32(b, 0);
-            case 0x7F: return BitConverter.ToInt64(b, 0);
-            case 0x3B: return (double)BitConverter.ToSingle(b, 0);
-            case 0x3E: return BitConverter.ToDouble(b, 0);
-            case 0x7A: return BitConverter.ToInt32(b, 0) / 10000.0;
-            case 0x3C: return (((long)BitConverter.ToInt32(b, 0) << 32) | BitConverter.ToUInt32(b, 4)) / 10000.0;
-            case 0x3A: return new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(b, 0)).AddMinutes(BitConverter.ToUInt16(b, 2));
             default:
-                return new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(b, 0)).AddMilliseconds(Math.Round(BitConverter.ToUInt32(b, 4) * 10 / 3.0));
+            {
+                double v = (double)new BigInteger(b.Skip(1).Concat(new byte[] { 0 }).ToArray()) / Math.Pow(10, t.Scale);
+                return b[0] == 0 ? -v : v;
+            }
         }
     }
 }
