@@ -293,9 +293,7 @@ class Engine : IDisposable
             "(SELECT m.name COLLATE NOCASE AS TABLE_NAME, p.name COLLATE NOCASE AS COLUMN_NAME, p.type AS DATA_TYPE, p.cid + 1 AS ORDINAL_POSITION " +
             "FROM sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table' AND m.name <> 'sys_procedures')", I);
         s = Regex.Replace(s, @"\b(FROM|JOIN|INTO|UPDATE|TABLE)\s+(\w+|""[^""]+"")\s*\.\s*(\w+|""[^""]+"")",
-            m => m.Groups[2].Value.Trim('"').ToLowerInvariant() == "dbo"
-                ? m.Groups[1].Value + " " + m.Groups[3].Value
-                : m.Groups[1].Value + " \"" + m.Groups[2].Value.Trim('"') + "." + m.Groups[3].Value.Trim('"') + "\"", I);
+            m => m.Groups[1].Value + " \"" + TableName(m.Groups[2].Value + "." + m.Groups[3].Value) + "\"", I);
         if (Regex.IsMatch(s, @"^(CREATE\s+TABLE|ALTER\s+TABLE)\b", I))
         {
             s = Regex.Replace(s, @"\b(BIG)?INT\s+IDENTITY\s*(\(\s*\d+\s*,\s*\d+\s*\))?", "INTEGER PRIMARY KEY AUTOINCREMENT", I);
@@ -452,7 +450,7 @@ class Engine : IDisposable
         return name.Split('.').Last().Trim('[', ']', '"');
     }
 
-    // A table outside dbo is kept under "schema.table", as Translate names it.
+    // The name a table is kept under: "schema.table" outside dbo, the bare name in dbo.
     private static string TableName(string name)
     {
         string[] parts = name.Split('.').Select(p => p.Trim('[', ']', '"')).ToArray();
