@@ -56,7 +56,7 @@ public partial class GlbLibSrv
         AddParams(lp, "CREFID", Cperiodid);
         AddParams(lp, "IDEKONTMAIN", T.ActId);
         AddParams(lp, "DEKONTTARIH", T.TransDate);
-        dsTemp = GetDataTableForParams("SELECT MAX(IRSRRECORDCOUNTER) IRSRRECORDCOUNTER FROM ACT_DEKONT WHERE FIRMAID=@FIRMAID", lp);
+        dsTemp = GetDataTableForParams("SELECT MAX(IRSRRECORDCOUNTER) IRSRRECORDCOUNTER FROM ACT_DEKONT WHERE FIRMAID=@FIRMAID AND CREFID=@CREFID AND IDEKONTMAIN=@IDEKONTMAIN AND DEKONTTARIH=@DEKONTTARIH", lp);
         // The line number is one past the current maximum, so a largest IRSRRECORDCOUNTER of 4
         // gives 5.
         T.ItemNo = StrToInt(dsTemp.Rows[0]["IRSRRECORDCOUNTER"].ToString()) + 1;

@@ -309,10 +309,8 @@ public partial class GlbLibSrv
                 for (i = pxMax_Prefix.Length; i >= 1; i -= 1)
                 {
                     // Walk from the last character toward the front and collect the trailing run
-                    // of digits. A '9' counts as a digit only in the very last position, so an
-                    // earlier '9' ends the run. For example, "F009" collects "009", and "X99"
-                    // collects only the final "9".
-                    if (!(pxMax_Prefix.Substring(i - 1, 1) == "0" | pxMax_Prefix.Substring(i - 1, 1) == "1" | pxMax_Prefix.Substring(i - 1, 1) == "2" | pxMax_Prefix.Substring(i - 1, 1) == "3" | pxMax_Prefix.Substring(i - 1, 1) == "4" | pxMax_Prefix.Substring(i - 1, 1) == "5" | pxMax_Prefix.Substring(i - 1, 1) == "6" | pxMax_Prefix.Substring(i - 1, 1) == "7" | pxMax_Prefix.Substring(i - 1, 1) == "8" | pxMax_Prefix.Length == i & pxMax_Prefix.Substring(i - 1, 1) == "9"))
+                    // of digits. For example, "F009" collects "009", and "X99" collects "99".
+                    if (!(pxMax_Prefix.Substring(i - 1, 1) == "0" | pxMax_Prefix.Substring(i - 1, 1) == "1" | pxMax_Prefix.Substring(i - 1, 1) == "2" | pxMax_Prefix.Substring(i - 1, 1) == "3" | pxMax_Prefix.Substring(i - 1, 1) == "4" | pxMax_Prefix.Substring(i - 1, 1) == "5" | pxMax_Prefix.Substring(i - 1, 1) == "6" | pxMax_Prefix.Substring(i - 1, 1) == "7" | pxMax_Prefix.Substring(i - 1, 1) == "8" | pxMax_Prefix.Substring(i - 1, 1) == "9"))
                         break;
 
                     Son_Sayi = pxMax_Prefix.Substring(i - 1, 1) + Son_Sayi;

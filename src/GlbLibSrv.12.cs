@@ -179,7 +179,7 @@ public partial class GlbLibSrv
 
         if (SendData.Columns[i].DataType.Name == "Int64")
         {
-            AddParams(VarParam, (string)SendData.Columns[i].ColumnName, StrToInt(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
+            AddParams(VarParam, (string)SendData.Columns[i].ColumnName, (long)StrToDecimal(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
         }
 
         if (SendData.Columns[i].DataType.Name == "Byte")
@@ -192,7 +192,7 @@ public partial class GlbLibSrv
             AddParams(VarParam, (string)SendData.Columns[i].ColumnName, StrToFloat(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
         }
 
-        if (SendData.Columns[i].DataType.Name == "Float")
+        if (SendData.Columns[i].DataType.Name == "Single")
         {
             AddParams(VarParam, (string)SendData.Columns[i].ColumnName, StrToFloat(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
         }

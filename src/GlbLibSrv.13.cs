@@ -49,6 +49,7 @@ public partial class GlbLibSrv
         StockTrans Stk;
         System.Data.DataTable dtRoot;
         System.Data.DataTable dtLots;
+        System.Data.DataTable dtItemNo;
         ArrayList ParamList;
         int RowsCounter;
         int LotsCounter;
@@ -106,10 +107,10 @@ public partial class GlbLibSrv
             AddParams(ParamList, "@CPeriodId", Cperiodid);
             AddParams(ParamList, "StockId", Stk.StockId);
             AddParams(ParamList, "TransDate", Stk.TransDate);
-            dsTemp = GetDataTableForParams("StockTrans_Del_VRoot", ParamList);
+            dtItemNo = GetDataTableForParams("StockTrans_Del_VRoot", ParamList);
             // The next item number is one more than the ItemNo returned by the procedure. The
             // procedure must return at least one row, or this line throws.
-            Stk.ItemNo = StrToInt(dsTemp.Rows[0]["ItemNo"].ToString()) + 1;
+            Stk.ItemNo = StrToInt(dtItemNo.Rows[0]["ItemNo"].ToString()) + 1;
 
             Stk.Debit = 0d;
             Stk.Credit = 0d;

@@ -74,8 +74,7 @@ public partial class GlbLibSrv
         string SrcKolonAdi;
         string DestKolonTipi;
 
-        // The bound is Count - 1, so the last column of each table is neither reset nor copied.
-        for (DestAltKolon = 0; DestAltKolon < DestDt.Columns.Count - 1; DestAltKolon++)
+        for (DestAltKolon = 0; DestAltKolon < DestDt.Columns.Count; DestAltKolon++)
         {
             DestAltKolonAdi = DestDt.Columns[DestAltKolon].ColumnName;
             // This is the full type name, such as "System.Int32", and it is compared against the
@@ -101,10 +100,10 @@ public partial class GlbLibSrv
         }
 
         // Resetting must come before this pass, or it would wipe the values copied here.
-        for (SrcAltKolon = 0; SrcAltKolon < SrcDt.Columns.Count - 1; SrcAltKolon++)
+        for (SrcAltKolon = 0; SrcAltKolon < SrcDt.Columns.Count; SrcAltKolon++)
         {
             SrcKolonAdi = SrcDt.Columns[SrcAltKolon].ColumnName;
-            for (DestAltKolon = 0; DestAltKolon < DestDt.Columns.Count - 1; DestAltKolon++)
+            for (DestAltKolon = 0; DestAltKolon < DestDt.Columns.Count; DestAltKolon++)
             {
                 if (DestDt.Columns[DestAltKolon].ColumnName == SrcKolonAdi)
                 {

@@ -248,7 +248,7 @@ public partial class GlbLibSrv
                 }
 
                 KolonAdi = (string)ConcatStrings(GetString(1244), GetFieldValue(curDataRow, GetString(1530)).ToString());
-                if (GetColumnIndex(dtFisDetay.Columns, GetString(1552)) > -1)
+                if (GetColumnIndex(dtFisDetay.Columns, GetString(1552)) == -1)
                     DovizliToplam += FieldToFloat(GetFieldValue(curDataRow, GetString(954)));
                 else if (FieldToFloat(GetFieldValue(curDataRow, KolonAdi)) > 0)
                     DovizliToplam += FieldToFloat(GetFieldValue(curDataRow, KolonAdi)) * FieldToFloat(GetFieldValue(curDataRow, GetString(1552)));
@@ -306,7 +306,6 @@ public partial class GlbLibSrv
                         if ((FieldToFloat(GetFieldValue(curDataRow, GetString(1362))) <= 0 && gecis == 1 && !FieldToBoolean(GetFieldValue(curDataRow, GetString(1264))))
                             || RoundCurrency(HesaplananKdvTutarlari[i]) == RoundCurrency(SatirKdvTutarlari[i]))
                         {
-                            intIndis++;
                             continue;
                         }
 

@@ -274,12 +274,12 @@ return DateTime.Parse("01.01.1900 00:00");
 					else
 					{	//Saat geçiyor var
 						// Start is not before end, so the shift is treated as crossing midnight.
-						// Both times are rebuilt on 01.01.1900 so the current time of day can be
-						// compared with the parsed start and end values.
+						// The current time of day is rebuilt on 01.01.1900 and compared with the
+						// parsed start, and with the end taken on the next day.
 						if(
 							(DateTime.Parse("01.01.1900 "+GetDateTime().TimeOfDay.ToString())>=TSBaslangic)
 							&
-							(DateTime.Parse("01.01.1900 "+GetDateTime().TimeOfDay.ToString())<=TSBitis)
+							(DateTime.Parse("01.01.1900 "+GetDateTime().TimeOfDay.ToString())<=TSBitis.AddDays(1))
 							)
 						{
 							_result=shiftTable.Rows[i]["SHIFTDAY_NAME"].ToString()==vardiya;

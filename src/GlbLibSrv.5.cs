@@ -31,11 +31,11 @@ public partial class GlbLibSrv
                     }
                 }
                 else if (DateTime.Parse(GetDateTime().TimeOfDay.ToString()) >= DateTime.Parse(shiftTable.Rows[i]["N1Time"].ToString())
-                    && DateTime.Parse(GetDateTime().TimeOfDay.ToString()) <= DateTime.Parse(shiftTable.Rows[i]["N2Time"].ToString()))
+                    && DateTime.Parse(GetDateTime().TimeOfDay.ToString()) <= DateTime.Parse(shiftTable.Rows[i]["N2Time"].ToString()).AddDays(1))
                 {
                     return (shiftTable.Rows[i]["Code"].ToString() != vardiya);
                 }
-                else if ((DateTime.Parse(GetDateTime().TimeOfDay.ToString()) >= DateTime.Parse("02:30"))
+                else if ((DateTime.Parse(GetDateTime().TimeOfDay.ToString()) >= DateTime.Parse("00:00"))
                     & (DateTime.Parse(GetDateTime().TimeOfDay.ToString()) <= DateTime.Parse(shiftTable.Rows[i]["N2Time"].ToString())))
                 {
                     return (shiftTable.Rows[i]["Code"].ToString() != vardiya);
@@ -75,11 +75,11 @@ public partial class GlbLibSrv
                     }
                 }
                 else if (DateTime.Parse(GetDateTime().TimeOfDay.ToString()) >= DateTime.Parse(shiftTable.Rows[i]["N1Time"].ToString())
-                    && DateTime.Parse(GetDateTime().TimeOfDay.ToString()) <= DateTime.Parse(shiftTable.Rows[i]["N2Time"].ToString()))
+                    && DateTime.Parse(GetDateTime().TimeOfDay.ToString()) <= DateTime.Parse(shiftTable.Rows[i]["N2Time"].ToString()).AddDays(1))
                 {
                     return shiftTable.Rows[i]["Code"].ToString();
                 }
-                else if ((DateTime.Parse(GetDateTime().TimeOfDay.ToString()) >= DateTime.Parse("02:30"))
+                else if ((DateTime.Parse(GetDateTime().TimeOfDay.ToString()) >= DateTime.Parse("00:00"))
                     & (DateTime.Parse(GetDateTime().TimeOfDay.ToString()) <= DateTime.Parse(shiftTable.Rows[i]["N2Time"].ToString())))
                 {
                     return shiftTable.Rows[i]["Code"].ToString();

@@ -47,11 +47,17 @@ public partial class GlbLibSrv
     {
         if (!this.Connectdb())
         {
-            return true;
+            return false;
         }
 
-        new SqlDataAdapter(SQL, this.dbGlobal).Fill(dset, tblname);
-        this.dbGlobal.Close();
+        try
+        {
+            new SqlDataAdapter(SQL, this.dbGlobal).Fill(dset, tblname);
+        }
+        finally
+        {
+            this.dbGlobal.Close();
+        }
         return true;
     }
 
@@ -100,6 +106,7 @@ public partial class GlbLibSrv
         SqlParameter param = new SqlParameter();
 
         param.ParameterName = ParameterName;
+        param.SqlDbType = dbType;
         param.Value = Value;
         param.Size = size;
         SqlParams.Add(param);

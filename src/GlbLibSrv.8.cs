@@ -48,13 +48,13 @@ public partial class GlbLibSrv
     ref double VCredit,
     double Total)
   {
-    // A zero total or zero root posts nothing; root 304 returns true without touching the ref
-    // values, so the caller keeps the type and amounts it passed in.
+    // A zero total or zero root posts nothing; a stock transfer (root 304) returns true without
+    // touching the ref values, so its caller keeps the type and amounts it sets itself.
     if (Total == 0.0)
       return false;
     if (VRoot == 0)
       return false;
-    if (VRoot == 304)
+    if (VRoot == 304 && KartName == "StockTrans")
       return true;
     if (VRoot == 852)
     {

@@ -59,10 +59,6 @@ public partial class GlbLibSrv {
         // Rows[0] assumes the query matched at least one row; an empty result throws here before
         // anything is written.
         dr = dsTemp.Rows[0];
-        // A source row whose period id is "2" produces no expense entry. InsertChequeSlip always
-        // writes CPERIODID as 2, so rows written that way are skipped here.
-        if (dr["CPERIODID"].ToString() == "2")
-            return;
         Total = FieldToFloat(dr["TOTAL"]);
 
         th = new ExprevTrans();
@@ -80,13 +76,10 @@ public partial class GlbLibSrv {
         AddParams(alParams, "CPERIODID", Cperiodid);
         AddParams(alParams, "EXPREVID", th.ExprevId);
         AddParams(alParams, "TRANSDATE", th.TransDate);
-        // Only COMPANYID and CPERIODID are used by the query; EXPREVID and TRANSDATE are sent
-        // along unused.
-        dsTemp = GetDataTableForParams("SELECT * FROM CS WHERE COMPANYID=@COMPANYID AND CPERIODID=@CPERIODID ORDER BY CSID DESC", alParams);
+        dsTemp = GetDataTableForParams("SELECT MAX(ITEMNO) AS ITEMNO FROM EXPREVTRANS WHERE COMPANYID=@COMPANYID AND CPERIODID=@CPERIODID AND EXPREVID=@EXPREVID AND TRANSDATE=@TRANSDATE", alParams);
 
-        // The next item number is the ITEMNO of the CS row with the highest CSID, plus one. For
-        // example, if that row has ITEMNO 7, this entry gets 8. If there is no CS row for the
-        // company and period, the call throws.
+        // The next item number is one past the highest ITEMNO of this expense item on this date,
+        // so the first entry gets 1.
         th.ItemNo = StrToInt(dsTemp.Rows[0]["ITEMNO"].ToString()) + 1;
         th.Root = VRoot;
         th.RootId = VRootId;
@@ -96,9 +89,7 @@ public partial class GlbLibSrv {
         th.CurrCode = dr["CURRCODE"].ToString();
         th.CurrCodeTrans = th.CurrCode;
         th.CurrDate = StrToDateTime(dr["CURRDATE"].ToString());
-        // CURREXC is read through StrToInt, so a fractional rate such as 1.25 does not keep its
-        // fraction as given.
-        th.CurrExc = StrToInt(dr["CURREXC"].ToString());
+        th.CurrExc = StrToFloat(dr["CURREXC"].ToString());
         // The currency amounts copy the local amounts, which makes the entry one-to-one in its own
         // currency.
         th.CurrDebit = th.Debit;
@@ -188,9 +179,7 @@ public partial class GlbLibSrv {
         AddParams(list, "BANKNAME",o.BankName);
         AddParams(list, "BANKCHECKNO",o.BankCheckno);
         AddParams(list, "CSTYPE",o.Cstype);
-        // The period is fixed at 2 rather than taken from Cperiodid, so every slip is stored under
-        // that period whatever the current one is.
-        AddParams(list, "CPERIODID",2);
+        AddParams(list, "CPERIODID",Cperiodid);
         InsertTable("CS", list);
     }
 

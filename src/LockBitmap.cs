@@ -95,8 +95,8 @@ public class LockBitmap
 
             Depth = Image.GetPixelFormatSize(_source.PixelFormat);
 
-            // Only 8, 24 and 32 bits per pixel are handled, because the byte step below is Depth /
-            // 8.
+            // Only 8, 24 and 32 bits per pixel are handled, because the byte step per pixel is
+            // Depth / 8.
             if (Depth != 8 && Depth != 24 && Depth != 32)
                 throw new ArgumentException((string)StringConstants.DlHWNPZORYj9xxtIqJ.L4IVoUKo3r(15488));
 
@@ -104,10 +104,9 @@ public class LockBitmap
             // until UnlockBits.
             _bitmapData = _source.LockBits(rect, ImageLockMode.ReadWrite, _source.PixelFormat);
 
-            int step = Depth / 8;
-            // Size is width × height × bytes per pixel, e.g. 100 × 50 at 24 bits gives 15000
-            // bytes.
-            Pixels = new byte[pixelCount * step];
+            // Size is the locked row length, padded to a multiple of four bytes, times the height,
+            // e.g. 101 × 50 at 24 bits gives 304 × 50 = 15200 bytes.
+            Pixels = new byte[_bitmapData.Stride * Height];
             _iptr = _bitmapData.Scan0;
 
             Marshal.Copy(_iptr, Pixels, 0, Pixels.Length);
@@ -140,12 +139,12 @@ public class LockBitmap
         Color color = Color.Empty;
 
         int count = Depth / 8;
-        // Row-major offset: at 32 bits with Width 100, pixel (3, 2) starts at (2 × 100 + 3) × 4 =
+        // Row-major offset: at 32 bits with Width 100, pixel (3, 2) starts at 2 × 400 + 3 × 4 =
         // 812.
-        int index = (y * Width + x) * count;
+        int index = y * _bitmapData.Stride + x * count;
 
-        // Only offsets past the end are rejected here. An x beyond Width lands in the next row,
-        // and a negative offset throws from the array access.
+        // Only offsets past the end are rejected here. An x beyond Width lands in the row's padding
+        // or the next row, and a negative offset throws from the array access.
         if (index > Pixels.Length - count)
             throw new IndexOutOfRangeException();
 
@@ -177,7 +176,7 @@ public class LockBitmap
     {
         // There is no bounds check here, so out-of-range coordinates throw from the array access.
         int count = Depth / 8;
-        int index = (y * Width + x) * count;
+        int index = y * _bitmapData.Stride + x * count;
 
         if (Depth == 32)
         {

@@ -31,8 +31,9 @@ public class PostingTests
         double debit = 0, credit = 0;
         Assert.False(lib.SetTransTypeDebitCredit(602, "16", ref type, ref debit, ref credit, 0));
         Assert.False(lib.SetTransTypeDebitCredit(0, "16", ref type, ref debit, ref credit, 5));
+        lib.RunCommand("INSERT INTO _Document (FrmCode, [16TxnTypeId], [16Track]) VALUES (304, 21, 'C')", null);
         Assert.True(lib.SetTransTypeDebitCredit(304, "16", ref type, ref debit, ref credit, 5));
-        Assert.Equal(0, type);
+        Assert.Equal((21, 0.0, 5.0), (type, debit, credit));
         Assert.True(lib.SetTransTypeDebitCredit(852, "16", ref type, ref debit, ref credit, 5));
         Assert.Equal((3562, 0.0, 5.0), (type, debit, credit));
         Assert.True(lib.SetTransTypeDebitCredit(503, "550", ref type, ref debit, ref credit, 6));
@@ -71,11 +72,13 @@ public class PostingTests
     [Fact]
     public void ExpenseEntryFollowsChequeSlip()
     {
+        lib.Cperiodid = 2;
         lib.RunCommand("INSERT INTO CS (COMPANYID, CPERIODID, ROOT, ROOTID, ITEMNO, TOTAL, EXPREVID, TRANSDATE, ACTID, REFNO, DESCRIPTION, CURRCODE, CURRDATE, CURREXC) " +
-                       "VALUES (1, 1, 602, 8, 7, 40, 4, '2024-05-06 00:00:00', 9, 'R-8', 'fee', 'TL', '2024-05-06 00:00:00', 1)", null);
+                       "VALUES (1, 2, 602, 8, 7, 40, 4, '2024-05-06 00:00:00', 9, 'R-8', 'fee', 'TL', '2024-05-06 00:00:00', 1.25)", null);
         lib.GiderHareketOlustur("CS", 602, 8);
-        DataRow e = One("select * from EXPREVTRANS");
-        Assert.Equal((8, 40.0, 13, 4, "R-8"), ((int)e["ITEMNO"], (double)e["DEBIT"], (int)e["TRANSTYPE"], (int)e["EXPREVID"], (string)e["ROOTRECEIPTNO"]));
+        lib.GiderHareketOlustur("CS", 602, 8);
+        DataRow e = lib.GetDataTable("select * from EXPREVTRANS order by ITEMNO desc").Rows[0];
+        Assert.Equal((2, 40.0, 13, 4, "R-8", 1.25), ((int)e["ITEMNO"], (double)e["DEBIT"], (int)e["TRANSTYPE"], (int)e["EXPREVID"], (string)e["ROOTRECEIPTNO"], (double)e["CURREXC"]));
         Assert.Throws<ArgumentException>(() => lib.GiderHareketOlustur("CS;drop", 602, 8));
     }
 
@@ -90,11 +93,12 @@ public class PostingTests
         lib.CariHareketOlustur("ActDocs", 602, 3);
         lib.CariHareketOlustur("ActDocs", 852, 4);
         lib.CariHareketOlustur("ActDocs", 602, 99);
-        DataTable t = lib.GetDataTable("select * from ACT_DEKONT order by IFATIRSTABLOID");
-        Assert.Equal(2, t.Rows.Count);
+        lib.CariHareketOlustur("ActDocs", 602, 3);
+        DataTable t = lib.GetDataTable("select * from ACT_DEKONT order by IFATIRSTABLOID, IRSRRECORDCOUNTER desc");
+        Assert.Equal(3, t.Rows.Count);
         Assert.Equal((14, 0.0, 250.0, "IR-3", 21), ((int)t.Rows[0]["IACTTRANSTYPE"], (double)t.Rows[0]["DTLBORCTUTAR"], (double)t.Rows[0]["DTLALACAKTUTAR"], (string)t.Rows[0]["IDEKONTNO"], (int)t.Rows[0]["IDEKONTMAIN"]));
-        Assert.Equal((3562, 852, 4, 150.0), ((int)t.Rows[1]["IACTTRANSTYPE"], (int)t.Rows[1]["IFATIRSTABLO"], (int)t.Rows[1]["IDEKONTMAIN"], (double)t.Rows[1]["DTLALACAKTUTAR"]));
-        Assert.Equal((1, 2), ((int)t.Rows[0]["IRSRRECORDCOUNTER"], (int)t.Rows[1]["IRSRRECORDCOUNTER"]));
+        Assert.Equal((3562, 852, 4, 150.0), ((int)t.Rows[2]["IACTTRANSTYPE"], (int)t.Rows[2]["IFATIRSTABLO"], (int)t.Rows[2]["IDEKONTMAIN"], (double)t.Rows[2]["DTLALACAKTUTAR"]));
+        Assert.Equal((2, 1), ((int)t.Rows[0]["IRSRRECORDCOUNTER"], (int)t.Rows[2]["IRSRRECORDCOUNTER"]));
     }
 
     private void StockDocument(int root)
@@ -121,6 +125,9 @@ public class PostingTests
         DataTable lots = lib.GetDataTable("select * from StockTrans where StockLotsId > 0 order by ItemNo");
         Assert.Equal(2, lots.Rows.Count);
         Assert.Equal((6, 10.0, 7, 15.0), ((int)lots.Rows[0]["ItemNo"], (double)lots.Rows[0]["CurrTotal"], (int)lots.Rows[1]["ItemNo"], (double)lots.Rows[1]["CurrTotal"]));
+        lib.RunCommand("INSERT INTO StkDocsTrans VALUES (6, 1, 0, 34, 9, '2024-05-06 00:00:00', 'second', 2, 30, 3, 2.5, 4, 18)", null);
+        lib.StokHareketOlustur(302, 6, 1, false);
+        Assert.Equal(10.0, One("select * from StockTrans where StockId = 34")["CurrTotal"]);
     }
 
     [Fact]
@@ -206,7 +213,7 @@ public class ReferenceDataTests
         DataTable dest = src.Clone();
         dest.Rows.Add(9, "old", "keep");
         lib.KarsilikliAlanYaz(src, dest, src.Rows[0], dest.Rows[0]);
-        Assert.Equal((1, "b", "keep"), ((int)dest.Rows[0]["A"], (string)dest.Rows[0]["B"], (string)dest.Rows[0]["Last"]));
+        Assert.Equal((1, "b", "z"), ((int)dest.Rows[0]["A"], (string)dest.Rows[0]["B"], (string)dest.Rows[0]["Last"]));
         ArrayList p = lib.DataTableToArrayList(src, "T");
         Assert.Equal(("@B", (object)"b"), (((SqlParameter)p[1]).ParameterName, ((SqlParameter)p[1]).Value));
     }
@@ -233,11 +240,10 @@ public class ShiftTests
     public void CurrentShiftIsFoundAcrossMidnight()
     {
         DateTime day = new DateTime(1900, 1, 1);
-        // Shift A started an hour ago and ends two hours before that on the next day, so it
-        // covers the current time and crosses midnight; B never covers it.
+        // Shift A started an hour ago and ends an hour before that, so it covers the current time
+        // and crosses midnight; B never covers it.
         lib.RunCommand("INSERT INTO SHIFTDAY VALUES (1, 10, 1); INSERT INTO SHIFTDAY VALUES (1, 11, 2)", null);
-        lib.RunCommand("INSERT INTO DEVTIME VALUES (1, 10, 'A', 0, 1, '" + At(day, -1) + "', '" +
-                       At(day.AddDays(1), -2) + "')", null);
+        lib.RunCommand("INSERT INTO DEVTIME VALUES (1, 10, 'A', 0, 1, '" + At(day, -1) + "', '" + At(day, -2) + "')", null);
         lib.RunCommand("INSERT INTO DEVTIME VALUES (1, 11, 'B', 0, 2, '" + At(day, 3) + "', '" + At(day, 4) + "')", null);
         Assert.Equal("A", lib.GetVardiya(1));
         Assert.Equal("", lib.GetVardiya(3));
@@ -248,10 +254,10 @@ public class ShiftTests
     [Fact]
     public void ShiftDefinitionsGiveCodeAndChange()
     {
-        // The server's clock is put near noon, so the hour around it never crosses midnight.
-        using (StandIn noon = new StandIn("UTC" + (DateTime.UtcNow.Hour - 12).ToString("+0;-0"), true))
+        // The server's clock is put between 01:00 and 02:00, so the hour around it stays in one day.
+        using (StandIn night = new StandIn("UTC" + (DateTime.UtcNow.Hour - 1).ToString("+0;-0"), true))
         {
-            GlbLibSrv app = noon.Connect();
+            GlbLibSrv app = night.Connect();
             app.SetServerSnFarki();
             DateTime now = DateTime.Now.AddSeconds(app.ServerSnFarki);
             app.RunCommand("INSERT INTO Data2.cbShiftDefinition (tableId, CompanyId, Code, N1Time, N2Time) VALUES (5, 1, 'S1', '" +
@@ -261,6 +267,13 @@ public class ShiftTests
             Assert.Equal("S1", app.GetYeniVardiya("", ""));
             Assert.False(app.VardiyaDegisimZamanimi("S1"));
             Assert.True(app.VardiyaDegisimZamanimi("S2"));
+            // Crossing midnight: started before now, and not yet ended after midnight.
+            app.RunCommand("UPDATE Data2.cbShiftDefinition SET N2Time = '" + now.AddMinutes(-60).ToString("HH:mm") + "'", null);
+            app.GetVardiyaRef("", "");
+            Assert.True(app.VardiyaDegisimZamanimi("S2"));
+            app.RunCommand("UPDATE Data2.cbShiftDefinition SET N1Time = '" + now.AddMinutes(60).ToString("HH:mm") + "', N2Time = '" + now.AddMinutes(30).ToString("HH:mm") + "'", null);
+            app.GetVardiyaRef("", "");
+            Assert.Equal("S1", app.GetYeniVardiya("", ""));
         }
     }
 

@@ -161,6 +161,10 @@ public class DataAccessTests
         ArrayList fromRow = lib.DataTableToArrayList(t, "STOCKS", 0);
         Assert.Equal(4, ((SqlParameter)fromRow[0]).Value);
         Assert.Equal("@STOCK_NO", ((SqlParameter)fromRow[2]).ParameterName);
+        DataTable single = new DataTable();
+        single.Columns.Add("RATE", typeof(float));
+        single.Rows.Add(1.5f);
+        Assert.Equal(1.5, ((SqlParameter)lib.DataTableToArrayList(single, "T", 0)[0]).Value);
     }
 
     [Fact]
@@ -173,6 +177,8 @@ public class DataAccessTests
         Assert.Equal(11, lib.GetTableMaxValue("STOCKS", "STOCK_ID", ""));
         Assert.Equal(11, lib.GetScalarValue("select MaxID from xMAXID where TableName = 'STOCKS' and FieldName = 'STOCK_ID'"));
         Assert.Equal("STOCKS10", lib.GetTableMaxNo("STOCKS", "STOCK_NO", ""));
+        lib.RunCommand("INSERT INTO STOCKS (STOCK_ID, COMPANY_ID, STOCK_NO) VALUES (5, 1, 'STOCKS099')", null);
+        Assert.Equal("STOCKS100", lib.GetTableMaxNo("STOCKS", "STOCK_NO", ""));
         Assert.Equal("001", lib.GetTableMaxNo("BANKS", "BANK_NAME", ""));
     }
 

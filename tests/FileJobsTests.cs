@@ -201,11 +201,12 @@ public class SettingsFileTests
 public class BitmapTests
 {
     [Theory]
-    [InlineData(PixelFormat.Format24bppRgb)]
-    [InlineData(PixelFormat.Format32bppArgb)]
-    public void PixelsWriteThroughToTheBitmap(PixelFormat format)
+    [InlineData(PixelFormat.Format24bppRgb, 4)]
+    [InlineData(PixelFormat.Format24bppRgb, 3)]
+    [InlineData(PixelFormat.Format32bppArgb, 4)]
+    public void PixelsWriteThroughToTheBitmap(PixelFormat format, int width)
     {
-        using (Bitmap bmp = new Bitmap(4, 3, format))
+        using (Bitmap bmp = new Bitmap(width, 3, format))
         {
             LockBitmap lb = new LockBitmap(bmp);
             lb.LockBits();
