@@ -72,9 +72,17 @@ public class WindowTests : IDisposable
     [Fact]
     public void PickingACodeShowsItsText()
     {
+        File.Delete(LogFile());
         Get<ComboBox>("categoryCombo").SelectedIndex = 2;
         Assert.Equal("Замовлення пізнє", Get<TextBox>("codeBox").Text);
         Assert.Equal(302, Get<AppSettings.UserSession>("currentUser").Code);
+        // No layout is loaded yet, so the rest of the load fails, and says so in the log.
+        Assert.Contains("HandleLoad:", File.ReadAllText(LogFile()));
+    }
+
+    private static string LogFile()
+    {
+        return Path.Combine(Directory.CreateDirectory(Path.Combine(Application.StartupPath, "Log")).FullName, "Log.txt");
     }
 
     [Fact]
@@ -90,12 +98,25 @@ public class WindowTests : IDisposable
         Assert.Equal(2, rows.Rows.Count);
         rows.Rows[1]["descricao"] = "changed";
         rows.Rows.Add(0, 3, "added");
-        string log = Path.Combine(Directory.CreateDirectory(Path.Combine(Application.StartupPath, "Log")).FullName, "Log.txt");
+        string log = LogFile();
         File.Delete(log);
         Call("ApplyColumnFilter");
         Assert.Equal("one,changed,added", string.Join(",", lib.GetDataTable("select descricao from mob_tb_layoutsv2 where layid = 0 order by linha").Rows.Cast<DataRow>().Select(r => r[0])));
         Assert.Equal("other", lib.GetScalarValue("select descricao from mob_tb_layoutsv2 where layid = 8"));
         Assert.False(File.Exists(log), File.Exists(log) ? File.ReadAllText(log) : "");
+        // Deleting works on the row the sorted grid shows; the stored layout's rewrite is hidden.
+        DataGridView grid = Get<DataGridView>("recordGrid");
+        grid.Sort(grid.Columns["descricao"], System.ComponentModel.ListSortDirection.Ascending);
+        grid.CurrentCell = grid.Rows[0].Cells[0];
+        Assert.Throws<TargetInvocationException>(() => Call("ExportSelectedRows"));
+        Assert.Equal("one,changed", string.Join(",", rows.Rows.Cast<DataRow>().Select(r => r["descricao"])));
+    }
+
+    [Fact]
+    public void AuditHeaderClickDoesNothing()
+    {
+        typeof(Form1).GetMethod("OnPageCellClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, new DataGridViewCellEventArgs(0, -1) });
+        Assert.Null(Get<DataGridView>("auditGrid").DataSource);
     }
 
     [Fact]

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace VelnoVik
@@ -90,9 +91,9 @@ namespace VelnoVik
                     return;
                 }
 
-                // This assumes recordGrid lists the rows of currentTable in the same order, so a
-                // table index can be used as a grid row index.
-                rowIndex = currentTable.Rows.IndexOf(rows[0]);
+                // The grid row bound to the stored row is selected, in whatever order recordGrid
+                // is sorted.
+                rowIndex = recordGrid.Rows.Cast<DataGridViewRow>().First(r => (r.DataBoundItem as DataRowView)?.Row == rows[0]).Index;
                 recordGrid.Rows[rowIndex].Selected = true;
                 recordGrid.FirstDisplayedScrollingRowIndex = recordGrid.SelectedRows[0].Index;
 
@@ -145,8 +146,9 @@ namespace VelnoVik
                 addressCombo.Text = rows[0][GlbLibSrv.GetString(24004)].ToString();
                 enabledCheck.Checked = libraryServer.FieldToBoolean(rows[0][GlbLibSrv.GetString(24016)]);
             }
-            catch
+            catch (Exception ex)
             {
+                libraryServer.WriteLog("HandleLoad:" + ex.Message);
             }
         }
 

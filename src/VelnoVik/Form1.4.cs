@@ -16,7 +16,7 @@ namespace VelnoVik
       }
       // The row leaves the in-memory table first, so the rewrite below never sends it back and it
       // is gone once the stored layout is cleared.
-      this.currentTable.Rows.RemoveAt(this.recordGrid.CurrentRow.Index);
+      this.currentTable.Rows.Remove(((DataRowView)this.recordGrid.CurrentRow.DataBoundItem).Row);
       // The period's stored layout is cleared before the loop, so every remaining row is written
       // again by the procedure, not added next to old rows.
       this.libraryServer.RunCommand("" + Convert.ToInt32(this.periodCombo.SelectedValue).ToString(), null);
@@ -79,14 +79,14 @@ namespace VelnoVik
 
     private void OnResultCellValueChanged(object o, DataGridViewCellEventArgs p)
     {
-      // One connection covers the whole handler; the empty catch lets every error fall through to
+      // One connection covers the whole handler; an error is logged and falls through to
       // CloseConnection.
       this.libraryServer.Connectdb();
       try
       {
         if (p.ColumnIndex == 1)
         {
-          DataRow row = this.currentTable.Rows[p.RowIndex];
+          DataRow row = ((DataRowView)this.recordGrid.Rows[p.RowIndex].DataBoundItem).Row;
           bool value = !this.libraryServer.FieldToBoolean(row[""]);
           row[""] = value;
           this.libraryServer.RunCommand("" + (value ? 1 : 0).ToString() + "" + row[""].ToString() + "" + row[""].ToString(), null);
@@ -99,7 +99,7 @@ namespace VelnoVik
           {
             this.categoryCombo.SelectedItem = this.categoryCombo.Items[i];
             int userId = this.currentUser.Id;
-            if (this.libraryServer.FieldToInt(this.currentTable.Rows[p.RowIndex][""]) == userId)
+            if (this.libraryServer.FieldToInt(((DataRowView)this.recordGrid.Rows[p.RowIndex].DataBoundItem).Row[""]) == userId)
             {
               this.categoryCombo.SelectedIndex = i;
               this.HandleLoad(this.categoryCombo, p);
@@ -108,8 +108,9 @@ namespace VelnoVik
           }
         }
       }
-      catch
+      catch (Exception ex)
       {
+        this.libraryServer.WriteLog("OnResultCellValueChanged:" + ex.Message);
       }
       this.libraryServer.CloseConnection();
     }
@@ -140,8 +141,8 @@ namespace VelnoVik
         }
       }
       this.mainTabs.SelectedIndex = 1;
-      // Entries are added without clearing, so each load adds the destinations again after any
-      // already listed.
+      // The list is cleared first, so each load lists the destinations once.
+      this.SelectionList.Items.Clear();
       this.SelectionList.Items.AddRange(this.destCheckList.Items.Cast<string>().ToList().ToArray());
     }
 

@@ -24,9 +24,10 @@ namespace VelnoVik
             searchText = "";
             if (p.RowIndex > -1)
             {
-                searchBox.Text = gridData.Rows[p.RowIndex][""].ToString();
-                debugCheck.Checked = libraryServer.FieldToBoolean(gridData.Rows[p.RowIndex][""]);
-                searchText = gridData.Rows[p.RowIndex][""].ToString();
+                DataRow row = ((DataRowView)resultGrid.Rows[p.RowIndex].DataBoundItem).Row;
+                searchBox.Text = row[""].ToString();
+                debugCheck.Checked = libraryServer.FieldToBoolean(row[""]);
+                searchText = row[""].ToString();
             }
             Cursor = Cursors.Default;
         }
@@ -67,7 +68,7 @@ namespace VelnoVik
 
         private void OnPickColor(object o, EventArgs p)
         {
-            ColorDialog dialog = new ColorDialog();
+            using ColorDialog dialog = new ColorDialog();
             if (dialog.ShowDialog() != DialogResult.OK)
             {
                 return;
@@ -172,11 +173,8 @@ namespace VelnoVik
         {
             DateTime now = DateTime.Now;
             string text = now.ToString("");
-            now = DateTime.Now;
             string text2 = now.ToString("");
-            now = DateTime.Now;
             string text3 = now.ToString("");
-            now = DateTime.Now;
             double num = Convert.ToDouble(string.Concat(text, text2, text3, now.ToString(""))) / 8739.0;
             messageLabel.Text = Math.Round(num, 0).ToString();
         }

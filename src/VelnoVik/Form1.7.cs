@@ -197,8 +197,10 @@ namespace VelnoVik {
 			ArrayList parameters;
 			string selectedKey;
 
-				// The key is read from a named column of the clicked row; a header click or an
-				// empty cell can throw here.
+				// The key is read from a named column of the clicked row; a header click or a row
+				// with no key does nothing.
+				if (p.RowIndex < 0 || auditGrid.Rows[p.RowIndex].Cells[GlbLibSrv.GetString(31824)].Value == null)
+					return;
 				selectedKey = auditGrid.Rows[p.RowIndex].Cells[GlbLibSrv.GetString(31824)].Value.ToString();
 				parameters = new ArrayList();
 				parameters.Clear();

@@ -166,7 +166,7 @@ namespace VelnoVik {
 				Directory.CreateDirectory(Application.StartupPath + GlbLibSrv.GetString(15792));
 			}
 			try {
-				System.Net.WebClient websClient = new System.Net.WebClient();
+				using System.Net.WebClient websClient = new System.Net.WebClient();
 				// The product name from addressCombo is placed into the page address after one
 				// substring is replaced.
 				string str = websClient.DownloadString(GlbLibSrv.GetString(15806) + addressCombo.Text.Replace(GlbLibSrv.GetString(15872), GlbLibSrv.GetString(4382)));
@@ -224,6 +224,7 @@ namespace VelnoVik {
 				// Recolouring with colorPanel's back colour before the bitmap is assigned means it is
 				// shown already matching the form.
 				RecolorBitmap(bitmap, Color.FromArgb(0, 0, 0, 0), colorPanel.BackColor);
+				logoPicture.Image?.Dispose();
 				logoPicture.Image = bitmap;
 			}
 			catch {
