@@ -144,7 +144,7 @@ public partial class GlbLibSrv
     o.CurrCode = dr["CurrCode"].ToString();
     o.CurrCodeTrans = o.CurrCode;
     o.CurrDate = this.StrToDateTime(dr["CurrDate"].ToString());
-    o.CurrExc = this.StrToInt(dr["CurrExc"].ToString());
+    o.CurrExc = this.StrToFloat(dr["CurrExc"].ToString());
     // Currency amounts are copied from the local amounts, so CurrDebit/CurrCredit equal
     // Debit/Credit.
     o.CurrDebit = o.Debit;
@@ -212,7 +212,7 @@ public partial class GlbLibSrv
     o.CurrCode = dataRow["CurrCode"].ToString();
     o.CurrCodeTrans = o.CurrCode;
     o.CurrDate = this.StrToDateTime(dataRow["CurrDate"].ToString());
-    o.CurrExc = this.StrToInt(dataRow["CurrExc"].ToString());
+    o.CurrExc = this.StrToFloat(dataRow["CurrExc"].ToString());
     o.CurrDebit = o.Debit;
     o.CurrCredit = o.Credit;
     this.InsertCashTrans(o);

@@ -53,15 +53,15 @@ public class PostingTests
     {
         lib.RunCommand("CREATE TABLE BankDocs (ID int, COMPANY_ID int, Root int, RootId int, Total float, CyAmount float, IsCancel bit, BankId int, CashId int, " +
                        "TxnDate datetime, ActId int, [No] nvarchar(20), Description nvarchar(50), CurrCode nvarchar(5), CurrDate datetime, CurrExc float)", null);
-        lib.RunCommand("INSERT INTO BankDocs VALUES (5, 1, 602, 5, 100, 30, 0, 2, 3, '2024-05-06 00:00:00', 9, 'B-5', 'pay', 'TL', '2024-05-06 00:00:00', 1)", null);
+        lib.RunCommand("INSERT INTO BankDocs VALUES (5, 1, 602, 5, 100, 30, 0, 2, 3, '2024-05-06 00:00:00', 9, 'B-5', 'pay', 'TL', '2024-05-06 00:00:00', 1.5)", null);
         lib.BankaHareketOlustur("BankDocs", 602, 5);
         lib.BankaHareketOlustur("BankDocs", 602, 5);
         DataRow bank = lib.GetDataTable("select * from BankTrans order by ItemNo desc").Rows[0];
-        Assert.Equal((2, 100.0, 0.0, 11, "B-5", 5), ((int)bank["ItemNo"], (double)bank["Debit"], (double)bank["Credit"], (int)bank["TxnTypeId"], (string)bank["RootReceiptNo"], (int)bank["RootID"]));
+        Assert.Equal((2, 100.0, 0.0, 11, "B-5", 5, 1.5), ((int)bank["ItemNo"], (double)bank["Debit"], (double)bank["Credit"], (int)bank["TxnTypeId"], (string)bank["RootReceiptNo"], (int)bank["RootID"], (double)bank["CurrExc"]));
         lib.KasaHareketOlustur("BankDocs", 602, 5);
         lib.KasaHareketOlustur("BankDocs", 602, 5);
         DataRow cash = lib.GetDataTable("select * from CashTrans order by ITEMNO desc").Rows[0];
-        Assert.Equal((0.0, 70.0, 12, 3, 2), ((double)cash["DEBIT"], (double)cash["CREDIT"], (int)cash["TRANSTYPE"], (int)cash["CASHID"], (int)cash["ITEMNO"]));
+        Assert.Equal((0.0, 70.0, 12, 3, 2, 1.5), ((double)cash["DEBIT"], (double)cash["CREDIT"], (int)cash["TRANSTYPE"], (int)cash["CASHID"], (int)cash["ITEMNO"], (double)cash["CURREXC"]));
         lib.RunCommand("UPDATE BankDocs SET IsCancel = 1", null);
         lib.BankaHareketOlustur("BankDocs", 602, 5);
         lib.KasaHareketOlustur("BankDocs", 602, 5);
