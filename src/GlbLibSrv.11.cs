@@ -321,10 +321,6 @@ public partial class GlbLibSrv
                 gosterilen_No = pxMax_Prefix.Substring(0, i);
                 if (Son_Sayi != "")
                     uretilen_Rakam = (StrToInt(Son_Sayi) + 1).ToString();
-                // eğer gosterilen numara arttırıyor ise  bu maximum değerdeki numarayı kopyalamak yerine arttığı pasif değerdeki değerini alarak bu pasif değer üzerinden artırma yapan numaramız
-                // aktif olarak raporlara set edilecektir. Artırıldığı için hata oluşmayacağından emin olabiliriz
-                if (gosterilen_No != "" && uretilen_Rakam.Length > Son_Sayi.Length && gosterilen_No.Substring(gosterilen_No.Length - 1, 1) == "9")
-                    gosterilen_No = gosterilen_No.Substring(0, gosterilen_No.Length - 1);
                 gosterilen_No = gosterilen_No + uretilen_Rakam;
             }
 

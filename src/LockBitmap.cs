@@ -90,7 +90,6 @@ public class LockBitmap
             Width = _source.Width;
             Height = _source.Height;
 
-            int pixelCount = Width * Height;
             Rectangle rect = new Rectangle(0, 0, Width, Height);
 
             Depth = Image.GetPixelFormatSize(_source.PixelFormat);
