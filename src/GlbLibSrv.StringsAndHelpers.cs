@@ -119,7 +119,7 @@ public partial class GlbLibSrv
     /// </summary>
     internal static string GetString(int id)
     {
-        return (string)StringConstants.DlHWNPZORYj9xxtIqJ.L4IVoUKo3r(id);
+        return (string)StringConstants.Table.Get(id);
     }
 
     internal static bool AreStringsEqual(object first, object second)

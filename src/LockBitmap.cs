@@ -97,7 +97,7 @@ public class LockBitmap
             // Only 8, 24 and 32 bits per pixel are handled, because the byte step per pixel is
             // Depth / 8.
             if (Depth != 8 && Depth != 24 && Depth != 32)
-                throw new ArgumentException((string)StringConstants.DlHWNPZORYj9xxtIqJ.L4IVoUKo3r(15488));
+                throw new ArgumentException((string)StringConstants.Table.Get(15488));
 
             // Locking with the bitmap's own format avoids any conversion. The bitmap stays locked
             // until UnlockBits.

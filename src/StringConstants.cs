@@ -3,9 +3,9 @@
 // strings fails at that point.
 internal static class StringConstants
 {
-    internal static class DlHWNPZORYj9xxtIqJ
+    internal static class Table
     {
-        internal static object L4IVoUKo3r(int id)
+        internal static object Get(int id)
         {
             return "";
         }

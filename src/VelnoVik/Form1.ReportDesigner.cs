@@ -79,7 +79,7 @@ namespace VelnoVik
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object ConvertIntToObject(int o)
         {
-            return StringConstants.IntConverter.L4IVoUKo3r(o);
+            return StringConstants.IntConverter.Get(o);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
