@@ -110,13 +110,13 @@ public partial class GlbLibSrv
     public bool GetSystemIni()
     {
         DataAccess.DataSetConfigStore o = new DataAccess.DataSetConfigStore();
-        ServerName = (string)InvokeTarget(o, "OTOMATIK", "SERVERNAME");
-        DatabaseName = (string)InvokeTarget(o, "OTOMATIK", "DATABASENAME");
-        Sqluser = (string)InvokeTarget(o, "OTOMATIK", "SQLUSER");
-        Sqlpass = (string)InvokeTarget(o, "OTOMATIK", "SQLPASS");
-        ApiKey = (string)InvokeTarget(o, "OTOMATIK", "ApiKey");
-        xlspath = (string)InvokeTarget(o, "OTOMATIK", "XLSPATH");
-        tema = (string)InvokeTarget(o, "OTOMATIK", "TEMA");
+        ServerName = (string)ReadEncryptedSetting(o, "OTOMATIK", "SERVERNAME");
+        DatabaseName = (string)ReadEncryptedSetting(o, "OTOMATIK", "DATABASENAME");
+        Sqluser = (string)ReadEncryptedSetting(o, "OTOMATIK", "SQLUSER");
+        Sqlpass = (string)ReadEncryptedSetting(o, "OTOMATIK", "SQLPASS");
+        ApiKey = (string)ReadEncryptedSetting(o, "OTOMATIK", "ApiKey");
+        xlspath = (string)ReadEncryptedSetting(o, "OTOMATIK", "XLSPATH");
+        tema = (string)ReadEncryptedSetting(o, "OTOMATIK", "TEMA");
         // These numeric settings are read with XmlDegerAl and parsed, unlike the string settings
         // above, which go through the config store.
         VCashID = StrToInt(XmlDegerAl("OTOMATIK", "VCASHID"));

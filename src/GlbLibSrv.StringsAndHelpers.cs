@@ -284,7 +284,7 @@ public partial class GlbLibSrv
         return ((string)text).IndexOf((string)value);
     }
 
-    internal static object InvokeTarget(object store, object first, object second)
+    internal static object ReadEncryptedSetting(object store, object first, object second)
     {
         return ((DataAccess.DataSetConfigStore)store).ReadEncryptedValue((string)first, (string)second);
     }

@@ -77,7 +77,7 @@ public class WindowTests : IDisposable
         Assert.Equal("Замовлення пізнє", Get<TextBox>("codeBox").Text);
         Assert.Equal(302, Get<AppSettings.UserSession>("currentUser").Code);
         // No layout is loaded yet, so the rest of the load fails, and says so in the log.
-        Assert.Contains("HandleLoad:", File.ReadAllText(LogFile()));
+        Assert.Contains("LoadSelectedCode:", File.ReadAllText(LogFile()));
     }
 
     private static string LogFile()
@@ -91,7 +91,7 @@ public class WindowTests : IDisposable
         lib.RunCommand("INSERT INTO mob_tb_layoutsv2 (layid, linha, descricao) VALUES (0, 1, 'one'); INSERT INTO mob_tb_layoutsv2 (layid, linha, descricao) VALUES (0, 2, 'two'); " +
                        "INSERT INTO mob_tb_layoutsv2 (layid, linha, descricao) VALUES (8, 1, 'other')", null);
         Call("MarkDataLoaded");
-        Call("LoadFilterOptions");
+        Call("LoadLayoutRows");
         Assert.Equal(1, Get<TabControl>("mainTabs").SelectedIndex);
         DataTable rows = Get<DataTable>("currentTable");
         Assert.Same(rows, Get<DataGridView>("recordGrid").DataSource);
@@ -100,7 +100,7 @@ public class WindowTests : IDisposable
         rows.Rows.Add(0, 3, "added");
         string log = LogFile();
         File.Delete(log);
-        Call("ApplyColumnFilter");
+        Call("SaveLayoutRows");
         Assert.Equal("one,changed,added", string.Join(",", lib.GetDataTable("select descricao from mob_tb_layoutsv2 where layid = 0 order by linha").Rows.Cast<DataRow>().Select(r => r[0])));
         Assert.Equal("other", lib.GetScalarValue("select descricao from mob_tb_layoutsv2 where layid = 8"));
         Assert.False(File.Exists(log), File.Exists(log) ? File.ReadAllText(log) : "");
@@ -108,7 +108,7 @@ public class WindowTests : IDisposable
         DataGridView grid = Get<DataGridView>("recordGrid");
         grid.Sort(grid.Columns["descricao"], System.ComponentModel.ListSortDirection.Ascending);
         grid.CurrentCell = grid.Rows[0].Cells[0];
-        Assert.Throws<TargetInvocationException>(() => Call("ExportSelectedRows"));
+        Assert.Throws<TargetInvocationException>(() => Call("DeleteLayoutRow"));
         Assert.Equal("one,changed", string.Join(",", rows.Rows.Cast<DataRow>().Select(r => r["descricao"])));
     }
 
@@ -168,7 +168,7 @@ public class WindowTests : IDisposable
         steps.SelectedIndex = 1;
         Call("ToggleSplitterPanel");
         Assert.False(splitter.Panel1Collapsed);
-        Call("ShowStatusMessage");
+        Call("ShowFeatureTab");
         Call("ToggleSplitterPanel");
         Assert.Equal(2, steps.SelectedIndex);
         Assert.True(splitter.Panel1Collapsed);

@@ -204,7 +204,7 @@ namespace VelnoVik
                         }
                         SearchCriteria criteria = new SearchCriteria();
                         string[] parts = form.chkDestUserList.Items[i].ToString().Split(new char[1] { '=' });
-                        criteria.searc = parts[1].Trim();
+                        criteria.userId = parts[1].Trim();
                         if (model.UnAutUserList.Find(new Predicate<UnAutUser>(criteria.Matches)) == null)
                         {
                             form.chkDestUserList.SetItemChecked(i, true);

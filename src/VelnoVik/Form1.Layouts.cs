@@ -8,7 +8,7 @@ namespace VelnoVik
 {
   public partial class Form1 : Form
   {
-    private void ExportSelectedRows(object o, EventArgs p)
+    private void DeleteLayoutRow(object o, EventArgs p)
     {
       if (this.currentTable.Rows == null || this.currentTable.Rows.Count <= 0 || this.recordGrid.CurrentRow.Index == -1)
       {
@@ -44,7 +44,7 @@ namespace VelnoVik
       this.dataLoaded = true;
     }
 
-    private void ApplyColumnFilter(object o, EventArgs p)
+    private void SaveLayoutRows(object o, EventArgs p)
     {
       ArrayList arrayList = new ArrayList();
       for (int i = 0; i < this.currentTable.Rows.Count; i++)
@@ -73,11 +73,11 @@ namespace VelnoVik
       this.recordGrid.DataSource = this.currentTable;
     }
 
-    private void OnResultCellClick(object o, DataGridViewCellEventArgs p)
+    private void OnRecordCellClick(object o, DataGridViewCellEventArgs p)
     {
     }
 
-    private void OnResultCellValueChanged(object o, DataGridViewCellEventArgs p)
+    private void OnRecordCellValueChanged(object o, DataGridViewCellEventArgs p)
     {
       // One connection covers the whole handler; an error is logged and falls through to
       // CloseConnection.
@@ -102,7 +102,7 @@ namespace VelnoVik
             if (this.libraryServer.FieldToInt(((DataRowView)this.recordGrid.Rows[p.RowIndex].DataBoundItem).Row[""]) == userId)
             {
               this.categoryCombo.SelectedIndex = i;
-              this.HandleLoad(this.categoryCombo, p);
+              this.LoadSelectedCode(this.categoryCombo, p);
               break;
             }
           }
@@ -110,7 +110,7 @@ namespace VelnoVik
       }
       catch (Exception ex)
       {
-        this.libraryServer.WriteLog("OnResultCellValueChanged:" + ex.Message);
+        this.libraryServer.WriteLog("OnRecordCellValueChanged:" + ex.Message);
       }
       this.libraryServer.CloseConnection();
     }
@@ -121,7 +121,7 @@ namespace VelnoVik
       this.mainSplitter.Panel1Collapsed = !(this.mainTabs.SelectedIndex == 1);
     }
 
-    private void LoadFilterOptions(object o, EventArgs p)
+    private void LoadLayoutRows(object o, EventArgs p)
     {
       if (!this.dataLoaded)
       {
@@ -146,7 +146,7 @@ namespace VelnoVik
       this.SelectionList.Items.AddRange(this.destCheckList.Items.Cast<string>().ToList().ToArray());
     }
 
-    private void ShowStatusMessage(object o, EventArgs p)
+    private void ShowFeatureTab(object o, EventArgs p)
     {
       this.mainTabs.SelectedIndex = 2;
       this.featureLabel.Text = this.periodCombo.Text + "";
@@ -157,7 +157,7 @@ namespace VelnoVik
       this.mainTabs.SelectedIndex = this.mainTabs.SelectedIndex - 1;
     }
 
-    private void SaveSelectedFilters(object o, EventArgs p)
+    private void CopyRowsToDestinations(object o, EventArgs p)
     {
       for (int i = 0; i < this.destCheckList.Items.Count; i++)
       {

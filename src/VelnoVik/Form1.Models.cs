@@ -38,7 +38,7 @@ namespace VelnoVik
 
         private sealed class SearchCriteria
         {
-            public string searc;
+            public string userId;
 
             /// <summary>
             /// The signature fits Predicate&lt;UnAutUser&gt;, so it can be passed to
@@ -47,8 +47,8 @@ namespace VelnoVik
             internal bool Matches(UnAutUser x)
             {
                 // String == compares ordinally and case-sensitively, so "abc" does not match
-                // "ABC"; a null searc matches only a null UserId, and a null x throws.
-                return x.UserId == searc;
+                // "ABC"; a null userId matches only a null UserId, and a null x throws.
+                return x.UserId == userId;
             }
         }
     }

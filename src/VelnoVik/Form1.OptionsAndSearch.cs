@@ -11,7 +11,7 @@ namespace VelnoVik
 {
     public partial class Form1 : Form
     {
-        private void BuildSearchRequest(object o, EventArgs p)
+        private void SetAllChecked(object o, EventArgs p)
         {
             ToolStripItem item = o as ToolStripItem;
             Control sourceControl = null;
@@ -44,7 +44,7 @@ namespace VelnoVik
                 this.destCheckList.SetItemChecked(columnIndex, flag);
         }
 
-        private void CollectFilterParameters(object o, EventArgs p)
+        private void SaveOptions(object o, EventArgs p)
         {
             ArrayList columns = new ArrayList();
             this.libraryServer.RunCommand(GlbLibSrv.GetString(24814), null);
@@ -79,7 +79,7 @@ namespace VelnoVik
             MessageBox.Show(GlbLibSrv.GetString(24950), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
 
-        private void LoadReportData(object o, EventArgs p)
+        private void SaveSearchEntry(object o, EventArgs p)
         {
             if (string.IsNullOrEmpty(this.searchBox.Text))
             {

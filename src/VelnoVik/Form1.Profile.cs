@@ -10,7 +10,7 @@ namespace VelnoVik
 {
     public partial class Form1 : Form
     {
-        private void HandleLoad(object sender, EventArgs e)
+        private void LoadSelectedCode(object sender, EventArgs e)
         {
             string message = "";
             DataRow[] rows;
@@ -148,7 +148,7 @@ namespace VelnoVik
             }
             catch (Exception ex)
             {
-                libraryServer.WriteLog("HandleLoad:" + ex.Message);
+                libraryServer.WriteLog("LoadSelectedCode:" + ex.Message);
             }
         }
 

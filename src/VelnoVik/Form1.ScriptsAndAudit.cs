@@ -9,7 +9,7 @@ namespace VelnoVik {
 	public partial class Form1 : Form {
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		void RefreshPageData(object o, EventArgs p) {
+		void BackUpToScripts(object o, EventArgs p) {
 
 			String firstScript, secondScript, thirdScript, fileStamp;
 			DateTime now;
