@@ -100,7 +100,7 @@ public partial class GlbLibSrv
             // genel iskontolar
             ToplamIskonto = RoundCurrency(ToplamIskonto);
             // Keep the rounded line-discount total before the header discounts are added. The
-            // proportional spread at 136 and 140 divides by gross minus this value.
+            // proportional spread over the lines below divides by gross minus this value.
             KalemIskonto = ToplamIskonto;
             // What is left after line discounts and the header amount discount. The two header
             // percentages are then applied one after another, each to what remains and each
