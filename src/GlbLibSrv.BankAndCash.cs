@@ -54,7 +54,7 @@ public partial class GlbLibSrv
       return false;
     if (VRoot == 0)
       return false;
-    if (VRoot == 304 && KartName == "StockTrans")
+    if (VRoot == rootList.StokTransfer_304 && KartName == "StockTrans")
       return true;
     if (VRoot == 852)
     {
@@ -65,9 +65,9 @@ public partial class GlbLibSrv
     }
     // These roots ignore _Document when the ledger is "550" or "500": "550" posts as credit, "500"
     // as debit.
-    if ((VRoot == 503 || VRoot == 511) && (KartName == "550" || KartName == "500"))
+    if ((VRoot == rootList.MusteriCekGiris_503 || VRoot == rootList.MusteriSenetGiris_511) && (KartName == "550" || KartName == "500"))
     {
-      VTransType = VRoot == 503 ? 3514 : 3533;
+      VTransType = VRoot == rootList.MusteriCekGiris_503 ? 3514 : 3533;
       if (KartName == "550")
       {
         VDebit = 0.0;

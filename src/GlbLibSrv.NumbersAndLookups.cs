@@ -131,11 +131,11 @@ public partial class GlbLibSrv
         // the ID key above.
         if (XmlDegerAl("OTOMATIK", "COMPANYID") == "")
         {
-            VRoot = 103;
+            VRoot = rootList.SatisSiparis_103;
         }
         else
         {
-            VRoot = 101;
+            VRoot = rootList.SatisFatura_101;
         }
         return true;
     }
