@@ -125,10 +125,10 @@ public partial class GlbLibSrv
     o.TransDate = this.StrToDateTime(dr["TxnDate"].ToString());
     o.ActId = this.FieldToInt(dr["ActId"]);
     ArrayList SqlParams = new ArrayList();
-    this.AddParams(SqlParams, "CompanyID", (object) this.Companyid);
-    this.AddParams(SqlParams, "PeriodID", (object) this.Cperiodid);
-    this.AddParams(SqlParams, "BankId", (object) o.BankId);
-    this.AddParams(SqlParams, "TxnDate", (object) o.TransDate);
+    this.AddParams(SqlParams, "CompanyID", this.Companyid);
+    this.AddParams(SqlParams, "PeriodID", this.Cperiodid);
+    this.AddParams(SqlParams, "BankId", o.BankId);
+    this.AddParams(SqlParams, "TxnDate", o.TransDate);
     // ItemNo counts entries per company, period, bank and day; max+1 numbers the new one, e.g.
     // existing 1..3 give 4. The read and the insert are separate commands, so two posts for the
     // same bank and day at once can get the same number.
@@ -155,25 +155,25 @@ public partial class GlbLibSrv
   private void AddBankTransParams(GlbLibSrv.BankTrans o)
   {
     ArrayList SqlParams = new ArrayList();
-    this.AddParams(SqlParams, "CompanyID", (object) this.Companyid);
-    this.AddParams(SqlParams, "PeriodID", (object) this.Cperiodid);
-    this.AddParams(SqlParams, "ActId", (object) o.ActId);
-    this.AddParams(SqlParams, "BankId", (object) o.BankId);
-    this.AddParams(SqlParams, "TxnDate", (object) o.TransDate);
-    this.AddParams(SqlParams, "ItemNo", (object) o.ItemNo);
-    this.AddParams(SqlParams, "TxnTypeId", (object) o.TransType);
+    this.AddParams(SqlParams, "CompanyID", this.Companyid);
+    this.AddParams(SqlParams, "PeriodID", this.Cperiodid);
+    this.AddParams(SqlParams, "ActId", o.ActId);
+    this.AddParams(SqlParams, "BankId", o.BankId);
+    this.AddParams(SqlParams, "TxnDate", o.TransDate);
+    this.AddParams(SqlParams, "ItemNo", o.ItemNo);
+    this.AddParams(SqlParams, "TxnTypeId", o.TransType);
     this.AddParams(SqlParams, "Description", o.Description);
     this.AddParams(SqlParams, "RootReceiptNo", o.RootReceiptNo);
-    this.AddParams(SqlParams, "RootReceiptItemNo", (object) o.RootReceiptItemNo);
-    this.AddParams(SqlParams, "Root", (object) o.Root);
-    this.AddParams(SqlParams, "RootID", (object) o.RootId);
-    this.AddParams(SqlParams, "Debit", (object) o.Debit);
-    this.AddParams(SqlParams, "Credit", (object) o.Credit);
-    this.AddParams(SqlParams, "CurrDebit", (object) o.CurrDebit);
-    this.AddParams(SqlParams, "CurrCredit", (object) o.CurrCredit);
+    this.AddParams(SqlParams, "RootReceiptItemNo", o.RootReceiptItemNo);
+    this.AddParams(SqlParams, "Root", o.Root);
+    this.AddParams(SqlParams, "RootID", o.RootId);
+    this.AddParams(SqlParams, "Debit", o.Debit);
+    this.AddParams(SqlParams, "Credit", o.Credit);
+    this.AddParams(SqlParams, "CurrDebit", o.CurrDebit);
+    this.AddParams(SqlParams, "CurrCredit", o.CurrCredit);
     this.AddParams(SqlParams, "CurrCode", o.CurrCode);
-    this.AddParams(SqlParams, "CurrExc", (object) o.CurrExc);
-    this.AddParams(SqlParams, "CurrDate", (object) o.CurrDate);
+    this.AddParams(SqlParams, "CurrExc", o.CurrExc);
+    this.AddParams(SqlParams, "CurrDate", o.CurrDate);
     this.AddParams(SqlParams, "CurrCodeTrans", o.CurrCodeTrans);
     this.InsertTable("BankTrans", SqlParams);
   }
@@ -197,10 +197,10 @@ public partial class GlbLibSrv
     o.TransDate = this.StrToDateTime(dataRow["TxnDate"].ToString());
     o.ActId = this.StrToInt(dataRow["ActId"].ToString());
     ArrayList SqlParams = new ArrayList();
-    this.AddParams(SqlParams, "CompanyID", (object) this.Companyid);
-    this.AddParams(SqlParams, "PeriodID", (object) this.Cperiodid);
-    this.AddParams(SqlParams, "CashId", (object) o.CashId);
-    this.AddParams(SqlParams, "TxnDate", (object) o.TransDate);
+    this.AddParams(SqlParams, "CompanyID", this.Companyid);
+    this.AddParams(SqlParams, "PeriodID", this.Cperiodid);
+    this.AddParams(SqlParams, "CashId", o.CashId);
+    this.AddParams(SqlParams, "TxnDate", o.TransDate);
     // Same per-account, per-day numbering as for bank entries, keyed by CashId.
     this.dsTemp = this.GetDataTableForParams("select max(ItemNo) as ItemNo from CashTrans where CompanyID = @CompanyID and PeriodID = @PeriodID and CashId = @CashId and TxnDate = @TxnDate", SqlParams);
     o.ItemNo = this.StrToInt(this.dsTemp.Rows[0]["ItemNo"].ToString()) + 1;

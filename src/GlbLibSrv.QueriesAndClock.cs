@@ -24,7 +24,7 @@ public partial class GlbLibSrv
             da.Fill(ds);
             // Only the first result table is returned. Any exception is logged with the SQL text
             // and yields null, so callers must check for null.
-            return (DataTable)ds.Tables[0];
+            return ds.Tables[0];
         }
         catch (SqlException e)
         {

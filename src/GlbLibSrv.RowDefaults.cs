@@ -15,7 +15,7 @@ public partial class GlbLibSrv
     string AlanAdi;
     for (i = 0; i < dt.Columns.Count; i++)
     {
-        AlanAdi = (string)dt.Columns[i].ColumnName;
+        AlanAdi = dt.Columns[i].ColumnName;
         if (drSend[AlanAdi].GetType().Name == "<unreadable>")
         {
             if (dt.Columns[i].DataType.Name == "SByte")
@@ -95,7 +95,7 @@ public partial class GlbLibSrv
         Bulundu = false;
         for (int j = 0; j < VarParam.Count; j++)
         {
-            if (((SqlParameter)VarParam[j]).ParameterName ==  "@" + (string)dt.Columns[i].ColumnName)
+            if (((SqlParameter)VarParam[j]).ParameterName ==  "@" + dt.Columns[i].ColumnName)
             {
                 Bulundu = true;
                 break;
@@ -106,47 +106,47 @@ public partial class GlbLibSrv
         {
             if (dt.Columns[i].DataType.Name == "SByte")
             {
-                AddParams(VarParam, (string)dt.Columns[i].ColumnName, 0);
+                AddParams(VarParam, dt.Columns[i].ColumnName, 0);
             }
 
             if (dt.Columns[i].DataType.Name == "Int16")
             {
-                AddParams(VarParam, (string)dt.Columns[i].ColumnName, 0);
+                AddParams(VarParam, dt.Columns[i].ColumnName, 0);
             }
 
             if (dt.Columns[i].DataType.Name == "Int32")
             {
-                AddParams(VarParam, (string)dt.Columns[i].ColumnName, 0);
+                AddParams(VarParam, dt.Columns[i].ColumnName, 0);
             }
 
             if (dt.Columns[i].DataType.Name == "Int64")
             {
-                AddParams(VarParam, (string)dt.Columns[i].ColumnName, 0);
+                AddParams(VarParam, dt.Columns[i].ColumnName, 0);
             }
 
             if (dt.Columns[i].DataType.Name == "Byte")
             {
-                AddParams(VarParam, (string)dt.Columns[i].ColumnName, 0);
+                AddParams(VarParam, dt.Columns[i].ColumnName, 0);
             }
 
             if (dt.Columns[i].DataType.Name == "Decimal")
             {
-                AddParams(VarParam, (string)dt.Columns[i].ColumnName, 0);
+                AddParams(VarParam, dt.Columns[i].ColumnName, 0);
             }
 
             if (dt.Columns[i].DataType.Name == "Double")
             {
-                AddParams(VarParam, (string)dt.Columns[i].ColumnName, 0);
+                AddParams(VarParam, dt.Columns[i].ColumnName, 0);
             }
 
             if (dt.Columns[i].DataType.Name == "Single")
             {
-                AddParams(VarParam, (string)dt.Columns[i].ColumnName, 0);
+                AddParams(VarParam, dt.Columns[i].ColumnName, 0);
             }
 
             if (dt.Columns[i].DataType.Name == "String")
             {
-                AddParams(VarParam, (string)dt.Columns[i].ColumnName, "");
+                AddParams(VarParam, dt.Columns[i].ColumnName, "");
             }
         }
     }
@@ -164,52 +164,52 @@ public partial class GlbLibSrv
     {
         if (SendData.Columns[i].DataType.Name == "SByte")
         {
-            AddParams(VarParam, (string)SendData.Columns[i].ColumnName, StrToInt(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
+            AddParams(VarParam, SendData.Columns[i].ColumnName, StrToInt(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
         }
 
         if (SendData.Columns[i].DataType.Name == "Int16")
         {
-            AddParams(VarParam, (string)SendData.Columns[i].ColumnName, StrToInt(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
+            AddParams(VarParam, SendData.Columns[i].ColumnName, StrToInt(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
         }
 
         if (SendData.Columns[i].DataType.Name == "Int32")
         {
-            AddParams(VarParam, (string)SendData.Columns[i].ColumnName, StrToInt(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
+            AddParams(VarParam, SendData.Columns[i].ColumnName, StrToInt(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
         }
 
         if (SendData.Columns[i].DataType.Name == "Int64")
         {
-            AddParams(VarParam, (string)SendData.Columns[i].ColumnName, (long)StrToDecimal(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
+            AddParams(VarParam, SendData.Columns[i].ColumnName, (long)StrToDecimal(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
         }
 
         if (SendData.Columns[i].DataType.Name == "Byte")
         {
-            AddParams(VarParam, (string)SendData.Columns[i].ColumnName, StrToInt(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
+            AddParams(VarParam, SendData.Columns[i].ColumnName, StrToInt(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
         }
 
         if (SendData.Columns[i].DataType.Name == "Double")
         {
-            AddParams(VarParam, (string)SendData.Columns[i].ColumnName, StrToFloat(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
+            AddParams(VarParam, SendData.Columns[i].ColumnName, StrToFloat(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
         }
 
         if (SendData.Columns[i].DataType.Name == "Single")
         {
-            AddParams(VarParam, (string)SendData.Columns[i].ColumnName, StrToFloat(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
+            AddParams(VarParam, SendData.Columns[i].ColumnName, StrToFloat(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
         }
 
         if (SendData.Columns[i].DataType.Name == "Decimal")
         {
-            AddParams(VarParam, (string)SendData.Columns[i].ColumnName, StrToDecimal(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
+            AddParams(VarParam, SendData.Columns[i].ColumnName, StrToDecimal(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
         }
 
         if (SendData.Columns[i].DataType.Name == "String")
         {
-            AddParams(VarParam, (string)SendData.Columns[i].ColumnName, SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString());
+            AddParams(VarParam, SendData.Columns[i].ColumnName, SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString());
         }
 
         if (SendData.Columns[i].DataType.Name == "Boolean")
         {
-            AddParams(VarParam, (string)SendData.Columns[i].ColumnName, StrToBool(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
+            AddParams(VarParam, SendData.Columns[i].ColumnName, StrToBool(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
         }
 
         if (SendData.Columns[i].DataType.Name == "DateTime")
@@ -217,7 +217,7 @@ public partial class GlbLibSrv
             tar = StrToDateTime(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString());
             if (tar.Year > 2000)
             {
-                AddParams(VarParam, (string)SendData.Columns[i].ColumnName, StrToDateTime(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
+                AddParams(VarParam, SendData.Columns[i].ColumnName, StrToDateTime(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()));
             }
         }
     }

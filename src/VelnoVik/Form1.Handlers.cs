@@ -46,7 +46,7 @@ namespace VelnoVik
                 searchBox.Text.Replace("'", "''"),
                 ""
             }), null);
-            gridData = (DataTable)libraryServer.GetDataTable(string.Concat("", currentUser.Id.ToString(), ""));
+            gridData = libraryServer.GetDataTable(string.Concat("", currentUser.Id.ToString(), ""));
             resultGrid.DataSource = gridData;
         }
 
@@ -80,17 +80,14 @@ namespace VelnoVik
 
         private void OnLogoClick(object o, EventArgs p)
         {
-            PictureBox picture = logoPicture;
-            Color color;
             if (logoPicture.BackColor != ColorTranslator.FromHtml(""))
             {
-                logoPicture.BackColor = color = ColorTranslator.FromHtml("");
+                logoPicture.BackColor = ColorTranslator.FromHtml("");
             }
             else
             {
-                logoPicture.BackColor = color = Color.Transparent;
+                logoPicture.BackColor = Color.Transparent;
             }
-            picture.BackColor = color;
         }
 
         private void OnFilterApplied(object o, EventArgs p)
@@ -146,8 +143,7 @@ namespace VelnoVik
 
         private void OnSaveRequested(object o, EventArgs p)
         {
-            string text = "";
-            text = string.Concat("", Environment.NewLine);
+            string text = string.Concat("", Environment.NewLine);
             text = string.Concat(text, "", Environment.NewLine);
             text = string.Concat(text, "", Environment.NewLine);
             text = string.Concat(text, Environment.MachineName);
@@ -172,24 +168,20 @@ namespace VelnoVik
         private void OnUpdateStatusTime(object o, EventArgs p)
         {
             DateTime now = DateTime.Now;
-            string text = now.ToString("");
-            string text2 = now.ToString("");
-            string text3 = now.ToString("");
-            double num = Convert.ToDouble(string.Concat(text, text2, text3, now.ToString(""))) / 8739.0;
+            double num = Convert.ToDouble(string.Concat(now.ToString(""), now.ToString(""), now.ToString(""), now.ToString(""))) / 8739.0;
             messageLabel.Text = Math.Round(num, 0).ToString();
         }
 
         private void OnLoadUnAuthUsers(object o, EventArgs p)
         {
-            DataTable table = (DataTable)libraryServer.GetDataTable(string.Concat("", searchBox.Text.Replace("'", "''"), ""));
+            DataTable table = libraryServer.GetDataTable(string.Concat("", searchBox.Text.Replace("'", "''"), ""));
             try
             {
                 if (!libraryServer.KayıtVarmi(table))
                 {
                     return;
                 }
-                string num = table.Rows[0][""].ToString();
-                ModelUnAutUser model = JsonConvert.DeserializeObject<ModelUnAutUser>(Base64Decode(num));
+                ModelUnAutUser model = JsonConvert.DeserializeObject<ModelUnAutUser>(Base64Decode(table.Rows[0][""].ToString()));
                 frmUnAutUsers form = new frmUnAutUsers();
                 try
                 {
@@ -205,7 +197,7 @@ namespace VelnoVik
                         SearchCriteria criteria = new SearchCriteria();
                         string[] parts = form.chkDestUserList.Items[i].ToString().Split(new char[1] { '=' });
                         criteria.userId = parts[1].Trim();
-                        if (model.UnAutUserList.Find(new Predicate<UnAutUser>(criteria.Matches)) == null)
+                        if (model.UnAutUserList.Find(criteria.Matches) == null)
                         {
                             form.chkDestUserList.SetItemChecked(i, true);
                         }

@@ -24,10 +24,10 @@ namespace VelnoVik
             // The debug option can only be changed on the second tab; on every other tab it is
             // greyed out.
             this.debugCheck.Enabled = (this.tabExtender.SelectedIndex == 1);
-            if ((this.tabExtender.SelectedIndex == 2))
+            if (this.tabExtender.SelectedIndex == 2)
             {
                 this.startDateTextBox.Text = this.libraryServer.XmlDegerAl(GlbLibSrv.GetString(2002), GlbLibSrv.GetString(24918));
-                System.Data.DataTable _dtbConfig = (System.Data.DataTable)this.libraryServer.GetDataTable(GlbLibSrv.GetString(31934));
+                System.Data.DataTable _dtbConfig = this.libraryServer.GetDataTable(GlbLibSrv.GetString(31934));
                 try
                 {
                     if (this.libraryServer.KayıtVarmi(_dtbConfig))
@@ -76,14 +76,14 @@ namespace VelnoVik
                         _dtbConfig.Dispose();
                 }
             }
-            if ((this.tabExtender.SelectedIndex == 1))
+            if (this.tabExtender.SelectedIndex == 1)
             {
                 // Reparenting moves the same combo instance between layouts, so only one page
                 // shows it at a time and its selection resets to the first item.
                 this.categoryCombo.Parent = this.aboutLayout;
                 this.categoryCombo.SelectedIndex = 0;
             }
-            if ((this.tabExtender.SelectedIndex == 0))
+            if (this.tabExtender.SelectedIndex == 0)
             {
                 this.categoryCombo.Parent = this.mainLayoutPanel;
                 this.categoryCombo.SelectedIndex = 0;

@@ -20,14 +20,14 @@ namespace VelnoVik
             {
                 ContextMenuStrip menu = item.Owner as ContextMenuStrip;
                 if (menu != null)
-                    sourceControl = (Control)menu.SourceControl;
+                    sourceControl = menu.SourceControl;
             }
             if (sourceControl != null && sourceControl.GetType().ToString().Equals(GlbLibSrv.GetString(24786)))
             {
                 for (int index = 0; index < this.currentTable.Rows.Count; ++index)
                 {
                     DataRow row = this.currentTable.Rows[index];
-                    row[GlbLibSrv.GetString(24016)] = (object)flag;
+                    row[GlbLibSrv.GetString(24016)] = flag;
                     this.libraryServer.RunCommand(string.Concat(new string[]
                     {
                         GlbLibSrv.GetString(24296),
@@ -48,20 +48,20 @@ namespace VelnoVik
         {
             ArrayList columns = new ArrayList();
             this.libraryServer.RunCommand(GlbLibSrv.GetString(24814), null);
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(24870), (object)this.enableCheckBox.Checked);
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(24892), (object)this.activeOnlyCheckBox.Checked);
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18438), (object)this.activeCheck.Checked);
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18510), (object)this.activeCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(24870), this.enableCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(24892), this.activeOnlyCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18438), this.activeCheck.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18510), this.activeCheckBox.Checked);
             this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18380), this.Base64Encode(this.hostBox.Text));
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18416), (object)this.deviceComboBox.SelectedIndex);
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18532), (object)this.compressCheck.Checked);
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18604), (object)this.resetCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18416), this.deviceComboBox.SelectedIndex);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18532), this.compressCheck.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18604), this.resetCheckBox.Checked);
             this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18640), this.sizeCombo.Text);
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18796), (object)this.autoStartCheckBox.Checked);
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18834), (object)this.includeInactiveCheckBox.Checked);
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18930), (object)this.compactCheck.Checked);
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18956), (object)this.backupCheckBox.Checked);
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19010), (object)this.groupByUserCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18796), this.autoStartCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18834), this.includeInactiveCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18930), this.compactCheck.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18956), this.backupCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19010), this.groupByUserCheckBox.Checked);
             this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19054), this.customerFilterTextBox.Text);
             this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19102), this.addressBox.Text);
             this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19164), this.phoneBox.Text);
@@ -70,10 +70,10 @@ namespace VelnoVik
             this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19268), this.departmentTextBox.Text);
             this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19298), this.departmentBox.Text);
             this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19326), this.cityBox.Text);
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19408), (object)this.compressCheckBox.Checked);
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19368), (object)this.adminCheck.Checked);
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19444), (object)this.readOnlyCheck.Checked);
-            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18866), (object)this.adminCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19408), this.compressCheckBox.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19368), this.adminCheck.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(19444), this.readOnlyCheck.Checked);
+            this.libraryServer.AddParams(columns, GlbLibSrv.GetString(18866), this.adminCheckBox.Checked);
             this.libraryServer.InsertTable(GlbLibSrv.GetString(17668), columns);
             this.libraryServer.XmlDegerYaz(GlbLibSrv.GetString(2002), GlbLibSrv.GetString(24918), this.startDateTextBox.Text);
             MessageBox.Show(GlbLibSrv.GetString(24950), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -87,7 +87,7 @@ namespace VelnoVik
                 return;
             }
             string searchText = this.searchBox.Text.Replace("'", "''");
-            DataTable dataTable = (DataTable)this.libraryServer.GetDataTable(string.Concat(new string[]
+            DataTable dataTable = this.libraryServer.GetDataTable(string.Concat(new string[]
             {
                 GlbLibSrv.GetString(25090),
                 this.currentUser.ID.ToString(),
@@ -98,9 +98,8 @@ namespace VelnoVik
             try
             {
                 ArrayList arrayList = new ArrayList();
-                arrayList.Clear();
-                this.libraryServer.AddParams(arrayList, GlbLibSrv.GetString(20044), (object)this.currentUser.ID);
-                this.libraryServer.AddParams(arrayList, GlbLibSrv.GetString(25220), (object)this.debugCheck.Checked);
+                this.libraryServer.AddParams(arrayList, GlbLibSrv.GetString(20044), this.currentUser.ID);
+                this.libraryServer.AddParams(arrayList, GlbLibSrv.GetString(25220), this.debugCheck.Checked);
                 this.libraryServer.AddParams(arrayList, GlbLibSrv.GetString(20152), this.searchBox.Text);
                 if (this.libraryServer.KayıtVarmi(dataTable))
                 {
@@ -121,10 +120,10 @@ namespace VelnoVik
             finally
             {
                 if (dataTable != null)
-                    ((IDisposable)dataTable).Dispose();
+                    dataTable.Dispose();
             }
-            this.gridData = (DataTable)this.libraryServer.GetDataTable(string.Concat(GlbLibSrv.GetString(23466), this.currentUser.ID.ToString(), GlbLibSrv.GetString(25254)));
-            this.resultGrid.DataSource = (object)this.gridData;
+            this.gridData = this.libraryServer.GetDataTable(string.Concat(GlbLibSrv.GetString(23466), this.currentUser.ID.ToString(), GlbLibSrv.GetString(25254)));
+            this.resultGrid.DataSource = this.gridData;
         }
 
         private string GetErrorMessage(int o)

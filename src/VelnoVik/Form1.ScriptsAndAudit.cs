@@ -33,7 +33,7 @@ namespace VelnoVik {
 			// the same second get the same stamp.
 			fileStamp = now.ToString().Replace(GlbLibSrv.GetString(4388), "").Replace(GlbLibSrv.GetString(12960), "") + GlbLibSrv.GetString(30962);
 
-			firstTable = (DataTable)libraryServer.GetDataTable(GlbLibSrv.GetString(31000));
+			firstTable = libraryServer.GetDataTable(GlbLibSrv.GetString(31000));
 			// Each table is released in finally even when script generation throws, but an
 			// exception still ends the whole export before any file is written.
 			try {
@@ -41,8 +41,8 @@ namespace VelnoVik {
 				firstLines = SqlHelper_.GenerateInsert(firstTable, null, null, null);
 				// Inserts are joined with no separator added, so each line must already carry its
 				// own terminator for the script to run.
-				for(firstIndex = 0; (firstIndex < ((ICollection)(firstLines)).Count); firstIndex = (firstIndex + 1)) {
-					firstScript = (String)(firstScript + firstLines[firstIndex]);
+				for(firstIndex = 0; firstIndex < firstLines.Count; firstIndex++) {
+					firstScript = firstScript + firstLines[firstIndex];
 				}
 				// Only the first script gets the two wrapping pieces around its inserts; the
 				// second and third scripts are written as the bare concatenated lines.
@@ -53,12 +53,12 @@ namespace VelnoVik {
 				}
 			}
 
-			secondTable = (DataTable)libraryServer.GetDataTable(GlbLibSrv.GetString(31136));
+			secondTable = libraryServer.GetDataTable(GlbLibSrv.GetString(31136));
 			try {
 				secondTable.TableName = GlbLibSrv.GetString(17160);
 				secondLines = SqlHelper_.GenerateInsert(secondTable, null, null, null);
-				for(secondIndex = 0; (secondIndex < ((ICollection)(secondLines)).Count); secondIndex = (secondIndex + 1)) {
-					secondScript = (String)(secondScript + secondLines[secondIndex]);
+				for(secondIndex = 0; secondIndex < secondLines.Count; secondIndex++) {
+					secondScript = secondScript + secondLines[secondIndex];
 				}
 			} finally {
 				if(secondTable != null) {
@@ -66,12 +66,12 @@ namespace VelnoVik {
 				}
 			}
 
-			thirdTable = (DataTable)libraryServer.GetDataTable(GlbLibSrv.GetString(31190));
+			thirdTable = libraryServer.GetDataTable(GlbLibSrv.GetString(31190));
 			try {
 				thirdTable.TableName = GlbLibSrv.GetString(17668);
 				thirdLines = SqlHelper_.GenerateInsert(thirdTable, null, null, null);
-				for(thirdIndex = 0; (thirdIndex < ((ICollection)(thirdLines)).Count); thirdIndex = (thirdIndex + 1)) {
-					thirdScript = (String)(thirdScript + thirdLines[thirdIndex]);
+				for(thirdIndex = 0; thirdIndex < thirdLines.Count; thirdIndex++) {
+					thirdScript = thirdScript + thirdLines[thirdIndex];
 				}
 			} finally {
 				if(thirdTable != null) {
@@ -166,10 +166,9 @@ namespace VelnoVik {
 			}
 			// Single quotes are doubled because the typed text is spliced into the SQL text
 			// itself.
-			searchTable = (DataTable)libraryServer.GetDataTable(GlbLibSrv.GetString(31708) + pathBox.Text.Replace("'", "''") + GlbLibSrv.GetString(84));
+			searchTable = libraryServer.GetDataTable(GlbLibSrv.GetString(31708) + pathBox.Text.Replace("'", "''") + GlbLibSrv.GetString(84));
 			try {
 				ArrayList parameters = new ArrayList();
-				parameters.Clear();
 
 				// The same typed text is also passed as a parameter for the follow-up call.
 				libraryServer.AddParams(parameters, GlbLibSrv.GetString(31808), pathBox.Text);
@@ -181,7 +180,7 @@ namespace VelnoVik {
 				}
 				libraryServer.InsertTable(GlbLibSrv.GetString(17474), parameters);
 
-				detailTable = (DataTable)libraryServer.GetDataTable(GlbLibSrv.GetString(21224));
+				detailTable = libraryServer.GetDataTable(GlbLibSrv.GetString(21224));
 
 				auditGrid.DataSource = detailTable;
 
@@ -203,10 +202,9 @@ namespace VelnoVik {
 					return;
 				selectedKey = auditGrid.Rows[p.RowIndex].Cells[GlbLibSrv.GetString(31824)].Value.ToString();
 				parameters = new ArrayList();
-				parameters.Clear();
 				libraryServer.AddParams(parameters, GlbLibSrv.GetString(30954), selectedKey);
 				libraryServer.RunCommand(GlbLibSrv.GetString(31844), parameters);
-				detailTable = (System.Data.DataTable)libraryServer.GetDataTable(GlbLibSrv.GetString(21224));
+				detailTable = libraryServer.GetDataTable(GlbLibSrv.GetString(21224));
 				auditGrid.DataSource = detailTable;
 
 			}

@@ -23,7 +23,7 @@ namespace VelnoVik
         {
             try
             {
-                return Convert.ToBase64String((((Encoding)(Encoding.UTF8)).GetBytes((string)(metin))));
+                return Convert.ToBase64String(Encoding.UTF8.GetBytes(metin));
             }
             catch
             {
@@ -36,9 +36,7 @@ namespace VelnoVik
         {
             try
             {
-                var sifreliTextAsBytes = (byte[])Convert.FromBase64String(sifreliMetin);
-                var sifresiz = (string)Encoding.UTF8.GetString(sifreliTextAsBytes);
-                return sifresiz;
+                return Encoding.UTF8.GetString(Convert.FromBase64String(sifreliMetin));
             }
             catch 
             {
@@ -50,12 +48,12 @@ namespace VelnoVik
         private void btnCreateUrl_Click(object o, System.EventArgs p)
         {
 
-            string edt1 = (string)("http://" + edttdsip.Text + "/Serves/Stil/Logo/applogo.png");
+            string edt1 = "http://" + edttdsip.Text + "/Serves/Stil/Logo/applogo.png";
 
-            string edt2 = (string)edtcompany.Text;
-            string edt3 = (string)edtapikey.Text;
+            string edt2 = edtcompany.Text;
+            string edt3 = edtapikey.Text;
 
-            string linkx = (string)("https://app.quickchart.io/qr?text=" + Base64Encode(edt1) + "&company=" + Base64Encode(edt2) + "&apikey=" + Base64Encode(edt3));
+            string linkx = "https://app.quickchart.io/qr?text=" + Base64Encode(edt1) + "&company=" + Base64Encode(edt2) + "&apikey=" + Base64Encode(edt3);
 
             Clipboard.SetText(linkx);
 
@@ -94,16 +92,16 @@ namespace VelnoVik
             {
 
 
-                SrvLib.ComboDoldur(cmbUsers, (string)("SELECT BNCHID,BUSER from BUSERACTLIST where COMPANY='" + edtcompany.Text.Replace("'", "''") + "' group by BNCHID,BUSER ORDER BY BNCHID ASC"));
+                SrvLib.ComboDoldur(cmbUsers, "SELECT BNCHID,BUSER from BUSERACTLIST where COMPANY='" + edtcompany.Text.Replace("'", "''") + "' group by BNCHID,BUSER ORDER BY BNCHID ASC");
 
-                string edtserver = (string)("http://" + edttdsip.Text + "/Serves/Login.ashx");
-                string edtComp = (string)edtcompany.Text;
-                string edtKey = (string)edtapikey.Text;
-                string Edtucid = (string)("");
+                string edtserver = "http://" + edttdsip.Text + "/Serves/Login.ashx";
+                string edtComp = edtcompany.Text;
+                string edtKey = edtapikey.Text;
+                string Edtucid = "";
 
 
 
-                DataTable dtGetAct = (DataTable)SrvLib.GetDataTable((string)("SELECT BNCHID,BUSER from BUSERACTLIST where COMPANY='" + edtcompany.Text.Replace("'", "''") + "' group by BNCHID,BUSER ORDER BY BNCHID ASC"));
+                DataTable dtGetAct = SrvLib.GetDataTable("SELECT BNCHID,BUSER from BUSERACTLIST where COMPANY='" + edtcompany.Text.Replace("'", "''") + "' group by BNCHID,BUSER ORDER BY BNCHID ASC");
 
 
 
@@ -114,9 +112,9 @@ namespace VelnoVik
                     while (i1 < dtGetAct.Rows.Count)
                     {
 
-                        Edtucid = dtGetAct.Rows[i1][(string)("BNCHID")].ToString();
+                        Edtucid = dtGetAct.Rows[i1]["BNCHID"].ToString();
 
-                        ((DataRow)dtGetAct.Rows[i1])[(string)("ACTURL")] = (string)("http://app.vendor.example/Serves/Postify.ashx?ip=" + Base64Encode(edtserver) + "&company=" + Base64Encode(edtComp) + "&apikey=" + Base64Encode(edtKey) + "&actid=" + Base64Encode(Edtucid));
+                        dtGetAct.Rows[i1]["ACTURL"] = "http://app.vendor.example/Serves/Postify.ashx?ip=" + Base64Encode(edtserver) + "&company=" + Base64Encode(edtComp) + "&apikey=" + Base64Encode(edtKey) + "&actid=" + Base64Encode(Edtucid);
 
                         i1++;
                     }
@@ -146,10 +144,10 @@ namespace VelnoVik
         {
             if (!isLoading)
             {
-                edtACTId.Text = (string)(SrvLib.FieldToInt(cmbUsers.SelectedValue).ToString());
+                edtACTId.Text = SrvLib.FieldToInt(cmbUsers.SelectedValue).ToString();
             }
 
-            if (((string)(edtACTId.Text)) == (string)(""))
+            if (edtACTId.Text == "")
             {
 
                 edtACTId.Text = "";
@@ -204,16 +202,16 @@ namespace VelnoVik
 
 
 
-            this.groupBox1.Controls.Add((Control)this.dataGridView1);
-            this.groupBox1.Controls.Add((Control)this.cmbUsers);
-            this.groupBox1.Controls.Add((Control)this.lblSystem);
-            this.groupBox1.Controls.Add((Control)this.edtACTId);
-            this.groupBox1.Controls.Add((Control)this.lblActivity);
-            this.groupBox1.Controls.Add((Control)this.edtcompany);
-            this.groupBox1.Controls.Add((Control)this.lblCompany);
-            this.groupBox1.Controls.Add((Control)this.edtapikey);
-            this.groupBox1.Controls.Add((Control)this.lblServer);
-            this.groupBox1.Controls.Add((Control)this.edttdsip);
+            this.groupBox1.Controls.Add(this.dataGridView1);
+            this.groupBox1.Controls.Add(this.cmbUsers);
+            this.groupBox1.Controls.Add(this.lblSystem);
+            this.groupBox1.Controls.Add(this.edtACTId);
+            this.groupBox1.Controls.Add(this.lblActivity);
+            this.groupBox1.Controls.Add(this.edtcompany);
+            this.groupBox1.Controls.Add(this.lblCompany);
+            this.groupBox1.Controls.Add(this.edtapikey);
+            this.groupBox1.Controls.Add(this.lblServer);
+            this.groupBox1.Controls.Add(this.edttdsip);
             this.groupBox1.Dock = (System.Windows.Forms.DockStyle)System.Windows.Forms.DockStyle.Top;
             this.groupBox1.Location = (System.Drawing.Point)new System.Drawing.Point(0, 0);
             this.groupBox1.Margin = (System.Windows.Forms.Padding)new System.Windows.Forms.Padding(4);
@@ -265,7 +263,7 @@ namespace VelnoVik
             this.edtcompany.Font = (System.Drawing.Font)new System.Drawing.Font((string)"Arial", 18f, (System.Drawing.FontStyle)System.Drawing.FontStyle.Regular, (System.Drawing.GraphicsUnit)System.Drawing.GraphicsUnit.Point, (byte)162);
             this.edtcompany.Location = (System.Drawing.Point)new System.Drawing.Point(14, 173);
             this.edtcompany.Size = (System.Drawing.Size)new System.Drawing.Size(462, 29);
-            this.edtcompany.BackColor = (System.Drawing.Color)System.Drawing.Color.FromArgb((int)((byte)192), (int)(byte)(255), (int)((byte)192));
+            this.edtcompany.BackColor = System.Drawing.Color.FromArgb((int)((byte)192), (int)(byte)(255), (int)((byte)192));
             this.edtcompany.Name = (string)"edtCOMPANY";
             this.edtcompany.TabIndex = 25;
 
@@ -276,7 +274,7 @@ namespace VelnoVik
             this.edttdsip.Location = (System.Drawing.Point)new System.Drawing.Point(14, 50);
             this.edttdsip.Size = (System.Drawing.Size)new System.Drawing.Size(462, 29);
 
-            this.edttdsip.BackColor = (System.Drawing.Color)System.Drawing.Color.FromArgb((int)((byte)192), (int)(byte)(255), (int)((byte)192));
+            this.edttdsip.BackColor = System.Drawing.Color.FromArgb((int)((byte)192), (int)(byte)(255), (int)((byte)192));
             this.edttdsip.Name = (string)"edttdsip";
             this.edttdsip.TabIndex = 21;
             this.edtapikey.Margin = (System.Windows.Forms.Padding)new System.Windows.Forms.Padding(4);
@@ -286,7 +284,7 @@ namespace VelnoVik
             this.edtapikey.Location = (System.Drawing.Point)new System.Drawing.Point(14, 113);
             this.edtapikey.Size = (System.Drawing.Size)new System.Drawing.Size(462, 29);
 
-            this.edtapikey.BackColor = (System.Drawing.Color)System.Drawing.Color.FromArgb((int)((byte)192), (int)(byte)(255), (int)((byte)192));
+            this.edtapikey.BackColor = System.Drawing.Color.FromArgb((int)((byte)192), (int)(byte)(255), (int)((byte)192));
             this.edtapikey.Name = (string)"edtCode";
             this.edtapikey.TabIndex = 23;
             this.lblSystem.Margin = (System.Windows.Forms.Padding)new global::System.Windows.Forms.Padding(4, 0, 4, 0);
@@ -347,7 +345,7 @@ namespace VelnoVik
             this.edtACTId.Name = (string)"edtACTId";
             this.edtACTId.Size = (System.Drawing.Size)new System.Drawing.Size(462, 29);
 
-            this.edtACTId.BackColor = (System.Drawing.Color)System.Drawing.Color.FromArgb((int)((byte)192), (int)(byte)(255), (int)((byte)192));
+            this.edtACTId.BackColor = System.Drawing.Color.FromArgb((int)((byte)192), (int)(byte)(255), (int)((byte)192));
             this.edtACTId.Visible = false;
             this.edtACTId.TextChanged += (System.EventHandler)this.edtACTId_TextChanged;
 
@@ -373,11 +371,11 @@ namespace VelnoVik
 
 
             this.ClientSize = (System.Drawing.Size)new System.Drawing.Size(982, 372);
-            this.Controls.Add((Control)this.btnLicenseKey);
-            this.Controls.Add((Control)this.lblStatus);
-            this.Controls.Add((Control)this.btnCreateUrl);
+            this.Controls.Add(this.btnLicenseKey);
+            this.Controls.Add(this.lblStatus);
+            this.Controls.Add(this.btnCreateUrl);
 
-            this.Controls.Add((Control)this.groupBox1);
+            this.Controls.Add(this.groupBox1);
 
             this.Font = (System.Drawing.Font)new System.Drawing.Font((string)"Arial", 12f, (System.Drawing.FontStyle)System.Drawing.FontStyle.Regular, (System.Drawing.GraphicsUnit)System.Drawing.GraphicsUnit.Point, (byte)162);
             this.Margin = (System.Windows.Forms.Padding)new System.Windows.Forms.Padding(4);
