@@ -109,14 +109,14 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool GetSystemIni()
     {
-        DataAccess.DataSetConfigStore o = new DataAccess.DataSetConfigStore();
-        ServerName = (string)ReadEncryptedSetting(o, "OTOMATIK", "SERVERNAME");
-        DatabaseName = (string)ReadEncryptedSetting(o, "OTOMATIK", "DATABASENAME");
-        Sqluser = (string)ReadEncryptedSetting(o, "OTOMATIK", "SQLUSER");
-        Sqlpass = (string)ReadEncryptedSetting(o, "OTOMATIK", "SQLPASS");
-        ApiKey = (string)ReadEncryptedSetting(o, "OTOMATIK", "ApiKey");
-        xlspath = (string)ReadEncryptedSetting(o, "OTOMATIK", "XLSPATH");
-        tema = (string)ReadEncryptedSetting(o, "OTOMATIK", "TEMA");
+        DataAccess.DataSetConfigStore store = new DataAccess.DataSetConfigStore();
+        ServerName = store.ReadEncryptedValue("OTOMATIK", "SERVERNAME");
+        DatabaseName = store.ReadEncryptedValue("OTOMATIK", "DATABASENAME");
+        Sqluser = store.ReadEncryptedValue("OTOMATIK", "SQLUSER");
+        Sqlpass = store.ReadEncryptedValue("OTOMATIK", "SQLPASS");
+        ApiKey = store.ReadEncryptedValue("OTOMATIK", "ApiKey");
+        xlspath = store.ReadEncryptedValue("OTOMATIK", "XLSPATH");
+        tema = store.ReadEncryptedValue("OTOMATIK", "TEMA");
         // These numeric settings are read with XmlDegerAl and parsed, unlike the string settings
         // above, which go through the config store.
         VCashID = StrToInt(XmlDegerAl("OTOMATIK", "VCASHID"));
