@@ -193,7 +193,7 @@ public partial class GlbLibSrv
         {
             // The flag is set while the file is open, so a call made during a write returns at
             // once instead of opening the file a second time.
-            if (loggingEnabled)
+            if (writingLog)
             {
                 return;
             }
@@ -208,7 +208,7 @@ public partial class GlbLibSrv
                 WriteIniFile = myFile.CreateText();
             }
 
-            loggingEnabled = true;
+            writingLog = true;
             // Without an open connection the local clock is used; otherwise the time comes from
             // GetDateTime.
             if (dbGlobal == null)
@@ -226,7 +226,7 @@ public partial class GlbLibSrv
 
             WriteIniFile.Flush();
             WriteIniFile.Close();
-            loggingEnabled = false;
+            writingLog = false;
 
             // Messages containing these markers make the connection close and reopen after they
             // are logged.
@@ -246,9 +246,9 @@ public partial class GlbLibSrv
         {
             // The writer may be null if the failure happened before the file was opened.
             WriteIniFile?.Close();
-            if (loggingEnabled)
+            if (writingLog)
             {
-                loggingEnabled = false;
+                writingLog = false;
             }
         }
     }

@@ -115,36 +115,36 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void BeginTransaction()
     {
-        if (!this.ShouldCloseConnection())
+        if (!this.IsConnectionOpen())
         {
             return;
         }
 
         this.activeTransaction = this.dbGlobal.BeginTransaction();
-        this.isBusy = true;
+        this.inTransaction = true;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void CommitTransaction()
     {
-        if (!this.isBusy)
+        if (!this.inTransaction)
         {
             return;
         }
 
-        this.isBusy = false;
+        this.inTransaction = false;
         this.activeTransaction.Commit();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RollBackTransaction()
     {
-        if (!this.isBusy)
+        if (!this.inTransaction)
         {
             return;
         }
 
-        this.isBusy = false;
+        this.inTransaction = false;
         this.activeTransaction.Rollback();
     }
 
@@ -157,7 +157,7 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     private SqlCommand BuildCommand(string sqlString, CommandType cmdType, ArrayList SqlParams)
     {
-        if (!this.ShouldCloseConnection())
+        if (!this.IsConnectionOpen())
         {
             this.Connectdb();
         }
@@ -167,7 +167,7 @@ public partial class GlbLibSrv
         cmd.CommandType = cmdType;
         cmd.Connection = this.dbGlobal;
 
-        if (this.isBusy)
+        if (this.inTransaction)
         {
             cmd.Transaction = this.activeTransaction;
         }

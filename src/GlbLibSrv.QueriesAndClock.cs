@@ -97,7 +97,7 @@ public partial class GlbLibSrv
         return sqlCommand.ExecuteScalar();
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
-    private bool ShouldCloseConnection()
+    private bool IsConnectionOpen()
     {
         // With no connection object, MirroraGec keeps its current value.
         if (dbGlobal == null)
@@ -105,7 +105,7 @@ public partial class GlbLibSrv
             return false;
         }
 
-        // Only an open connection is closed, and closing it clears the mirror flag.
+        // An open connection clears the mirror flag.
         if (dbGlobal.State == ConnectionState.Open)
         {
             MirroraGec = false;
@@ -130,7 +130,7 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void CloseConnection()
     {
-        if (ShouldCloseConnection())
+        if (IsConnectionOpen())
         {
             dbGlobal.Close();
         }

@@ -178,7 +178,7 @@ public partial class GlbLibSrv
     public double ServerSnFarki;
     public bool MirroraGec;
     private DateTime lastCheckTime;
-    private bool loggingEnabled;
+    private bool writingLog;
     public string Deviceid;
     public string PworkstationNo;
     public DateTime ServerZaman;
@@ -187,7 +187,7 @@ public partial class GlbLibSrv
     public string ProgramPath;
     public string gstrDateFormat = "dmy";
     public DataTable dsTemp;
-    private bool isBusy;
+    private bool inTransaction;
     private SqlTransaction activeTransaction;
     private GlbLibSrv.RootList rootList;
 
