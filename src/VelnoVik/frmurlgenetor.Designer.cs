@@ -57,30 +57,30 @@ namespace VelnoVik
 
             Clipboard.SetText(linkx);
 
-            MessageBox.Show(('\n' + linkx + '\n'), (string)"App Lisans Key", MessageBoxButtons.OK);
+            MessageBox.Show('\n' + linkx + '\n', "App Lisans Key", MessageBoxButtons.OK);
 
         }
 
         private void btnLicenseKey_Click(object o, System.EventArgs p)
         {
 
-            string edt1 = (string)("http://" + edttdsip.Text + "/Serves/Login.ashx");
+            string edt1 = "http://" + edttdsip.Text + "/Serves/Login.ashx";
 
-            string edt2 = (string)edtcompany.Text;
-            string edt3 = (string)edtapikey.Text;
-            string edt4 = (string)edtACTId.Text;
+            string edt2 = edtcompany.Text;
+            string edt3 = edtapikey.Text;
+            string edt4 = edtACTId.Text;
 
-            string linkx = (string)("http://app.vendor.example/Serves/Postify.ashx?ip=" + Base64Encode(edt1) + "&company=" + Base64Encode(edt2) + "&apikey=" + Base64Encode(edt3) + "&actid=" + Base64Encode(edt4));
+            string linkx = "http://app.vendor.example/Serves/Postify.ashx?ip=" + Base64Encode(edt1) + "&company=" + Base64Encode(edt2) + "&apikey=" + Base64Encode(edt3) + "&actid=" + Base64Encode(edt4);
 
             Clipboard.SetText(linkx);
 
-            MessageBox.Show(('\n' + linkx + '\n'), (string)"App Lisans Key", MessageBoxButtons.OK);
+            MessageBox.Show('\n' + linkx + '\n', "App Lisans Key", MessageBoxButtons.OK);
         }
 
         private void edtACTId_TextChanged(object o, System.EventArgs p)
         {
 
-            ((Control)btnLicenseKey).Visible = (((string)(edtACTId.Text)).Length > 0);
+            btnLicenseKey.Visible = edtACTId.Text.Length > 0;
         }
 
         private void frmurlgenetor_Load(object o, System.EventArgs p)
