@@ -284,11 +284,6 @@ public partial class GlbLibSrv
         return ((string)text).IndexOf((string)value);
     }
 
-    internal static object ReadEncryptedSetting(object store, object first, object second)
-    {
-        return ((DataAccess.DataSetConfigStore)store).ReadEncryptedValue((string)first, (string)second);
-    }
-
     internal static object GetCurrentCulture()
     {
         return CultureInfo.CurrentCulture;
